@@ -1,0 +1,21 @@
+using UnityEngine;
+using INTERFACE_SCENE_OBJECT;
+using Brinotor;
+
+public class RoomProfile : SceneChildControll {
+	
+	public CharactorProfile charactorProfile;
+	
+	private void Awake ()
+	{
+		InitSceneChildControll ();
+		charactorProfile.SetProfile(KotodamaCommon.NowCharaNo);
+	}
+	
+	// Update is called once per frame'
+	private void Update ()
+	{
+		UpdateSceneChild ();
+	}
+	
+}

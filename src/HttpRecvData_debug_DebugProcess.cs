@@ -1,0 +1,6 @@
+using System;
+
+[Serializable]
+public class HttpRecvData_debug_DebugProcess : HttpRecvDataBase
+{
+}

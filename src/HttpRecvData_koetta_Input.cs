@@ -1,0 +1,6 @@
+using System;
+
+[Serializable]
+public class HttpRecvData_koetta_Input : HttpRecvDataBase
+{
+}

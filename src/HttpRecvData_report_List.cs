@@ -1,0 +1,14 @@
+using System;
+using System.Collections.Generic;
+
+[Serializable]
+public class HttpRecvData_report_List : HttpRecvDataBase
+{
+	public List<u_Prize> u_prizeShowArr;
+
+	public bool reportNew;
+
+	public int reportNum;
+
+	public int presentNum;
+}

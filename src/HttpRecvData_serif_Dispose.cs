@@ -1,0 +1,26 @@
+using System;
+using System.Collections.Generic;
+
+[Serializable]
+public class HttpRecvData_serif_Dispose : HttpRecvDataBase
+{
+	public List<int> serifIdList;
+
+	public u_Serif.DisposeType type;
+
+	public u_User u_user;
+
+	public u_Chara u_chara;
+
+	public u_Friend u_friend;
+
+	public List<u_Point> u_pointArr;
+
+	public List<u_Item> u_itemArr;
+
+	public List<u_Serif> u_serifArr;
+
+	public List<u_Dress> u_dressArr;
+
+	public List<u_Prize> u_prizeArr;
+}

@@ -1,0 +1,7 @@
+using System;
+
+[Serializable]
+public class HttpRecvData_serif_Favorite : HttpRecvDataBase
+{
+	public int serifId;
+}

@@ -1,0 +1,7 @@
+using System;
+
+[Serializable]
+public class HttpSendData_audition_Cancel : HttpSendDataBase
+{
+	public int auditionId;
+}

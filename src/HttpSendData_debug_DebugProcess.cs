@@ -1,0 +1,7 @@
+using System;
+
+[Serializable]
+public class HttpSendData_debug_DebugProcess : HttpSendDataBase
+{
+	public int ope;
+}

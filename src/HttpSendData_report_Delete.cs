@@ -1,0 +1,7 @@
+using System;
+
+[Serializable]
+public class HttpSendData_report_Delete : HttpSendDataBase
+{
+	public int cate;
+}

@@ -1,0 +1,7 @@
+using System;
+
+[Serializable]
+public class HttpSendData_serif_Favorite : HttpSendDataBase
+{
+	public int serifId;
+}

@@ -1,0 +1,7 @@
+using System;
+
+[Serializable]
+public class HttpSendData_serif_LevelUp : HttpSendDataBase
+{
+	public int serifId;
+}

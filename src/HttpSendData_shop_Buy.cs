@@ -1,0 +1,7 @@
+using System;
+
+[Serializable]
+public class HttpSendData_shop_Buy : HttpSendDataBase
+{
+	public int shopLineupId;
+}

@@ -1,0 +1,6 @@
+using System;
+
+[Serializable]
+public class HttpSendData_work_UpScheduleLimit : HttpSendDataBase
+{
+}

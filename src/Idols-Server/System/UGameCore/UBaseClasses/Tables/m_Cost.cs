@@ -1,0 +1,9 @@
+/// <summary>コストマスタ</summary>
+public class m_Cost
+{
+    /// <summary>ID</summary>
+    public int id;
+
+    /// <summary>重み付けのレート</summary>
+    public int rate;
+}

@@ -1,0 +1,6 @@
+public class u_BoxGachaLineup
+{
+    public int boxGachaId;
+	public int prizeSetNo;
+	public int num;
+}

@@ -1,0 +1,4 @@
+public class u_ConditionFlag
+{
+	public int no;
+}

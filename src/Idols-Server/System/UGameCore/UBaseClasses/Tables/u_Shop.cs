@@ -1,0 +1,6 @@
+public class u_Shop
+{
+    public int shopLineupId;
+    public bool isNew;
+    public int latestTime;
+}

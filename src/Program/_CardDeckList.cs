@@ -1,0 +1,8 @@
+using UnityEngine;
+using Brinotor;
+
+//-------------------------------------------------------------------
+
+public class CardGeneralDeckList : SceneChildControll  {
+
+}

@@ -1,0 +1,7 @@
+public class m_Prize
+{
+	public int id;
+	public int kind;
+	public int prm1;
+	public int prm2;
+}

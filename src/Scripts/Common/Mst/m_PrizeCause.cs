@@ -1,0 +1,5 @@
+public class m_PrizeCause
+{
+	public int id;
+	public int textId;
+}

@@ -1,0 +1,5 @@
+public class m_PrizeSet
+{
+	public int no;
+	public int prizeId;
+}

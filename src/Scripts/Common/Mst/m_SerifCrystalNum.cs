@@ -1,0 +1,5 @@
+public class m_SerifCrystalNum
+{
+	public int rarity;
+	public int num;
+}

@@ -1,0 +1,6 @@
+using System.Collections.Generic;
+
+public class m_Text
+{
+	public List<string> text;
+}

@@ -1,0 +1,6 @@
+public class s_LeagueSwitch{
+	public int dayNo;
+	public int dayDate;
+	public int weekNo;
+	public int weekDate;
+}
