@@ -2,7 +2,7 @@ using Brinotor;
 using System.Collections.Generic;
 using UnityEngine;
 
-public class RewardType : MonoBehaviour
+namespace Brinotor
 {
 	public enum CharaType
 	{
@@ -16,7 +16,10 @@ public class RewardType : MonoBehaviour
 		Desire = 7,
 		Brave = 8
 	}
+}
 
+public class RewardType : MonoBehaviour
+{
 	public List<TypeGauge> typeGaugeList;
 
 	private CharaTypeParam prizeTypeParam = new CharaTypeParam();

@@ -213,7 +213,7 @@ public class RoomDressInfomation : MonoBehaviour {
     //アビリティ状態確認
     void AbilityWindowStateCheck(WindowController.WindowState state) {
 		//オープン後
-		if(state == WindowController.WindowState.Active) {
+		if(state == WindowController.WindowState.Open) {
 			//Infomationの更新
 			DispUpdate();
 		}

@@ -3,8 +3,6 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 
-using CardScriptSys;
-using CardParameter;
 using Brinotor;
 
 public class Btl2UiEffect : MonoBehaviour

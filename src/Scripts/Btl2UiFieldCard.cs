@@ -4,8 +4,6 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 
-using CardScriptSys;
-using CardParameter;
 using Brinotor;
 
 public class Btl2UiFieldCard : MonoBehaviour

@@ -3,10 +3,7 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 
-using CardScriptSys;
-using CardParameter;
 using Brinotor;
-using CardParameter.CardScriptDefines;
 
 public class Btl2UiFieldState : MonoBehaviour
 {

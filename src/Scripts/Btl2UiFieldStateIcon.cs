@@ -3,8 +3,6 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 
-using CardScriptSys;
-using CardParameter;
 using Brinotor;
 
 public class Btl2UiFieldStateIcon : AnimatorPlayController

@@ -1,7 +1,5 @@
 using UnityEngine;
 
-using CardScriptSys;
-using CardParameter;
 using Brinotor;
 
 public class Btl2UiJudge : MonoBehaviour

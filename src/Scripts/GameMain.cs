@@ -87,14 +87,14 @@ public class GameMain : SingletonMonoBehaviour<GameMain> {
 			}
 			Debug.Log("InitializeMain.Initialize():DBからデータ取得開始");
 			Destroy(gameObject);	// このオブジェクトを削除
-			Application.LoadLevel(BrinotorCommon.GameSceneName(GameScene.initialize));
+			Application.LoadLevel(KotodamaCommon.GameSceneName(GameScene.initialize));
 			return;//イニシャライズからデータ取得を開始させ、データが取れるまで起動を遅らせる
 		}
-		if (!BrinotorFileManager.fileExists("data", "registerdiddata")) {
+		if (!KotodamaFileManager.fileExists("data", "registerdiddata")) {
 			// 初期化ファイルが無ければ次はキャラ作成
-			if (Application.loadedLevelName.CompareTo(BrinotorCommon.GameSceneName(GameScene.initialize)) != 0) {
+			if (Application.loadedLevelName.CompareTo(KotodamaCommon.GameSceneName(GameScene.initialize)) != 0) {
 				Debug.Log("キャラクターが居なければキャラ作成へ。この場合シーンには戻らない");
-				Application.LoadLevel(BrinotorCommon.GameSceneName(GameScene.create_user));// キャラ作成へ
+				Application.LoadLevel(KotodamaCommon.GameSceneName(GameScene.create_user));// キャラ作成へ
 			}
 
 			Destroy(gameObject); // このオブジェクトを削除
@@ -153,7 +153,7 @@ public class GameMain : SingletonMonoBehaviour<GameMain> {
 	}
 	public void CallScene(GameScene call_scene) {
 		if (call_scene != GameScene.battle_title) {
-			BrinotorSound.StopVoice();
+			KotodamaSound.StopVoice();
 		}
 		UpdateReactionLastScene(nowScene, call_scene);
 		changeSceneStep = GameSceneStep.None;
@@ -165,7 +165,7 @@ public class GameMain : SingletonMonoBehaviour<GameMain> {
 		Debug.Log("キャラ切替中... ID="+chara_no);
 		
 		// HTTP
-		BrinotorHttpAccessor.start_ChangeChara(chara_no, onFinishChangeChara);
+		KotodamaHttpAccessor.start_ChangeChara(chara_no, onFinishChangeChara);
 		
 		isSendHttp = true;
 
@@ -193,11 +193,11 @@ public class GameMain : SingletonMonoBehaviour<GameMain> {
 		if ( recvData != null )
 		{
 			Debug.Log("キャラ切替成功... ID="+recvData.charaId);
-			BrinotorCommon.SeiyuChange();
+			KotodamaCommon.SeiyuChange();
 		}
 		else
 		{
-			Debug.Log("通信エラー番号="+SingletonMonoBehaviour<BrinotorHttpServer>.instance.errNo);
+			Debug.Log("通信エラー番号="+SingletonMonoBehaviour<KotodamaHttpServer>.instance.errNo);
 		}
 		return 0;
 	}
@@ -261,9 +261,9 @@ public class GameMain : SingletonMonoBehaviour<GameMain> {
 	void SceneChangeReflesh() {
 		System.GC.Collect();
 		SingletonMonoBehaviour<ResourceLoader>.instance.ChangeSetResourceLevel(CacheLevel.ProtectDress, CacheLevel.Normal);
-		BrinotorCommon.myStatus.GetSeiyu().ResourceDressProtected();
+		KotodamaCommon.myStatus.GetSeiyu().ResourceDressProtected();
 		SingletonMonoBehaviour<ResourceLoader>.instance.ResourceClear(CacheLevel.Normal);
-		BrinotorSpringManager.IsActiveSystem = true;		// Spring起動
+		KotodamaSpringManager.IsActiveSystem = true;		// Spring起動
 		Screen.sleepTimeout = SleepTimeout.SystemSetting;	// パワーセーブを戻す
 		
 		// チュートリアルサブステップクリア(チュートリアルは破棄しない)
@@ -296,7 +296,7 @@ public class GameMain : SingletonMonoBehaviour<GameMain> {
 			return false;	// チュートリアル中は行わない
 		}
 		
-		int nowtime = BrinotorDataManager.nowTime;
+		int nowtime = KotodamaDataManager.nowTime;
 		
 		if (logbCheckCount >= nowtime) {
 			// 5分未満はパス
@@ -353,11 +353,11 @@ public class GameMain : SingletonMonoBehaviour<GameMain> {
 		
 		int release_story_id = 0;
 		
-		switch (BrinotorCommon.NowCharaNo) {
-		case 1: release_story_id = BrinotorDataManager.m_general.chara1releaseStoryId; break;
-		case 2: release_story_id = BrinotorDataManager.m_general.chara2releaseStoryId; break;
-		case 3: release_story_id = BrinotorDataManager.m_general.chara3releaseStoryId; break;
-		case 4: release_story_id = BrinotorDataManager.m_general.chara4releaseStoryId; break;
+		switch (KotodamaCommon.NowCharaNo) {
+		case 1: release_story_id = KotodamaDataManager.m_general.chara1releaseStoryId; break;
+		case 2: release_story_id = KotodamaDataManager.m_general.chara2releaseStoryId; break;
+		case 3: release_story_id = KotodamaDataManager.m_general.chara3releaseStoryId; break;
+		case 4: release_story_id = KotodamaDataManager.m_general.chara4releaseStoryId; break;
 		}
 		
 		// 開放ストーリー取得
@@ -427,7 +427,7 @@ public class GameMain : SingletonMonoBehaviour<GameMain> {
 	
 	IEnumerator EnemyLoadCoroutine(int enemy_id, System.Action end_action) {
 		isHttp =true;	// hpptでの取得が終わるまで停止させる
-		BrinotorHttpAccessor.data_GetEnemyData(enemy_id, OnFinishdata_GetEnemyData);
+		KotodamaHttpAccessor.data_GetEnemyData(enemy_id, OnFinishdata_GetEnemyData);
 		
 		while (isHttp) {
 			yield return 0;//DBを取得するまで処理停止

@@ -1,8 +1,5 @@
 using System;
 using UnityEngine;
-using UniRx;
-using UnityEngine.EventSystems;
-using UnityEngine.UI;
 using UniLinq;
 
 namespace Brinotor

@@ -1,7 +1,4 @@
 using UnityEngine;
-using UniRx;
-using UnityEngine.EventSystems;
-using UnityEngine.UI;
 using UniLinq;
 
 namespace Brinotor

@@ -97,7 +97,7 @@ public class AuditionUiStep3ItemBattleList : MonoBehaviour {
 
     void UserMaxRankSprite(u_Audition.MaxRankParam rank_max, UISprite tgt_spr)
     {
-        if (rank_max == u_Audition.MaxRankParam.NONE)
+        if (rank_max == u_Audition.MaxRankParam.None)
         {
             TargetSprSetActive(tgt_spr, false);
             return;

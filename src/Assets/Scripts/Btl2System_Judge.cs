@@ -17,6 +17,7 @@ public class Btl2SystemJudge
 	public enum JudgePlayLimit 
 	{
 		None = 0,
+		NoLimit = None,
 		HandIdx01 = 1,
 		HandIdx02,
 		HandIdx03,

@@ -445,6 +445,12 @@ public class ScrollViewItemControll : MonoBehaviour
         }
     }
 
+    public void CreateScrollViewItem(string dict_name,int item_num)
+    {
+        CreateScrollViewItem(item_num);
+        DictSetting(dict_name,item_num);
+    }
+
     public void CreateScrollViewItem(string dict_name,int item_num, System.Func<GameObject, bool> select_delegate)
     {
         CreateScrollViewItem(item_num, select_delegate);

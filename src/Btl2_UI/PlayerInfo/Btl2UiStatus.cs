@@ -345,7 +345,7 @@ public class Btl2UiStatus : MonoBehaviour
 				cardYard.YardIconSet(CardYard.YardList.Breakthrough, false);
 				if(op !=  null){
 					cardYard.cardPrefab2.AddScore(op.ResultAddScore(), op.ResultBaseAddScore());
-					if(op.result == Btl2LogRally.RESULT_T.PUBLIC){
+					if(op.result == AttrResult.Win){
 						cardYard.cardPrefab2.DispChainIcon(true);
 					}else{
 						cardYard.cardPrefab2.DispChainIcon(false);

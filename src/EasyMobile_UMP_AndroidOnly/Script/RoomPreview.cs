@@ -177,7 +177,7 @@ public class RoomPreview : SceneChildControll {
 			return;
 		}
 		
-		if (scState == SceneState.Init)
+		if (scState == SceneChildControll.SceneChildState.None)
 		{
 			return;
 		}

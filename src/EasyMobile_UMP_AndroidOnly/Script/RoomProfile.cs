@@ -1,5 +1,4 @@
 using UnityEngine;
-using INTERFACE_SCENE_OBJECT;
 using Brinotor;
 
 public class RoomProfile : SceneChildControll {

@@ -1,6 +1,5 @@
 using UnityEngine;
 using Brinotor;
-using UnityEngine.SceneManagement;
 
 // シリアルシーン。メイン管理
 [RequireComponent (typeof(SerialGameObject))]

@@ -35,11 +35,6 @@ public class ShowPrize
 	public List<int> textPrmArr;
 }
 
-public class leagueRankChange{
-	public u_LeagueRank u_leagueRankBefore;
-	public u_LeagueRank u_leagueRankAfter;
-}
-
 //ゲームデータ移行用	
 public class KoettaDataSet
 {

@@ -1,7 +1,6 @@
 using UnityEngine;
 using LitJson;
 using System.Security.Cryptography;
-using UniRx;
 using UniLinq;
 
 public static class KotodamaFileManager{

@@ -152,7 +152,7 @@ public class WorkMain : MonoBehaviour
             return false;
         }
         reporyUserWork = uw;
-        if (uw.state == u_Work.State.Now)
+        if (uw.state == u_Work.State.Working)
         {
             SendFlag = true;
             RequestStep(WorkStep.SendHttp, false);

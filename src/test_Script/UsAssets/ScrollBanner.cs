@@ -185,7 +185,7 @@ public class ScrollBanner : MonoBehaviour {
                                                  BannerSelect,
                                                  BannerLight,
                                                  Lights,
-                                                 SetPage
+                                                 no => SetPage(no)
                            );
                         
             bannerSetList.Add( banner_set );

@@ -33,6 +33,7 @@ public static class KotodamaSetting
 
     //勝利判定
 	public enum BattleResult{
+		None = -1,
 		Win = 2,
 		Draw = 1,
 		Lose = 0

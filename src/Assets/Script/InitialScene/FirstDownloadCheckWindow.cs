@@ -24,7 +24,7 @@ public class FirstDownloadCheckWindow : MonoBehaviour {
 	{
 		get
 		{
-			return scCtrl.scState != SceneChildControll.SceneKind.SCENE_NON;
+			return scCtrl.scState != SceneChildControll.SceneChildState.None;
 		}
 	}
 

@@ -125,7 +125,7 @@ public class GachaStaging : AnimatorPlayController
 			yield return 0;
 		}
 
-		KotodamaCommon.uiHttpAccess.AccessSEnd();
+		KotodamaCommon.uiHttpAccess.AccessEnd();
 		
 		newList.Clear();
 

@@ -24,7 +24,7 @@ public class AdvScript : MonoBehaviour {
     if ( work == null ) return 0;
 
     var work_time = SingletonMonoBehaviour<GameMain>.instance.toAdv.WorkToDayInt;
-    return int.Parse(Brinotor.BrinotorCommon.GetDateTimeString(work_time, "MMdd"));
+    return int.Parse(Brinotor.KotodamaCommon.GetDateTimeString(work_time, "MMdd"));
   }
 
   public string AdvVoiceFileConvert(string filename, bool syste_flag) {
@@ -43,7 +43,7 @@ public class AdvScript : MonoBehaviour {
     VoicePlayEnable = true;
     
     if ( syste_flag == false ) {
-      return Brinotor.BrinotorCommon.AdvVoiceFileNameLabelSet(scriptId, filename);
+      return Brinotor.KotodamaCommon.AdvVoiceFileNameLabelSet(scriptId, filename);
     } else {
       return filename;
     }
@@ -81,13 +81,13 @@ public class AdvScript : MonoBehaviour {
 
     csvText = gameObject.AddComponent<CsvLoader>();
     if ( storyKind == (int)m_Story.KIND.VIEW_WORK ) {
-      csvText.CsvLoad(Brinotor.BrinotorCommon.AdvWorkTextFileName(), LoadingFinishDelegate);
+      csvText.CsvLoad(Brinotor.KotodamaCommon.AdvWorkTextFileName(), LoadingFinishDelegate);
     } else {
-      csvText.CsvLoad(Brinotor.BrinotorCommon.AdvTextFileName(script_id), LoadingFinishDelegate);
+      csvText.CsvLoad(Brinotor.KotodamaCommon.AdvTextFileName(script_id), LoadingFinishDelegate);
     }
     
     csvScript = gameObject.AddComponent<CsvLoader>();
-    csvScript.CsvLoad(Brinotor.BrinotorCommon.AdvScriptFileName(script_id), LoadingFinishDelegate);
+    csvScript.CsvLoad(Brinotor.KotodamaCommon.AdvScriptFileName(script_id), LoadingFinishDelegate);
   }
 
   void LoadingFinishDelegate(ResourceData resData) {

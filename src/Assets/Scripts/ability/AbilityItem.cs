@@ -71,7 +71,7 @@ public class AbilityItem : MonoBehaviour
 	}
 
 	//--------------------------------------------------------------
-	public void SetNoRateLabel(int text_id, int no)
+	public void SetNoRateLabel(int text_id, int no = 1)
 	{
 		if( RateLabel)
 		{

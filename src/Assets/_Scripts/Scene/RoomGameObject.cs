@@ -3,8 +3,6 @@ using System.Linq;
 
 using UnityEngine;
 
-using ExtUtil;
-using utage;
 using Brinotor;
 using Ionic.Zlib;
 

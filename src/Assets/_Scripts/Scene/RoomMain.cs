@@ -1,7 +1,5 @@
 using UnityEngine;
 
-using ExtUtil;
-using utage;
 using Brinotor;
 
 [RequireComponent(typeof(RoomGameObject))]

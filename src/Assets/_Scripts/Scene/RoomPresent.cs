@@ -6,8 +6,6 @@ using System.Linq;
 using UnityEngine;
 
 using Ionic.Zlib;
-using utage;
-using ExtUtil;
 using Brinotor;
 
 public class RoomPresent : SceneChildControll
@@ -173,7 +171,7 @@ public class RoomPresent : SceneChildControll
             }
         }
 
-        ScrView.CreateScrollViewItemAction(GetType().ToString(), presentIconSetList.Count);
+        ScrView.CreateScrollViewItem(GetType().ToString(), presentIconSetList.Count);
         var list = ScrView.ItemList;
         for (int i = 0; i < list.Count; i++)
         {

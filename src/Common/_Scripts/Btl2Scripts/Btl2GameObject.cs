@@ -126,7 +126,7 @@ public class Btl2GameObject : MonoBehaviour {
 				debug_debuglog("uiStatusEnemy.IsActive");
 				return true;
 			}
-			if (optionWindowCtrl.windowState != OptionWindow.OptionWindowState.Non) {
+			if (optionWindowCtrl.windowState != WindowController.WindowState.None) {
 				debug_debuglog("optionWindowCtrl.windowState");
 				return true;
 			}
@@ -308,7 +308,7 @@ public class Btl2GameObject : MonoBehaviour {
 		else			AnimatorStepIntCtrl (Btl2UiRoot.STEP_INT_ENEMY_WAIT);
 		IsSceneFlag = false;
 		if (round < 1)	yield break;
-		Brinotor.Btl2RoundResult round_win = btl2Sys.GetRoundWinner (round);
+		Brinotor.Btl2RoundResult round_win = (btl2Sys.Player2Onself (btl2Sys.GetRoundWinner (round)) == OnselfCheck.My) ? Btl2RoundResult.Win : Btl2RoundResult.Lost;
 		if (round_win == Btl2RoundResult.Win)	cdModelView1.DefaultMotion();
 		else									cdModelView2.DefaultMotion();
 		yield return new WaitForSeconds (0.5f);
@@ -318,7 +318,7 @@ public class Btl2GameObject : MonoBehaviour {
 
 	public void TurnChangeReaction(Btl2Player server, Btl2System.TurnChangeReactionState r_state) {
 		if (SkipPlayOn)							return;
-		if (r_state == Btl2System.TurnChangeReactionState.Non)	return;
+		if (r_state == Btl2System.TurnChangeReactionState.None)	return;
 		if (r_state == Btl2System.TurnChangeReactionState.Win)	cdModelView (server).ReactionSet (103);
 		else													cdModelView (server).ReactionSet (104);
 	}	

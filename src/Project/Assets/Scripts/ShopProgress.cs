@@ -46,6 +46,12 @@ public class ShopProgress : MonoBehaviour {
 
 	}
 
+	//NEW (u_Shop not looked)
+	public static List<int> ShopNewLineupList()
+	{
+		return GetLineup2ShopAll().Where(p=>!KotodamaDataManager.getUser<u_Shop>().Any(u=>u.shopLineupId==p.id && !u.isNew)).Select(p=>p.id).ToList();
+	}
+
 
 	public static bool IsLimit(m_ShopLineup _mShop)
 	{
@@ -111,6 +117,12 @@ public class ShopProgress : MonoBehaviour {
 	public static List<m_BoxGacha> GetLineup2BoxCategory(ShopCategory shop_cate)
 	{
 		return KotodamaDataManager.getMst<m_BoxGacha>().Where(p=>p.cate==(int)shop_cate && boxGachaCheck(p)).OrderByDescending(p=>p.priority).ToList();
+	}
+
+	//NEW (no u_BoxGacha yet)
+	public static List<int> BoxNewLineupList()
+	{
+		return GetLineup2BoxAll().Where(p=>p.UboxGacha==null).Select(p=>p.id).ToList();
 	}
 
 	public static void ShopLineupTextReplaceCheck(UiLabelTextId lbl,m_ShopLineup msl){

@@ -763,10 +763,10 @@ public class Deck
 
             }
 
-            int add_num = 0;
+            int type_add_num = 0;
             foreach (var tgt in char_type_list)
             {
-                add_num += max_list[tgt];
+                type_add_num += max_list[tgt];
             }
 
 

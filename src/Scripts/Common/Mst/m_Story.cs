@@ -2,6 +2,7 @@ public class m_Story{
 	public int id;//ストーリーID
 	public int charaId;//キャラID
 	public int kind;//ストーリーの種類
+	public enum KIND{ VIEW_WORK = 4 }//おしごとイベント(1..メイン,2..サブ,3..次章予告)
 	public int storyNo;//ストーリー章
 	public int partNo;//ストーリー話
 	public int textId;//説明文

@@ -7,6 +7,57 @@ public class HttpSendDataBase
 	public int tutoProgress;		//サーバーでは使わない
 }
 
+public class HttpRecvDataBase
+{
+	//結果コード
+	public enum RCode
+	{
+		Succeed = 0,
+		Success = Succeed,
+		NotCommunicated,
+		OutOfPeriod,
+		WorkUpdated,
+		WorkAlreadyEnd,
+		ManagerEditFailed,
+		SerialNotExist,
+		SerialUsed,
+		SerialDuplicate,
+		SerialBlocking,
+		PurchaseUnable,
+		PurchaseInventoryFailed,
+		PurchaseFailed,
+		PurchaseConsumeFailed,
+		FriendOfferUserNotExist,
+		FriendOfferAlreadyFriend,
+		FriendOfferFriendNow,
+		FriendOfferOfferNow,
+		FriendOfferOfferNumMax,
+		FriendOfferMyNumMax,
+		FriendOfferHisNumMax,
+		FriendOfferNotExist,
+		FriendAgreeUserNotExist,
+		FriendAgreeNotOffer,
+		FriendAgreeMyNumMax,
+		FriendAgreeHisNumMax,
+		FriendBreakNotFriend,
+		FriendBreakStillCanNot,
+	}
+
+	public RCode r;
+
+	public int serverTime;
+
+	public int tutoProgress;
+
+	public System.Collections.Generic.List<ShowPrize> showPrizeCommon;
+
+	public System.Collections.Generic.List<int> newShowableStoryIdArr;
+
+	public System.Collections.Generic.List<int> newReadableStoryIdArr;
+
+	public System.Collections.Generic.List<KoettaDataSet> koettaDataSetArr;
+}
+
 public class HttpSendData_data_GetMstData : HttpSendDataBase
 {
 	public System.Collections.Generic.Dictionary<string, string> hashArr;

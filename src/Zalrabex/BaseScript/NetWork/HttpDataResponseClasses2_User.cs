@@ -165,6 +165,13 @@ public class leagueLabelComponent
 		Premium,
 	}
 	
+	//置き換え表示の既定の種類
+	public enum ReplaceComponentKind
+	{
+		Num4Text4TitleBorder = 1,			//賞品(スコア見出しとボーダー)
+		NumTextKind4Icon1Rank100 = 101000,	//ランキング(順位表示あり)
+	}
+
 	public enum labelKind
 	{
 		PrizeClassSatellite = 1,	//サテライトクラスプライズ場面用

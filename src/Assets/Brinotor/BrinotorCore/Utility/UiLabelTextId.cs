@@ -120,6 +120,8 @@ public class UiLabelTextId : MonoBehaviour {
 		SetLabel();
 	}
 
+	public void SetText(int text_id){ SetTextId(text_id); }
+
 	public void SetText(int text_id, int text_no){
 		textId = text_id;
 		textNo = text_no;
@@ -186,12 +188,12 @@ public class UiLabelTextId : MonoBehaviour {
 
 		switch(textMode){
 		case TextMode.DateTime:
-			uiLabel.text = Brinotor.BrinotorCommon.GetDateTimeString(add_sec, uiLabel.text);
+			uiLabel.text = Brinotor.KotodamaCommon.GetDateTimeString(add_sec, uiLabel.text);
 			break;
 
 		case TextMode.TimeSpan:
 		case TextMode.TimeSpanCountDown:
-			uiLabel.text = Brinotor.BrinotorCommon.GetTimeSpanString(add_sec, uiLabel.text);
+			uiLabel.text = Brinotor.KotodamaCommon.GetTimeSpanString(add_sec, uiLabel.text);
 			break;
 
 		case TextMode.AutoTimeLimit:
@@ -211,7 +213,7 @@ public class UiLabelTextId : MonoBehaviour {
 					SetSourceLabel();
 				}
 			}
-			uiLabel.text = Brinotor.BrinotorCommon.GetTimeSpanString(add_sec, sourceStr);
+			uiLabel.text = Brinotor.KotodamaCommon.GetTimeSpanString(add_sec, sourceStr);
 			break;
 
 		case TextMode.AutoDisplayTime:
@@ -225,7 +227,7 @@ public class UiLabelTextId : MonoBehaviour {
 
 			CreateSourceStr(add_sec);
 			SetSourceLabel();
-			uiLabel.text = Brinotor.BrinotorCommon.GetDateTimeString(add_sec, sourceStr);
+			uiLabel.text = Brinotor.KotodamaCommon.GetDateTimeString(add_sec, sourceStr);
 			break;
 
 		default:

@@ -158,7 +158,7 @@ public class AdvTextMessage : MonoBehaviour {
           EndWait = false;
 
           advGameObject.advCharacter.ExMotionStop();
-          BrinotorSound.StopVoice();
+          KotodamaSound.StopVoice();
 
           if ( textMode == TextDispMode.AlphaFade ) {
             alphaTarget = 0;

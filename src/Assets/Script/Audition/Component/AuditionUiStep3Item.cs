@@ -118,7 +118,7 @@ public class AuditionUiStep3Item : MonoBehaviour
 	
 	private void UserMaxRankSprite(u_Audition.MaxRankParam rank_max, UISprite tgt_spr)
 	{
-		if (rank_max == u_Audition.MaxRankParam.non)
+		if (rank_max == u_Audition.MaxRankParam.None)
 		{
 			TargetSprSetActive(tgt_spr, false);
 			return;

@@ -27,7 +27,7 @@ namespace Brinotor
 				mDress = new m_Dress();
 				return;
 			}
-			mDress = BrinotorDataManager.getMst<m_Dress>().Where(p => p.id == dress_id).FirstOrDefault();
+			mDress = KotodamaDataManager.getMst<m_Dress>().Where(p => p.id == dress_id).FirstOrDefault();
 			if (mDress == null) {
 				Debug.LogError("マスターデータ<m_Dress>に存在しない衣装IDが指定されました。ID="+dress_id);
 			}
@@ -94,7 +94,7 @@ namespace Brinotor
 			CharaTypeParam tp = new CharaTypeParam();
 			// LvによるBaseを算出
 			tp.TypeParamAdd(GrowParam);						// 衣装Growを+
-			tp.TypeParamMul(lv, BrinotorCommon.BaseCalcRate);// Lv分衣装Grow値を乗算
+			tp.TypeParamMul(lv, KotodamaCommon.BaseCalcRate);// Lv分衣装Grow値を乗算
 			// 基礎値を+
 			tp.TypeParamAdd(TypeParam);
 			
@@ -130,8 +130,8 @@ namespace Brinotor
 		public string MyDressNameLv { get { return DressNameAddLevel(MyDressLevel);}}
 		public string EnemyDressNameLv { get { return DressNameAddLevel(EnemyDressLevel);}}
 		
-		public int MyDressLevel { get { return DressLevel(BrinotorDataManager.getUser<u_Dress>());}}
-		public int EnemyDressLevel { get { return DressLevel(BrinotorDataManager.getEnemy<u_Dress>());}}
+		public int MyDressLevel { get { return DressLevel(KotodamaDataManager.getUser<u_Dress>());}}
+		public int EnemyDressLevel { get { return DressLevel(KotodamaDataManager.getEnemy<u_Dress>());}}
 
 		public string ModelFileName() { return MakeModelFileName( CharaNo, CategoryNo, ModelId);}
 		public string ModelFileName( int chara_no) { return MakeModelFileName( chara_no, CategoryNo, ModelId);}
@@ -139,13 +139,13 @@ namespace Brinotor
 		public string ModelFileName( int chara_no, DressCategory category, int model_id) { return MakeModelFileName( chara_no, category, model_id);}
 		
 		public static string BaseModelFileName(int chara_no) {return MakeModelFileName( chara_no, DressCategory.Head, 1);}
-		public static string MakeModelFileName( int chara_no, DressCategory category, int model_id) { return BrinotorCommon.ModelFileName( chara_no, (int)category,model_id);}
+		public static string MakeModelFileName( int chara_no, DressCategory category, int model_id) { return KotodamaCommon.ModelFileName( chara_no, (int)category,model_id);}
 		
 		// 総合ステータス
 		public CharaTypeParam UserAbilityAndTypeParam{ get {
 			CharaTypeParam tp = UserTypeParam;				// ドレスステータス
 			// アビリティステータスを追加
-			tp.TypeParamAdd(BrinotorCommon.myAbility.GetDressParam(this).TypeParam);
+			tp.TypeParamAdd(KotodamaCommon.myAbility.GetDressParam(this).TypeParam);
 			
 			return tp;
 		}}
@@ -157,7 +157,7 @@ namespace Brinotor
 				// ドレスを足す
 				check_val += UserTypeParam.TypeParamGet(tgt);
 				// アビリティを足す
-				check_val += BrinotorCommon.myAbility.GetDressParam(this).TypeParam.TypeParamGet(tgt);
+				check_val += KotodamaCommon.myAbility.GetDressParam(this).TypeParam.TypeParamGet(tgt);
 			}
 			
 			return check_val;

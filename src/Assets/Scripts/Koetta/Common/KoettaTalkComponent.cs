@@ -2,7 +2,6 @@ using UnityEngine;
 using System.Collections.Generic;
 using Ionic.Zlib;
 using Brinotor;
-using KodamaTexture;
 
 public class KoettaTalkComponent : MonoBehaviour
 {

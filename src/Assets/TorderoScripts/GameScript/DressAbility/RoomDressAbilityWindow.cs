@@ -38,7 +38,7 @@ public class RoomDressAbilityWindow : MonoBehaviour
         
 		//URガチャが出たかどうか
 		if (animCtrl) {
-			bool urOFF = KotodamaDataManager.getMst<m_Serif>().Any( p => p.rarity == (int)mst.SerifMst.Rarity.UltraRare );
+			bool urOFF = KotodamaDataManager.getMst<m_Serif>().Any( p => p.rarity == (int)CardBase.Rarity.UltraRare );
 			animCtrl.SetBoolNoCheck(UR_OFF_BOOL, urOFF);
 			Debug.Log("UR_OFF_BOOL=" + urOFF);
 		}

@@ -30,7 +30,7 @@ public class RoomDressAbilityWindow2 : MonoBehaviour
         int category_no = (int)drs.CategoryNo;
         //アイテムリスト抽出
         var id_list = KotodamaDataManager.getMst<m_Item>().Where(
-            p => (p.kind1 == (int)mst.ItemMst.Kind.Ability && p.prm12 == 0) || p.prm12 == category_no
+            p => (p.kind1 == (int)m_Item.Kind.Ability && p.prm12 == 0) || p.prm12 == category_no
             ).Select(p => p.id).ToList();
 
         var item_list = KotodamaDataManager.getUser<u_Item>().Where(p => id_list.Contains(p.itemId) && p.num > 0).ToList();

@@ -98,14 +98,14 @@ public class CardGeneralDeckList2 : SceneChildControll {
 		SortDeckWindow.SetOkAction(DeckSortFix);
 		
 		popListString.Add(SingletonMonoBehaviour<AllCsvList>.instance.GetText(50200022, 1));
-		popListString.Add(Card.GetTypeText((int)Brinotor.CharaType.Red, 1));
-		popListString.Add(Card.GetTypeText((int)Brinotor.CharaType.Blue, 1));
-		popListString.Add(Card.GetTypeText((int)Brinotor.CharaType.Yellow, 1));
-		popListString.Add(Card.GetTypeText((int)Brinotor.CharaType.Green, 1));
-		popListString.Add(Card.GetTypeText((int)Brinotor.CharaType.Purple, 1));
-		popListString.Add(Card.GetTypeText((int)Brinotor.CharaType.Mix, 1));
-		popListString.Add(Card.GetTypeText((int)Brinotor.CharaType.Princess, 1));
-		popListString.Add(Card.GetTypeText((int)Brinotor.CharaType.Prince, 1));
+		popListString.Add(Card.GetTypeText((int)Brinotor.CharaType.Happy, 1));
+		popListString.Add(Card.GetTypeText((int)Brinotor.CharaType.Angry, 1));
+		popListString.Add(Card.GetTypeText((int)Brinotor.CharaType.Sorry, 1));
+		popListString.Add(Card.GetTypeText((int)Brinotor.CharaType.Funny, 1));
+		popListString.Add(Card.GetTypeText((int)Brinotor.CharaType.Love, 1));
+		popListString.Add(Card.GetTypeText((int)Brinotor.CharaType.Hate, 1));
+		popListString.Add(Card.GetTypeText((int)Brinotor.CharaType.Desire, 1));
+		popListString.Add(Card.GetTypeText((int)Brinotor.CharaType.Brave, 1));
 
 		order1Popup.items 	= popListString;
 		order2Popup.items 	= popListString;

@@ -75,6 +75,10 @@ public class m_Audition
         Work = 6,
         /// <summary>特訓用一人で歌う通常オーディション</summary>
         SoloBattle = 7,
+        /// <summary>新商品発表</summary>
+        newGoodsAboutTo = 8,
+        /// <summary>リーグ用</summary>
+        SHOW_CATE_LEAGUE = 9,
     }
 
     /// <summary>判定種別</summary>

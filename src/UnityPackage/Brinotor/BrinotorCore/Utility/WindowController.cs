@@ -5,10 +5,10 @@ using System.Collections.Generic;
 public class WindowController : AnimatorPlayController {
 
 	[Tooltip("使用する効果音を指定.None=無し")]
-	public BrinotorSound.SeList OpenSE = BrinotorSound.SeList.Select;
+	public KotodamaSound.SeList OpenSE = KotodamaSound.SeList.Select;
 
 	[Tooltip("使用する効果音を指定.None=無し")]
-	public BrinotorSound.SeList CloseSE = BrinotorSound.SeList.Ok;
+	public KotodamaSound.SeList CloseSE = KotodamaSound.SeList.Ok;
 
 	//サウンド付きでアウトゲームのみ
 	const string OPEN_BOOL = "Open_bool";
@@ -121,13 +121,13 @@ public class WindowController : AnimatorPlayController {
 	public void Open(){
 		SetBool (OPEN_BOOL, true);
 		windowState = WindowState.OpenPlay;
-		BrinotorSound.PlaySE(OpenSE);
+		KotodamaSound.PlaySE(OpenSE);
 	}
 
 	public virtual void Close(){
 		SetBool (OPEN_BOOL, false);
 		windowState = WindowState.ClosePlay;
-		BrinotorSound.PlaySE(CloseSE);
+		KotodamaSound.PlaySE(CloseSE);
 	}
 
 	public void OpenSingle(){

@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using RDF;
 using UnityEngine;
 using UniLinq;
 using Brinotor;

@@ -27,7 +27,7 @@ namespace Brinotor
 		private m_Effect mEffect;
 		
 		public EffectObjBase(int id) {
-			mEffect = BrinotorDataManager.getMst<m_Effect>().Where(p => p.id == id).FirstOrDefault();
+			mEffect = KotodamaDataManager.getMst<m_Effect>().Where(p => p.id == id).FirstOrDefault();
 		}
 		
 		public int EffectId		{ get {return mEffect.id;}}		// ID

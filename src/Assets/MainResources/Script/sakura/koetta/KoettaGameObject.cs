@@ -4,7 +4,6 @@ using System.Collections;
 using System.Collections.Generic;
 using Brinotor;
 using KotodamaEnum;
-using KotodamaEnum_m_MstDataId;
 
 public class KoettaGameObject : MonoBehaviour
 {

@@ -415,7 +415,7 @@ public class CardGeneralEtcList : SceneChildControll
 		
 		UpdateSceneChild ();
 		
-		if (EtcModeChange && scState != ScState.Initial) {
+		if (EtcModeChange && scState != SceneChildControll.SceneChildState.None) {
 			EtcModeChange = false;
 			SetInteger (MODE_INT, EtcMode);
 		}

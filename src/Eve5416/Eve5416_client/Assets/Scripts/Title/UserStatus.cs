@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using UnityEngine;
-using UnityEngine.SceneManagement;
 
 namespace Brinotor
 {
@@ -16,9 +15,9 @@ namespace Brinotor
 			// プレイヤ
 			DataType = Classification.User;
 			InitSeiyu ();
-			Name = BrinotorDataManager.u_user.name;
-			OfficeName = BrinotorDataManager.u_user.productionName;
-			Introduction = BrinotorDataManager.u_user.introduction;
+			Name = KotodamaDataManager.u_user.name;
+			OfficeName = KotodamaDataManager.u_user.productionName;
+			Introduction = KotodamaDataManager.u_user.introduction;
 		}
 
 		//--- NPC
@@ -38,14 +37,14 @@ namespace Brinotor
 
 		//--- 敵
 		public UserStatus(Classification data_type)	{
-			if(BrinotorDataManager.getEnemy<u_User>().Count == 0){
+			if(KotodamaDataManager.getEnemy<u_User>().Count == 0){
 				return;
 			}
 			DataType = Classification.Enemy; 
 			InitEnemySeiyu ();
-			Name = BrinotorDataManager.getEnemy<u_User>()[0].name;
-			OfficeName = BrinotorDataManager.getEnemy<u_User>()[0].productionName;
-			Introduction = BrinotorDataManager.getEnemy<u_User>()[0].introduction;
+			Name = KotodamaDataManager.getEnemy<u_User>()[0].name;
+			OfficeName = KotodamaDataManager.getEnemy<u_User>()[0].productionName;
+			Introduction = KotodamaDataManager.getEnemy<u_User>()[0].introduction;
 			Debug.Log ("Enemy UserStatus:Make=" + OfficeName + "/Name=" +Name);
 		}
 
@@ -139,7 +138,7 @@ namespace Brinotor
 		public static List<Card> FriendCardList{
 			get{
 				if (friendCardList != null && friendCardList.Count > 0) {
-					if (friendCardList [0].ModelCharaNo == BrinotorCommon.NowCharaNo) {
+					if (friendCardList [0].ModelCharaNo == KotodamaCommon.NowCharaNo) {
 						return friendCardList;
 					} else {
 						//キャラNOが変わっていたら作り直す
@@ -149,14 +148,14 @@ namespace Brinotor
 				}
 
 				friendCardList = new List<Card> ();
-				foreach (u_AssistMinUserDataSet usr in BrinotorDataManager.getUser<u_AssistMinUserDataSet>()) {
+				foreach (u_AssistMinUserDataSet usr in KotodamaDataManager.getUser<u_AssistMinUserDataSet>()) {
 					//--- ユーザリストからカードを作成
-					Card tempCard = new Card (BrinotorCommon.NowCharaNo, usr.u_serif.serifId, usr.u_serif.lv);
+					Card tempCard = new Card (KotodamaCommon.NowCharaNo, usr.u_serif.serifId, usr.u_serif.lv);
 					Debug.Log ("フレンドカード設定：" + tempCard.CardName + ":Lv=" + tempCard.Level);
 					tempCard.SetFriendCard ();
 					friendCardList.Add (tempCard);
 				}
-				BrinotorDataManager.getUser<u_Friend>();
+				KotodamaDataManager.getUser<u_Friend>();
 
 				return friendCardList;
 			}
@@ -202,7 +201,7 @@ namespace Brinotor
 		/// </summary>
 		/// <value>アシストデータの数</value>
 		public static int GetAssistMinUserDataSetNum{
-			get{ return BrinotorDataManager.getUser<u_AssistMinUserDataSet>().Count;}
+			get{ return KotodamaDataManager.getUser<u_AssistMinUserDataSet>().Count;}
 		}
 
 		/// <summary>
@@ -211,11 +210,11 @@ namespace Brinotor
 		/// <param name="idx">インデックス</param>
 		public static u_AssistMinUserDataSet GetAssistMinUserDataSetIndex(int idx)
 		{
-			Debug.Log("BrinotorDataManager.getUser<u_AssistMinUserDataSet> ().Count="+  BrinotorDataManager.getUser<u_AssistMinUserDataSet> ().Count + "/idx=" + idx);
+			Debug.Log("KotodamaDataManager.getUser<u_AssistMinUserDataSet> ().Count="+  KotodamaDataManager.getUser<u_AssistMinUserDataSet> ().Count + "/idx=" + idx);
 			if(idx < 0 || idx >= GetAssistMinUserDataSetNum){
 				return null;
 			}
-            return BrinotorDataManager.getUser<u_AssistMinUserDataSet>()[idx];
+            return KotodamaDataManager.getUser<u_AssistMinUserDataSet>()[idx];
         }
 
 		/// <summary>
@@ -223,9 +222,9 @@ namespace Brinotor
 		/// </summary>
 		public static void CheckUpdateFriendCardList()
 		{
-			if (BrinotorDataManager.getUser<u_AssistMinUserDataSet> ().Count == 0) {
+			if (KotodamaDataManager.getUser<u_AssistMinUserDataSet> ().Count == 0) {
 				Debug.Log ("CheckUpdateFriendCardList");
-				BrinotorHttpAccessor.audition_AssistUserList (ListUpdateFunc);
+				KotodamaHttpAccessor.audition_AssistUserList (ListUpdateFunc);
 			}
 		}
 
@@ -234,7 +233,7 @@ namespace Brinotor
 		/// </summary>
 		public static void UpdateFriendCardList()
 		{
-			BrinotorHttpAccessor.audition_AssistUserList (ListUpdateFunc);
+			KotodamaHttpAccessor.audition_AssistUserList (ListUpdateFunc);
 		}
 		/// <summary>
 		/// オーディションコンプリートのアシストカードリストのアップデート用関数
@@ -243,7 +242,7 @@ namespace Brinotor
 		/// <param name="recvData">Recv data.</param>
 		static private int ListUpdateFunc(HttpRecvData_audition_AssistUserList recvData) {
 
-			if (recvData.r != HttpRecvData_audition_AssistUserList.Result.success) {
+			if (recvData.r != HttpRecvDataBase.RCode.Succeed) {
 				Debug.LogError("ListUpdateFunc:Error");
 				return 0;
 			}

@@ -1,4 +1,5 @@
 using UnityEngine;
+using Brinotor;
 /// <summary>
 /// ホーム　画面　　お知らせコンポーネント
 /// </summary>

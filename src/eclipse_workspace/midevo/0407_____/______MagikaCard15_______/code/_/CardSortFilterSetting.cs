@@ -83,8 +83,10 @@ public class CardSortFilterSetting
 		}
 	}
 
+	public enum InitMode{ SORT_BY_DEFAULT }
 	public CardSortFilterSetting(){
 	}
+	public CardSortFilterSetting(InitMode mode) : this((int)mode){}
 	public CardSortFilterSetting(int dmy){
 		filterList.Clear();
 		for( int i=0; i<(int)FilterMode.Terminate; i++ ){

@@ -86,7 +86,7 @@ public class HomeGameObject : MonoBehaviour
 
     //3d
     public CardModelView cdModelView;
-    public BrinotorBG brinotorBG;
+    public KotodamaBG brinotorBG;
 
     public UiLabelScroll helpBar;
 
@@ -240,19 +240,19 @@ public class HomeGameObject : MonoBehaviour
 
     void SetKoettaPopupCheck()
     {
-        if (koettaPopWindow.windowState == WindowController.WindowState.Open && koettaPopWindowCloseWait < BrinotorDataManager.nowTime)
+        if (koettaPopWindow.windowState == WindowController.WindowState.Open && koettaPopWindowCloseWait < KotodamaDataManager.nowTime)
         {
             koettaPopWindow.Close();
             koettaNewObj.SetActive(true);
         }
 
-        if (koettaNewTime == 0 || koettaNewTime > BrinotorDataManager.nowTime)
+        if (koettaNewTime == 0 || koettaNewTime > KotodamaDataManager.nowTime)
         {
             return;
         }
 
         koettaPopWindow.Open();
-        koettaPopWindowCloseWait = BrinotorDataManager.nowTime + koettaPopCloseTime;
+        koettaPopWindowCloseWait = KotodamaDataManager.nowTime + koettaPopCloseTime;
         koettaNewObj.SetActive(false);
         ClockWaitTimeReset();
 
@@ -288,7 +288,7 @@ public class HomeGameObject : MonoBehaviour
 
     void ButtonSetting()
     {
-        m_GeneralSetting general = BrinotorDataManager.m_general;
+        m_GeneralSetting general = KotodamaDataManager.m_general;
         if (general == null)
         {
             return;
@@ -305,7 +305,7 @@ public class HomeGameObject : MonoBehaviour
 
     void SetReportFriend()
     {
-        u_HomeParameter uHomeParam = BrinotorDataManager.getUser<u_HomeParameter>().FirstOrDefault();
+        u_HomeParameter uHomeParam = KotodamaDataManager.getUser<u_HomeParameter>().FirstOrDefault();
 
         SetReportNum(uHomeParam.reportNum, uHomeParam.presentNum, uHomeParam.reportNew);
         SetFriendNum(uHomeParam.friendOfferNum, uHomeParam.friendOfferNew);
@@ -357,7 +357,7 @@ public class HomeGameObject : MonoBehaviour
             return false;
         }
 
-        List<u_Item> uItemList = BrinotorDataManager.getUser<u_Item>();
+        List<u_Item> uItemList = KotodamaDataManager.getUser<u_Item>();
         u_Item find = uItemList.Where(p => p.itemId == 131003010).FirstOrDefault();
 
         if (find != null && find.num > 0)
@@ -371,7 +371,7 @@ public class HomeGameObject : MonoBehaviour
     public static bool IsCharactor(int no)
     {
         //絞込：全キャラクタデータ
-        List<u_Chara> uCharaList = BrinotorDataManager.getUser<u_Chara>();
+        List<u_Chara> uCharaList = KotodamaDataManager.getUser<u_Chara>();
         if (uCharaList.Any(p => p.charaId == no))
         {
             return true;
@@ -408,8 +408,8 @@ public class HomeGameObject : MonoBehaviour
     }
     private void SetCharactor()
     {
-        int seiyu_no = BrinotorCommon.NowCharaNo;
-        Debug.Log("seiyu_no=" + BrinotorCommon.NowCharaNo);
+        int seiyu_no = KotodamaCommon.NowCharaNo;
+        Debug.Log("seiyu_no=" + KotodamaCommon.NowCharaNo);
 
         int place_no = 400;
 
@@ -506,7 +506,7 @@ public class HomeGameObject : MonoBehaviour
 
     private bool HmsCheck()
     {
-        int now = BrinotorCommon.NowDateTime().Hour;
+        int now = KotodamaCommon.NowDateTime().Hour;
 
         if (HmsReactionCheckHour != now)
         {
@@ -577,7 +577,7 @@ public class HomeGameObject : MonoBehaviour
         {
             if (cCharacterProgress.IsCharacterRelease(wid))
             {
-                m_Chara wmChara = BrinotorDataManager.getMst<m_Chara>().Where(p => p.id == wid).FirstOrDefault();
+                m_Chara wmChara = KotodamaDataManager.getMst<m_Chara>().Where(p => p.id == wid).FirstOrDefault();
                 if (wmChara != null)
                 {
                     nameDict.Add(SingletonMonoBehaviour<AllCsvList>.instance.GetText(wmChara.textId, 1), wid);
@@ -590,7 +590,7 @@ public class HomeGameObject : MonoBehaviour
             EventDelegate.Add(charaChangePopList.onChange, popLiseEvent2);
             charaChangeObj.SetActive(true);
             charaChangePopList.items = nameDict.Keys.ToList();
-            charaChangePopList.value = BrinotorCommon.myStatus.GetSeiyu().Name;
+            charaChangePopList.value = KotodamaCommon.myStatus.GetSeiyu().Name;
             return;
         }
 
@@ -601,7 +601,7 @@ public class HomeGameObject : MonoBehaviour
     {
         if (charaChangePopList.isOpen == true)
         {
-            BrinotorSound.PlaySE(BrinotorSound.SeList.Select);
+            KotodamaSound.PlaySE(KotodamaSound.SeList.Select);
         }
     }
 
@@ -610,10 +610,10 @@ public class HomeGameObject : MonoBehaviour
         if (nameDict.ContainsKey(charaChangePopList.value))
         {
             int charaNo = nameDict[charaChangePopList.value];
-            if (charaNo != BrinotorCommon.NowCharaNo)
+            if (charaNo != KotodamaCommon.NowCharaNo)
             {
                 Debug.Log("select:" + charaNo);
-                BrinotorSound.PlaySE(BrinotorSound.SeList.Ok);
+                KotodamaSound.PlaySE(KotodamaSound.SeList.Ok);
                 GameMain.instance.ChangeCharactor(charaNo);
             }
         }
@@ -630,7 +630,7 @@ public class HomeGameObject : MonoBehaviour
 
     void ClockMode()
     {
-        int now = BrinotorDataManager.nowTime;
+        int now = KotodamaDataManager.nowTime;
 
         if (ClockTime <= 0 || Controller.instance.TouchDown == true)
 
@@ -658,8 +658,8 @@ public class HomeGameObject : MonoBehaviour
             return;
         }
 
-        clockDate.text = BrinotorCommon.NowDateTime().ToString(clockDateString);
-        clockTime.text = BrinotorCommon.NowDateTime().ToString(clockTimeString);
+        clockDate.text = KotodamaCommon.NowDateTime().ToString(clockDateString);
+        clockTime.text = KotodamaCommon.NowDateTime().ToString(clockTimeString);
     }
 
     void ClockWaitTimeReset()

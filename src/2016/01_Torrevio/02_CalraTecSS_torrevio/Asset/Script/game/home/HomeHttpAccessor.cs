@@ -14,7 +14,7 @@ public static class  HomeHttpAccessor {
 
         bool calc = false;
 
-        if (accessedTime + 600 <= BrinotorDataManager.nowTime)
+        if (accessedTime + 600 <= KotodamaDataManager.nowTime)
         {
             calc = true;
         }
@@ -25,12 +25,12 @@ public static class  HomeHttpAccessor {
 
         if (calc == true)
         {
-            accessedTime = BrinotorDataManager.nowTime;
+            accessedTime = KotodamaDataManager.nowTime;
 
-            string registrationId = BrinotorNotification.instance.m_registrationId;
-            BrinotorHttpAccessor.home_Regular(onFinish_home_Regular, registrationId);
+            string registrationId = KotodamaNotification.instance.m_registrationId;
+            KotodamaHttpAccessor.home_Regular(onFinish_home_Regular, registrationId);
 
-            SingletonMonoBehaviour<BrinotorNotification>.instance.m_registrationId = string.Empty;
+            SingletonMonoBehaviour<KotodamaNotification>.instance.m_registrationId = string.Empty;
         }
         else
         {
@@ -50,9 +50,9 @@ public static class  HomeHttpAccessor {
 
     public static bool existLoginBonus()
     {
-        int now = BrinotorDataManager.nowTime;
+        int now = KotodamaDataManager.nowTime;
 
-        List<m_LoginBonus> m_loginBonusList = BrinotorDataManager.getMst<m_LoginBonus>()
+        List<m_LoginBonus> m_loginBonusList = KotodamaDataManager.getMst<m_LoginBonus>()
                                               .Where(p => (p.fromTime <= now && now < p.toTime)).ToList();
         if (m_loginBonusList.Count() == 0)
         {
@@ -60,19 +60,19 @@ public static class  HomeHttpAccessor {
         }
 
         System.DateTime dt = CommonUtil.ut2dt(now);
-        int regTime = BrinotorDataManager.getUser<u_User>()[0].regTime;
+        int regTime = KotodamaDataManager.getUser<u_User>()[0].regTime;
 
         //ループ処理
         foreach (m_LoginBonus m_loginBonus in m_loginBonusList)
         {
             //u_userが所属している期間（ログインボーナスidの期間内にないとしたらスキップ）
-            if (BrinotorDataManager.CheckTime(regTime, m_loginBonus.regFromTime, m_loginBonus.regToTime) == false)
+            if (KotodamaDataManager.CheckTime(regTime, m_loginBonus.regFromTime, m_loginBonus.regToTime) == false)
             {
                 continue;
             }
 
             // bonusを取得
-            u_LoginBonus uLoginBonus = BrinotorDataManager.getUser<u_LoginBonus>().Where(p => p.loginBonusId == m_loginBonus.id).FirstOrDefault();
+            u_LoginBonus uLoginBonus = KotodamaDataManager.getUser<u_LoginBonus>().Where(p => p.loginBonusId == m_loginBonus.id).FirstOrDefault();
 
             if (uLoginBonus == null)    //まだ受け取ってない場合はボーナスを与えて終了
             {
@@ -88,8 +88,8 @@ public static class  HomeHttpAccessor {
 
             int fromTimeInt = CommonUtil.dt2ut(dt2);
 
-            if (BrinotorDataManager.CheckTime(uLoginBonus.time, fromTimeInt, m_loginBonus.toTime) == false
-                && uLoginBonus.totalDay < BrinotorDataManager.getMst<m_LoginBonusPrize>().Where(p => p.loginBonusId == m_loginBonus.id).Count())
+            if (KotodamaDataManager.CheckTime(uLoginBonus.time, fromTimeInt, m_loginBonus.toTime) == false
+                && uLoginBonus.totalDay < KotodamaDataManager.getMst<m_LoginBonusPrize>().Where(p => p.loginBonusId == m_loginBonus.id).Count())
             {
                 return true;
             }

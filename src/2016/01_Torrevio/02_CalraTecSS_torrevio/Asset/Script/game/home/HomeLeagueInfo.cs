@@ -10,13 +10,13 @@ public class HomeLeagueInfo : MonoBehaviour
 
     private void SetleagueData()
     {
-        m_GeneralSetting mGeneral = BrinotorDataManager.m_general;
-        u_Chara uChara = BrinotorDataManager.u_chara;
+        m_GeneralSetting mGeneral = KotodamaDataManager.m_general;
+        u_Chara uChara = KotodamaDataManager.u_chara;
 
         int recoverTime = 0;//回復時間
 
         //回復時間
-        int wsubTime = (uChara.pvpBpMaxTime - BrinotorDataManager.nowTime);
+        int wsubTime = (uChara.pvpBpMaxTime - KotodamaDataManager.nowTime);
         if (wsubTime > 0)
         {
             int wrecoverTime = mGeneral.pvpBpRecoverTime <= 0 ? 1 : mGeneral.pvpBpRecoverTime;

@@ -19,7 +19,7 @@ public class HomeMain : MonoBehaviour {
 
     void Awake()
     {
-        Seiyu seiyu = BrinotorCommon.myStatus.GetSeiyu();
+        Seiyu seiyu = KotodamaCommon.myStatus.GetSeiyu();
         Debug.Log(seiyu.Name);
 
         homeGameObject = GetComponent<HomeGameObject>();
@@ -33,9 +33,9 @@ public class HomeMain : MonoBehaviour {
 
     void Start()
     {
-        BrinotorSound.PlayBGM(BrinotorSound.BgmList.BGM0001);
+        KotodamaSound.PlayBGM(KotodamaSound.BgmList.BGM0001);
 
-        BrinotorCommon.uiTutorial.SceneStepOpen(GameSceneStep.HomeTop);
+        KotodamaCommon.uiTutorial.SceneStepOpen(GameSceneStep.HomeTop);
     }
 
     void Update()
@@ -73,7 +73,7 @@ public class HomeMain : MonoBehaviour {
         }
         nextScene = next;
 
-        BrinotorSound.PlaySE(BrinotorSound.SeList.FixOk);
+        KotodamaSound.PlaySE(KotodamaSound.SeList.FixOk);
 
         if (nextScene == GameScene.card_general
                   || nextScene == GameScene.shop
@@ -89,7 +89,7 @@ public class HomeMain : MonoBehaviour {
         }
         else
         {
-            BrinotorSound.StopBGM();
+            KotodamaSound.StopBGM();
         }
 
         homeGameObject.uiRootAnimCtrl.SetBool("End_Bool", true);

@@ -143,8 +143,8 @@ public class RewardRelaship : MonoBehaviour {
 
 		// 通り抜けたレベルデータを取得
 		for(int i = bef_lv; i < aft_lv; i++){
-			m_RerashipLv mRe = KotodamaDataManager.getMst<m_RerashipLv>().Where(p => p.id == bef_lv).FirstOrDefault();
-			mRerashipList.Add(mRe);
+			m_RerashipLv mReLv = KotodamaDataManager.getMst<m_RerashipLv>().Where(p => p.id == i).FirstOrDefault();
+			mRerashipList.Add(mReLv);
 		}
 
 		// 上昇分の経験値

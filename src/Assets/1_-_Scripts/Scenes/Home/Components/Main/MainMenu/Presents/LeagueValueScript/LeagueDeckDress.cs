@@ -1,4 +1,5 @@
 using UnityEngine;
+using Brinotor;
 
 public class LeagueDeckDress : MonoBehaviour {
 	const string	BTNMOVE_BOOL			= "BtnMove_bool";

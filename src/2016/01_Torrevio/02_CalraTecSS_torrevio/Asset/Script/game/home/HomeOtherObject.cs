@@ -1,0 +1,70 @@
+using UnityEngine;
+
+/// <summary>
+/// ホーム画面　その他メニュー
+/// アイテム一覧、引継ぎコード発行、シリアルコード、マネージャーへ
+/// </summary>
+public class HomeOtherObject : MonoBehaviour
+{
+    //button
+    public UIButton itemListButton;
+    public UIButton codeIssueButton;
+    public UIButton serialButton;
+    public UIButton managerButton;
+
+    private HomeMain homeMain;
+
+    void Awake()
+    {
+        EventDelegate.Add(itemListButton.onClick, ItemListButtonClick);
+        EventDelegate.Add(codeIssueButton.onClick, CodeIssueButtonClick);
+        EventDelegate.Add(serialButton.onClick, SerialButtonClick);
+        EventDelegate.Add(managerButton.onClick, ManagerButtonClick);
+    }
+
+    void Start()
+    {
+        homeMain = FindObjectOfType<HomeMain>();
+    }
+
+    /// <summary>
+    /// その他メニューを開く
+    /// </summary>
+    public void OpenOtherMenu()
+    {
+        m_GeneralSetting general = KotodamaDataManager.m_general;
+        if (general == null)
+        {
+            return;
+        }
+        //シリアルコード有効フラグ
+        if (1 == general.codeEnable)
+        {
+            serialButton.gameObject.SetActive(true);
+        }
+        else
+        {
+            serialButton.gameObject.SetActive(false);
+        }
+    }
+
+    void ItemListButtonClick()
+    {
+        homeMain.EndHome(GameScene.item_list);
+    }
+
+    void CodeIssueButtonClick()
+    {
+        homeMain.EndHome(GameScene.code_issue);
+    }
+
+    void SerialButtonClick()
+    {
+        homeMain.EndHome(GameScene.serial);
+    }
+
+    void ManagerButtonClick()
+    {
+        homeMain.EndHome(GameScene.manager);
+    }
+}

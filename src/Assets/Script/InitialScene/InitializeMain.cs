@@ -1,0 +1,105 @@
+using UnityEngine;
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using LitJson;
+using Brinotor;
+
+/// <summary>
+/// 初期化シーン(サーバ時間、マスターデータ、ユーザーデータを取得してから開始シーンへ)
+/// </summary>
+public class InitializeMain : MonoBehaviour {
+
+	private static bool initialized;
+
+	// 取得したマスター・バンドルの更新時間(通信ヘッダに載せる)
+	public static int mstTime;
+	public static int abTime;
+
+	public UILabel messageLabel;
+
+	private bool isSendHttp;
+	private bool isSucceed;
+
+	/// <summary>
+	/// 初期化(データ取得)済みか
+	/// </summary>
+	public static bool Initialize()
+	{
+		return initialized;
+	}
+
+	IEnumerator Start()
+	{
+		// サーバ時間
+		isSendHttp = true;
+		KotodamaDataManager.updateNowTime(() => { isSendHttp = false; });
+		yield return StartCoroutine(WaitHttp());
+		isSucceed = SingletonMonoBehaviour<KotodamaHttpServer>.instance.errNo == 0;
+		if (!isSucceed) {
+			yield break;
+		}
+
+		// マスターデータ
+		isSendHttp = true;
+		KotodamaHttpAccessor.data_GetMstData(new Dictionary<string, string>(), onFinishGetMstData);
+		yield return StartCoroutine(WaitHttp());
+		if (!isSucceed) {
+			yield break;
+		}
+
+		bool registered = KotodamaFileManager.fileExists("data", "registerdiddata");
+		if (registered) {
+			// ユーザーデータ
+			isSendHttp = true;
+			KotodamaDataManager.InitForce(onFinishGetUserData);
+			yield return StartCoroutine(WaitHttp());
+			if (!isSucceed) {
+				yield break;
+			}
+		}
+
+		initialized = true;
+		Application.LoadLevel(KotodamaCommon.GameSceneName(registered ? GameScene.home : GameScene.create_user));
+	}
+
+	private IEnumerator WaitHttp()
+	{
+		messageLabel.text = string.Empty;
+		while (isSendHttp) {
+			yield return 0;
+		}
+		if (SingletonMonoBehaviour<KotodamaHttpServer>.instance.errNo != 0) {
+			messageLabel.text = "通信エラー(" + SingletonMonoBehaviour<KotodamaHttpServer>.instance.errNo + ")";
+		}
+	}
+
+	private int onFinishGetMstData(HttpRecvData_data_GetMstData recvData)
+	{
+		isSendHttp = false;
+		isSucceed = recvData.r == HttpRecvDataBase.RCode.Succeed;
+		if (!isSucceed) {
+			return 0;
+		}
+
+		// テーブル毎に保存(KotodamaDataManager.getMstが読む)
+		foreach (MstRecordSet mst in recvData.mstList) {
+			Type type = Type.GetType(mst.name);
+			typeof(InitializeMain).GetMethod("SaveMst").MakeGenericMethod(type).Invoke(null, new object[] { mst.recordSet });
+		}
+		mstTime = recvData.mstTime;
+		return 0;
+	}
+
+	public static void SaveMst<T>(string recordSet)
+	{
+		KotodamaFileManager.writeEncFile(JsonMapper.ToObject<List<T>>(recordSet), "data", typeof(T).ToString());
+	}
+
+	private int onFinishGetUserData(HttpRecvData_data_GetUserData recvData)
+	{
+		isSendHttp = false;
+		isSucceed = recvData.r == HttpRecvDataBase.RCode.Succeed;
+		return 0;
+	}
+}

@@ -1,0 +1,38 @@
+using UnityEngine;
+using Brinotor;
+
+/// <summary>
+/// ルーム なかよし度(Relaship)のレベルとゲージ
+/// </summary>
+public class RoomRelashipGauge : MonoBehaviour
+{
+    public UISprite relashipGaugeSprite;
+    public UiLabelTextId relashipLabel;
+    public GameObject relashipMaxIcon;
+
+    private void Start()
+    {
+        UpdateParam();
+    }
+
+    /// <summary>
+    /// 今のキャラのなかよし度で表示を更新
+    /// </summary>
+    public void UpdateParam()
+    {
+        Seiyu seiyu = KotodamaCommon.myStatus.GetSeiyu();
+
+        relashipLabel.LabelReplaceP1ReWrite((int)seiyu.relashipLv);
+
+        if (seiyu.relashipMaxLv == seiyu.relashipLv)
+        {
+            relashipGaugeSprite.fillAmount = 1f;
+        }
+        else
+        {
+            relashipGaugeSprite.fillAmount = (float)seiyu.nowRelashipExp / (float)seiyu.nextRelashipExp;
+        }
+
+        relashipMaxIcon.SetActive(seiyu.IsRelashipLvMax);
+    }
+}

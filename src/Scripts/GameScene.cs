@@ -1,0 +1,36 @@
+/// <summary>
+/// シーン名(並び順がビルド番号1からのシーン順)
+/// </summary>
+public enum GameScene
+{
+	initialize,
+	title,
+	create_user,
+	first_download,
+	home,
+	loginbonus,
+	story,
+	adv,
+	oshigoto,
+	minigame_title,
+	audition,
+	battle_title,
+	battle2,
+	league,
+	room,
+	card_general,
+	card_model,
+	gacha,
+	shop,
+	report,
+	friend,
+	manager,
+	koetta,
+	serial,
+	code_issue,
+	create_character,
+	item_list,
+	infomation,
+	create_user_v2,
+	create_character_v2,
+}

@@ -1,0 +1,7 @@
+/// <summary>
+/// 通信で使うNetworkViewの割り当て一覧
+/// </summary>
+public enum NetworkViewIdList
+{
+	BattleMain,		// バトル
+}

@@ -1,0 +1,215 @@
+// The host's part of a Unity player: starts the game server stand-in, points the game at it, registers
+// the build list (scene 0, then one builder per GameScene name), loads scene 0, runs frames and carries
+// out the typed commands that stand for a person's touches.
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Text;
+using UnityEngine;
+
+namespace Player {
+
+	public class KotodamaPlayer : IDisposable {
+		/// <summary>Frames run after a touch or an input, so that its effects show.</summary>
+		public const int FramesPerCommand = 60;
+
+		/// <summary>Frames run at the start.</summary>
+		public const int FramesAtStart = 150;
+
+		// each scene's controller object, with the components that the controller finds beside it,
+		// and a GameMain as each game scene holds one
+		static readonly Dictionary<string, string> controllers = new Dictionary<string, string> {
+			{ "zero", "SceneZero" },
+			{ "initialize", "InitializeMain" },
+			{ "create_user", "CreateUserMain" },
+			{ "first_download", "FirstDownloadMain" },
+			{ "home", "HomeMain" },
+			{ "loginbonus", "LoginbonusMain" },
+			{ "story", "StoryMain" },
+			{ "adv", "AdvMain" },
+			{ "oshigoto", "WorkMain" },
+			{ "audition", "AuditionMain" },
+			{ "battle_title", "BattleTitleMain" },
+			{ "battle2", "Btl2Main" },
+			{ "league", "LeagueMain LeagueGameObject LeagueTop LeagueMatchList LeagueMatchCheck LeagueDeckDress LeaguePrize LeagueRanking AuditionProgress" },
+			{ "room", "RoomMain" },
+			{ "card_general", "CardGeneralMain" },
+			{ "card_model", "CardModelMain" },
+			{ "gacha", "GachaMain" },
+			{ "shop", "ShopMain" },
+			{ "report", "ReportMain ReportGameObject ReportProgress" },
+			{ "friend", "FriendMain" },
+			{ "manager", "ManagerMain" },
+			{ "koetta", "KoettaMain" },
+			{ "serial", "SerialMain" },
+			{ "code_issue", "CodeIssueMain" },
+			{ "create_character", "CreateCharacterMain" },
+		};
+
+		// the kind of asset in each of the game's resource folders (KotodamaCommon's file names); other names are prefabs
+		static readonly Dictionary<string, Type> assetFolders = new Dictionary<string, Type> {
+			{ "SE/", typeof(AudioClip) }, { "SELoop/", typeof(AudioClip) }, { "BGM/", typeof(AudioClip) },
+			{ "Env/", typeof(AudioClip) }, { "Voice/", typeof(AudioClip) }, { "Motion/", typeof(RuntimeAnimatorController) },
+			{ "BGMaterial/", typeof(Material) }, { "CardImg/", typeof(Texture2D) }, { "CardImgLsize/", typeof(Texture2D) },
+			{ "IconTexture/", typeof(Texture2D) }, { "GachaImg/", typeof(Texture2D) }, { "BoxGachaImg/", typeof(Texture2D) },
+			{ "BGThumbnail/", typeof(Texture2D) }, { "Scenario/", typeof(TextAsset) }, { "BGMList/", typeof(TextAsset) },
+		};
+
+		static Type AssetType(string path) {
+			foreach (KeyValuePair<string, Type> folder in assetFolders) {
+				if (path.StartsWith(folder.Key) || path.Contains("/" + folder.Key)) return folder.Value;
+			}
+			return null;
+		}
+
+		// scenes that run before the game's data and registration exist hold no GameMain (its Awake would send them back)
+		static readonly string[] withoutGameMain = { "zero", "initialize", "create_user" };
+
+		public readonly GameServer.Server server;
+
+		/// <summary>Starts the server stand-in and the game with its files in dataDir.</summary>
+		public KotodamaPlayer(string dataDir) {
+			Directory.CreateDirectory(dataDir);
+			PlayerLoop.Reset();
+			Application.persistentDataPath = Path.GetFullPath(dataDir);
+			Application.dataPath = SourceFolder();
+			Resources.placeholderType = AssetType;
+			server = new GameServer.Server(Path.Combine(Application.persistentDataPath, "server.json"));
+
+			// the game's server setting points at the stand-in on this machine
+			string unused = KotodamaSetting.domain;
+			KotodamaSetting.domain = server.Host;
+			KotodamaSetting.abDomain = server.Host;
+
+			RegisterScenes();
+			Application.LoadLevel(0);
+			Frames(FramesAtStart);
+		}
+
+		public static void RegisterScenes() {
+			PlayerLoop.RegisterScene("zero", () => Build("zero"));
+			foreach (string name in Enum.GetNames(typeof(GameScene))) {
+				PlayerLoop.RegisterScene(name, () => Build(name));
+			}
+		}
+
+		static void Build(string scene) {
+			if (!withoutGameMain.Contains(scene)) AddRoot(typeof(GameMain));
+			if (controllers.TryGetValue(scene, out string names)) {
+				GameObject root = null;
+				foreach (string name in names.Split(' ')) {
+					Type type = typeof(GameMain).Assembly.GetType(name);
+					if (type == null) continue;
+					if (root == null) root = new GameObject(name);
+					if (root.GetComponent(type) == null) PlayerLoop.AddSceneComponent(root, type);
+				}
+			}
+		}
+
+		static void AddRoot(Type type) {
+			PlayerLoop.AddSceneComponent(new GameObject(type.Name), type);
+		}
+
+		static string SourceFolder() {
+			for (DirectoryInfo d = new DirectoryInfo(AppContext.BaseDirectory); d != null; d = d.Parent) {
+				if (File.Exists(Path.Combine(d.FullName, "src", "Kotodama.csproj"))) return Path.Combine(d.FullName, "src");
+			}
+			return Environment.CurrentDirectory;
+		}
+
+		public void Dispose() {
+			server.Dispose();
+		}
+
+		public void Frames(int n) {
+			for (int i = 0; i < n && !PlayerLoop.quitRequested; i++) PlayerLoop.Frame();
+		}
+
+		public string Scene { get { return Application.loadedLevelName; } }
+
+		/// <summary>The first active object of that name, or of that path of names split by '/'.</summary>
+		public GameObject Find(string path) {
+			string[] names = path.Split('/');
+			foreach (GameObject go in PlayerLoop.Objects()) {
+				if (go.name != names[0] || !go.activeInHierarchy) continue;
+				GameObject found = Descend(go, names, 1);
+				if (found != null) return found;
+			}
+			return null;
+		}
+
+		static GameObject Descend(GameObject go, string[] names, int i) {
+			if (i == names.Length) return go;
+			foreach (Transform child in go.transform) {
+				if (!child.gameObject.activeInHierarchy) continue;
+				GameObject found = child.gameObject.name == names[i] ? Descend(child.gameObject, names, i + 1) : Descend(child.gameObject, names, i);
+				if (found != null) return found;
+			}
+			return null;
+		}
+
+		/// <summary>Carries out one typed command and returns what it prints.</summary>
+		public string Execute(string line) {
+			string[] parts = line.Trim().Split(new[] { ' ' }, 3, StringSplitOptions.RemoveEmptyEntries);
+			if (parts.Length == 0) return "";
+			GameObject go = parts.Length > 1 && parts[0] != "frames" ? Find(parts[1]) : null;
+			switch (parts[0]) {
+			case "frames":
+				Frames(parts.Length > 1 ? int.Parse(parts[1]) : 1);
+				return "";
+			case "scene":
+				return Scene;
+			case "quit":
+				PlayerLoop.quitRequested = true;
+				return "";
+			case "tap":
+				if (go == null) return "no active object " + parts[1];
+				UIButton button = go.GetComponents<UIButton>().FirstOrDefault();
+				if (button != null && !button.isEnabled) return parts[1] + " is disabled";
+				UICamera.Notify(go, "OnPress", true);
+				UICamera.Notify(go, "OnPress", false);
+				UICamera.Notify(go, "OnClick", null);
+				Frames(FramesPerCommand);
+				return "";
+			case "input":
+				UIInput input = go != null ? go.GetComponents<UIInput>().FirstOrDefault() : null;
+				if (input == null) return "no active input " + (parts.Length > 1 ? parts[1] : "");
+				input.value = parts.Length > 2 ? parts[2] : "";
+				input.Submit();
+				Frames(FramesPerCommand);
+				return "";
+			case "select":
+				if (go == null) return "no active object " + parts[1];
+				string value = parts.Length > 2 ? parts[2] : "";
+				UISlider slider = go.GetComponents<UISlider>().FirstOrDefault();
+				UIPopupList popup = go.GetComponents<UIPopupList>().FirstOrDefault();
+				UIScrollablePopupList scrollable = go.GetComponents<UIScrollablePopupList>().FirstOrDefault();
+				if (slider != null) slider.value = float.Parse(value, System.Globalization.CultureInfo.InvariantCulture);
+				else if (popup != null) popup.value = value;
+				else if (scrollable != null) scrollable.value = value;
+				else return "no slider or popup list " + parts[1];
+				Frames(FramesPerCommand);
+				return "";
+			case "show":
+				if (go == null) return "no active object " + (parts.Length > 1 ? parts[1] : "");
+				return Show(go);
+			default:
+				return "commands: tap <name>, input <name> <text>, select <name> <value>, frames <n>, scene, show <name>, quit";
+			}
+		}
+
+		/// <summary>A label's text, or the object's active children with the texts of their labels.</summary>
+		public static string Show(GameObject go) {
+			UILabel label = go.GetComponents<UILabel>().FirstOrDefault();
+			if (label != null) return label.text;
+			StringBuilder sb = new StringBuilder();
+			foreach (Transform child in go.transform) {
+				if (!child.gameObject.activeInHierarchy) continue;
+				string[] texts = child.gameObject.GetComponentsInChildren<UILabel>().Select(l => l.text).Where(t => !string.IsNullOrEmpty(t)).ToArray();
+				sb.AppendLine(texts.Length == 0 ? child.gameObject.name : child.gameObject.name + ": " + string.Join(" / ", texts));
+			}
+			return sb.ToString().TrimEnd();
+		}
+	}
+}

@@ -1,0 +1,361 @@
+// Stand-in for part of the Unity engine: the built-in components that the game adds and reads
+// (Animator, audio, Camera, Light, renderers, colliders, NetworkView, GUILayer). They keep the
+// values set on them; nothing is drawn, played or simulated.
+//
+// The Animator has no controller asset to read, so it keeps a small state machine of its own:
+// each layer rests in the state "Base Layer.Wait" (tag "Wait"); a trigger, or a parameter whose
+// value changes, plays on the base layer a state named and tagged after that parameter, for
+// ClipLength seconds of animator time (game time times speed); once that state has been seen
+// and has run its length, the layer is back in Wait. normalizedTime grows with that time, so code
+// that waits for a state to end, or for the Wait state, goes on. States tagged otherwise (the
+// controller's own "Count", "Close"...) never come.
+using System;
+using System.Collections.Generic;
+using System.Text;
+
+namespace UnityEngine {
+
+	public enum AnimatorCullingMode {
+		AlwaysAnimate = 0,
+		CullUpdateTransforms = 1,
+		CullCompletely = 2
+	}
+
+	public class RuntimeAnimatorController : Object {
+	}
+
+	public struct AnimatorStateInfo {
+		internal int pathHash;
+		internal int tag;
+		internal float time;
+		internal float clipLength;
+
+		public int fullPathHash { get { return pathHash; } }
+
+		public int tagHash { get { return tag; } }
+
+		public float normalizedTime { get { return time; } }
+
+		public float length { get { return clipLength; } }
+	}
+
+	public class Animator : Behaviour {
+		// how long every state's clip lasts, in seconds of animator time
+		internal const float ClipLength = 1f;
+
+		class Layer {
+			public int pathHash;
+			public int tagHash;
+			public bool waiting;
+			public float enteredAt;
+			public bool seen;
+		}
+
+		// the state lives in one object, so that a copy made by Instantiate sees it is not its own
+		class State {
+			public Animator owner;
+			public Dictionary<int, bool> bools = new Dictionary<int, bool>();
+			public Dictionary<int, int> ints = new Dictionary<int, int>();
+			public Dictionary<int, float> floats = new Dictionary<int, float>();
+			public Dictionary<int, float> weights = new Dictionary<int, float>();
+			public readonly List<Layer> layers = new List<Layer>();
+			public float clock;
+			public float clockAt;
+		}
+
+		State state;
+		float speedValue = 1f;
+		RuntimeAnimatorController controller;
+
+		public bool applyRootMotion { get; set; }
+
+		public AnimatorCullingMode cullingMode { get; set; } = AnimatorCullingMode.AlwaysAnimate;
+
+		// Unity's hash: the CRC-32 of the name
+		public static int StringToHash(string name) {
+			uint crc = 0xFFFFFFFF;
+			foreach (byte b in Encoding.UTF8.GetBytes(name)) {
+				crc ^= b;
+				for (int k = 0; k < 8; k++) crc = (crc & 1) != 0 ? (crc >> 1) ^ 0xEDB88320 : crc >> 1;
+			}
+			return (int)~crc;
+		}
+
+		State S {
+			get {
+				if (state == null || !ReferenceEquals(state.owner, this)) {
+					State s = new State { owner = this, clockAt = Time.time };
+					if (state != null) {
+						s.bools = new Dictionary<int, bool>(state.bools);
+						s.ints = new Dictionary<int, int>(state.ints);
+						s.floats = new Dictionary<int, float>(state.floats);
+						s.weights = new Dictionary<int, float>(state.weights);
+					}
+					state = s;
+				}
+				return state;
+			}
+		}
+
+		// animator time: game time scaled by speed
+		float Clock() {
+			State s = S;
+			s.clock += (Time.time - s.clockAt) * speedValue;
+			s.clockAt = Time.time;
+			return s.clock;
+		}
+
+		Layer LayerAt(int index) {
+			State s = S;
+			while (s.layers.Count <= index) {
+				Layer l = new Layer();
+				s.layers.Add(l);
+				Enter(l, s.layers.Count - 1, null, s.clock);
+			}
+			return s.layers[index];
+		}
+
+		static void Enter(Layer l, int index, string stateName, float now) {
+			l.waiting = stateName == null;
+			if (l.waiting) stateName = "Wait";
+			l.pathHash = StringToHash((index == 0 ? "Base Layer" : "Layer " + index) + "." + stateName);
+			l.tagHash = StringToHash(stateName);
+			l.enteredAt = now;
+			l.seen = false;
+		}
+
+		void Play(string stateName) {
+			float now = Clock();
+			Enter(LayerAt(0), 0, stateName, now);
+		}
+
+		public int layerCount { get { return 1; } }
+
+		public float speed {
+			get { return speedValue; }
+			set {
+				Clock();
+				speedValue = value;
+			}
+		}
+
+		public RuntimeAnimatorController runtimeAnimatorController {
+			get { return controller; }
+			set {
+				if (ReferenceEquals(controller, value)) return;
+				controller = value;
+				// a new controller starts over: its first motion plays, then it waits
+				S.bools.Clear();
+				S.ints.Clear();
+				S.floats.Clear();
+				if (value == null) Enter(LayerAt(0), 0, null, Clock());
+				else Play(value.name);
+			}
+		}
+
+		public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex) {
+			float now = Clock();
+			Layer l = LayerAt(layerIndex);
+			// a played state that has been looked at once and has run its length gives way to Wait
+			if (!l.waiting && l.seen && now - l.enteredAt >= ClipLength) Enter(l, layerIndex, null, l.enteredAt + ClipLength);
+			l.seen = true;
+			return new AnimatorStateInfo { pathHash = l.pathHash, tag = l.tagHash, time = (now - l.enteredAt) / ClipLength, clipLength = ClipLength };
+		}
+
+		public void SetLayerWeight(int layerIndex, float weight) { S.weights[layerIndex] = weight; }
+
+		public void SetTrigger(string name) { Play(name); }
+
+		public void SetBool(string name, bool value) {
+			int id = StringToHash(name);
+			S.bools.TryGetValue(id, out bool old);
+			S.bools[id] = value;
+			if (old != value) Play(name);
+		}
+
+		public bool GetBool(string name) {
+			S.bools.TryGetValue(StringToHash(name), out bool value);
+			return value;
+		}
+
+		public void SetInteger(string name, int value) {
+			int id = StringToHash(name);
+			S.ints.TryGetValue(id, out int old);
+			S.ints[id] = value;
+			if (old != value) Play(name);
+		}
+
+		public int GetInteger(string name) {
+			S.ints.TryGetValue(StringToHash(name), out int value);
+			return value;
+		}
+
+		public void SetFloat(string name, float value) {
+			int id = StringToHash(name);
+			S.floats.TryGetValue(id, out float old);
+			S.floats[id] = value;
+			if (old != value) Play(name);
+		}
+
+		public float GetFloat(string name) {
+			S.floats.TryGetValue(StringToHash(name), out float value);
+			return value;
+		}
+	}
+
+	public class AudioClip : Object {
+		internal float clipLength = 1f;
+
+		internal AudioClip() {}
+
+		/// <summary>Seconds; a clip here is silence, one second long unless made otherwise.</summary>
+		public float length { get { return clipLength; } }
+	}
+
+	public class AudioSource : Behaviour {
+		public AudioClip clip { get; set; }
+
+		public float volume { get; set; } = 1f;
+
+		public bool loop { get; set; }
+
+		public void Play() {}
+
+		public void PlayOneShot(AudioClip clip) {}
+
+		public void PlayScheduled(double time) {}
+
+		public void Pause() {}
+
+		public void Stop() {}
+	}
+
+	public class AudioListener : Behaviour {
+	}
+
+	public static class AudioSettings {
+		/// <summary>The audio clock, in seconds: here the game time.</summary>
+		public static double dspTime { get { return Time.time; } }
+	}
+
+	public enum CameraClearFlags {
+		Skybox = 1,
+		SolidColor = 2,
+		Depth = 3,
+		Nothing = 4
+	}
+
+	public class Camera : Behaviour {
+		public float depth { get; set; }
+
+		public int cullingMask { get; set; } = -1;
+
+		public CameraClearFlags clearFlags { get; set; } = CameraClearFlags.Skybox;
+
+		public Color backgroundColor { get; set; } = new Color(0.192f, 0.302f, 0.475f, 0f);
+
+		public bool orthographic { get; set; }
+
+		public float orthographicSize { get; set; } = 5f;
+
+		public float fieldOfView { get; set; } = 60f;
+
+		public float nearClipPlane { get; set; } = 0.3f;
+
+		public float farClipPlane { get; set; } = 1000f;
+
+		// screen pixels (origin bottom left) and a distance from the camera, to world space
+		public Vector3 ScreenToWorldPoint(Vector3 position) {
+			float aspect = (float)Screen.width / Screen.height;
+			float halfHeight = orthographic ? orthographicSize : (float)Math.Tan(fieldOfView * Mathf.Deg2Rad / 2f) * position.z;
+			Vector3 local = new Vector3(
+				(position.x / Screen.width * 2f - 1f) * halfHeight * aspect,
+				(position.y / Screen.height * 2f - 1f) * halfHeight,
+				position.z);
+			return transform.position + transform.rotation * local;
+		}
+
+		public Ray ScreenPointToRay(Vector3 position) {
+			Vector3 near = ScreenToWorldPoint(new Vector3(position.x, position.y, nearClipPlane));
+			Vector3 far = ScreenToWorldPoint(new Vector3(position.x, position.y, nearClipPlane + 1f));
+			return new Ray(near, far - near);
+		}
+	}
+
+	public class Light : Behaviour {
+		public float intensity { get; set; } = 1f;
+	}
+
+	public class Renderer : Component {
+		Material[] shared = new Material[0];
+
+		public bool enabled { get; set; } = true;
+
+		// missing art: a renderer without a material is given a blank one
+		void EnsureMaterial() {
+			if (shared.Length == 0) shared = new Material[1];
+			if (ReferenceEquals(shared[0], null)) shared[0] = new Material();
+		}
+
+		public Material material {
+			get {
+				EnsureMaterial();
+				return shared[0];
+			}
+			set {
+				if (shared.Length == 0) shared = new Material[1];
+				shared[0] = value;
+			}
+		}
+
+		public Material[] materials {
+			get {
+				EnsureMaterial();
+				return (Material[])shared.Clone();
+			}
+		}
+	}
+
+	public class MeshRenderer : Renderer {
+	}
+
+	public class SkinnedMeshRenderer : Renderer {
+		public Transform[] bones { get; set; } = new Transform[0];
+	}
+
+	public class SpriteRenderer : Renderer {
+	}
+
+	public class Collider : Component {
+		public bool enabled { get; set; } = true;
+	}
+
+	public class BoxCollider : Collider {
+		public Vector3 size { get; set; } = Vector3.one;
+	}
+
+	public class SphereCollider : Collider {
+		public float radius { get; set; } = 0.5f;
+	}
+
+	public enum NetworkStateSynchronization {
+		Off = 0,
+		ReliableDeltaCompressed = 1,
+		Unreliable = 2
+	}
+
+	public struct NetworkViewID {
+	}
+
+	public class NetworkView : Behaviour {
+		public NetworkViewID viewID { get; set; }
+
+		public NetworkStateSynchronization stateSynchronization { get; set; } = NetworkStateSynchronization.ReliableDeltaCompressed;
+
+		// no network: every view is this player's own
+		public bool isMine { get { return true; } }
+	}
+
+	public class GUILayer : Behaviour {
+	}
+}

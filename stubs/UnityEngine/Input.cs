@@ -1,0 +1,146 @@
+// Stand-in for part of the Unity engine: input and the device (Input, Touch, KeyCode, Screen,
+// SystemInfo, Event, GUI), and physics queries (Physics, Ray, RaycastHit, LayerMask). There is no
+// touch screen, keyboard or physics world here: the Player drives the game through NGUI, so no key
+// is down, no finger touches and no ray hits anything.
+using System;
+using System.Runtime.InteropServices;
+using System.Security.Cryptography;
+using System.Text;
+
+namespace UnityEngine {
+
+	public enum KeyCode {
+		None = 0,
+		Escape = 27,
+		P = 112
+	}
+
+	public enum TouchPhase {
+		Began = 0,
+		Moved = 1,
+		Stationary = 2,
+		Ended = 3,
+		Canceled = 4
+	}
+
+	public struct Touch {
+		public int fingerId { get; set; }
+
+		public Vector2 position { get; set; }
+
+		public TouchPhase phase { get; set; }
+	}
+
+	public static class Input {
+		public static Touch[] touches { get { return new Touch[0]; } }
+
+		public static int touchCount { get { return 0; } }
+
+		public static Vector3 mousePosition { get { return Vector3.zero; } }
+
+		public static bool GetKey(KeyCode key) { return false; }
+
+		public static bool GetKey(string name) { return false; }
+
+		public static bool GetKeyDown(KeyCode key) { return false; }
+
+		public static bool GetMouseButton(int button) { return false; }
+
+		public static bool GetMouseButtonDown(int button) { return false; }
+
+		public static bool GetMouseButtonUp(int button) { return false; }
+	}
+
+	public static class Screen {
+		/// <summary>A portrait phone screen, in pixels.</summary>
+		public static int width { get { return 640; } }
+
+		public static int height { get { return 1136; } }
+
+		public static int sleepTimeout { get; set; } = SleepTimeout.SystemSetting;
+	}
+
+	public static class SleepTimeout {
+		public const int NeverSleep = -1;
+		public const int SystemSetting = -2;
+	}
+
+	// the host machine, as plain strings
+	public static class SystemInfo {
+		public static string operatingSystem { get { return RuntimeInformation.OSDescription; } }
+
+		public static string deviceModel { get { return RuntimeInformation.OSArchitecture + " " + Environment.OSVersion.Platform; } }
+
+		public static string deviceName { get { return Environment.MachineName; } }
+
+		// the same on every run on this machine
+		public static string deviceUniqueIdentifier {
+			get { return Convert.ToHexString(SHA1.HashData(Encoding.UTF8.GetBytes(Environment.MachineName + "/" + Environment.UserName))).ToLowerInvariant(); }
+		}
+
+		public static string graphicsDeviceName { get { return "Null Device"; } }
+
+		public static string graphicsDeviceVendor { get { return "None"; } }
+
+		public static int graphicsMemorySize { get { return 0; } }
+
+		public static string processorType { get { return RuntimeInformation.ProcessArchitecture + " x" + Environment.ProcessorCount; } }
+
+		/// <summary>In megabytes.</summary>
+		public static int systemMemorySize { get { return (int)(GC.GetGCMemoryInfo().TotalAvailableMemoryBytes / (1024 * 1024)); } }
+	}
+
+	public enum EventType {
+		MouseDown = 0,
+		MouseUp = 1,
+		Ignore = 11
+	}
+
+	public sealed class Event {
+		static readonly Event none = new Event { type = EventType.Ignore };
+
+		public EventType type { get; private set; }
+
+		/// <summary>No GUI events come: the current one is always to be ignored.</summary>
+		public static Event current { get { return none; } }
+	}
+
+	public static class GUI {
+		public static string TextArea(Rect position, string text) { return text; }
+	}
+
+	public struct Ray {
+		public Vector3 origin { get; set; }
+
+		public Vector3 direction { get; set; }
+
+		public Ray(Vector3 origin, Vector3 direction) {
+			this.origin = origin;
+			this.direction = direction.normalized;
+		}
+	}
+
+	public struct RaycastHit {
+		public Collider collider { get; set; }
+
+		public Vector3 normal { get; set; }
+	}
+
+	public static class Physics {
+		// no physics world: nothing is hit
+		public static bool Raycast(Ray ray, out RaycastHit hitInfo) {
+			hitInfo = new RaycastHit();
+			return false;
+		}
+	}
+
+	public struct LayerMask {
+		// Unity's built-in layers and the project's own (UserModel: the user's 3D model)
+		static readonly string[] names = { "Default", "TransparentFX", "Ignore Raycast", "", "Water", "UI", "", "", "UserModel" };
+
+		public static int NameToLayer(string layerName) {
+			if (string.IsNullOrEmpty(layerName)) return -1;
+			return Array.IndexOf(names, layerName);
+		}
+	}
+}

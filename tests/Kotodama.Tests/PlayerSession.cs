@@ -1,0 +1,67 @@
+using System;
+using System.Diagnostics;
+using System.IO;
+using System.Text;
+
+namespace Kotodama.Tests {
+
+	/// <summary>The Player program in a process of its own (the game keeps static state), driven by typed commands.</summary>
+	public sealed class PlayerSession : IDisposable {
+		readonly Process process;
+		public readonly string dataDir;
+
+		public PlayerSession(string dataDir = null) {
+			this.dataDir = dataDir ?? Path.Combine(Path.GetTempPath(), "kotodama-test-" + Guid.NewGuid().ToString("N"));
+			ProcessStartInfo info = new ProcessStartInfo("dotnet", "\"" + Path.Combine(AppContext.BaseDirectory, "Player.dll") + "\" \"" + this.dataDir + "\"") {
+				RedirectStandardInput = true,
+				RedirectStandardOutput = true,
+				RedirectStandardError = true,
+				UseShellExecute = false,
+				StandardOutputEncoding = Encoding.UTF8,
+			};
+			process = Process.Start(info);
+			process.ErrorDataReceived += (s, e) => { if (e.Data != null) lock (errors) errors.AppendLine(e.Data); };
+			process.BeginErrorReadLine();
+			Started = ReadToPrompt();
+		}
+
+		/// <summary>What the Player printed before its first prompt.</summary>
+		public string Started { get; private set; }
+
+		readonly StringBuilder errors = new StringBuilder();
+
+		/// <summary>What the game wrote to stderr (exceptions of its messages, errors it logs).</summary>
+		public string Errors { get { lock (errors) return errors.ToString(); } }
+
+		/// <summary>Types one command and returns what the Player printed for it.</summary>
+		public string Send(string command) {
+			process.StandardInput.WriteLine(command);
+			process.StandardInput.Flush();
+			return ReadToPrompt();
+		}
+
+		string ReadToPrompt() {
+			StringBuilder sb = new StringBuilder();
+			while (true) {
+				int c = process.StandardOutput.Read();
+				if (c < 0) break;
+				sb.Append((char)c);
+				if (sb.Length >= 2 && sb[sb.Length - 2] == '>' && sb[sb.Length - 1] == ' ' && (sb.Length == 2 || sb[sb.Length - 3] == '\n')) {
+					sb.Length -= 2;
+					break;
+				}
+			}
+			return sb.ToString().TrimEnd();
+		}
+
+		public void Dispose() {
+			try {
+				process.StandardInput.WriteLine("quit");
+				process.StandardInput.Close();
+				if (!process.WaitForExit(10000)) process.Kill();
+			} catch (Exception) {
+			}
+			process.Dispose();
+		}
+	}
+}
