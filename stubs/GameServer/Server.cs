@@ -11,6 +11,7 @@ using System.Reflection;
 using System.Text;
 using System.Threading;
 using Newtonsoft.Json;
+using Newtonsoft.Json.Linq;
 using Newtonsoft.Json.Serialization;
 
 namespace GameServer {
@@ -38,8 +39,12 @@ namespace GameServer {
 		/// <summary>Starts on a free port of 127.0.0.1; the state lives in stateFile (none: memory only).</summary>
 		public Server(string stateFile) {
 			this.stateFile = stateFile;
-			foreach (string file in Directory.GetFiles(Path.Combine(AppContext.BaseDirectory, "data"), "*.json")) {
-				masters[Path.GetFileNameWithoutExtension(file)] = File.ReadAllText(file);
+			// a table's rows may stand in several files (data/m_Xxx.json, data/<area>/m_Xxx.json); m_Text is one row of text lines
+			foreach (IGrouping<string, string> table in Directory.GetFiles(Path.Combine(AppContext.BaseDirectory, "data"), "*.json", SearchOption.AllDirectories)
+				.OrderBy(f => f, StringComparer.Ordinal).GroupBy(f => Path.GetFileNameWithoutExtension(f))) {
+				JArray rows = new JArray(table.SelectMany(f => JArray.Parse(File.ReadAllText(f))));
+				if (table.Key == "m_Text") rows = new JArray(new JObject(new JProperty("text", new JArray(rows.SelectMany(r => r["text"])))));
+				masters[table.Key] = rows.ToString(Formatting.None);
 			}
 			state = stateFile != null && File.Exists(stateFile)
 				? JsonConvert.DeserializeObject<State>(File.ReadAllText(stateFile), json)
@@ -159,5 +164,8 @@ namespace GameServer {
 	public class State {
 		public Dictionary<int, UserDataSet> users = new Dictionary<int, UserDataSet>();
 		public int nextUserId = 1;
+		/// <summary>Each user's reports and presents (the client fetches them with report_List).</summary>
+		public Dictionary<int, List<u_Prize>> prizes = new Dictionary<int, List<u_Prize>>();
+		public int nextPrizeId = 1;
 	}
 }

@@ -24,7 +24,7 @@ namespace Player {
 			{ "initialize", "InitializeMain" },
 			{ "create_user", "CreateUserMain" },
 			{ "first_download", "FirstDownloadMain" },
-			{ "home", "HomeMain" },
+			{ "home", "HomeMain HomeBanner" },
 			{ "loginbonus", "LoginbonusMain" },
 			{ "story", "StoryMain" },
 			{ "adv", "AdvMain" },
@@ -63,12 +63,19 @@ namespace Player {
 			return null;
 		}
 
+		// the names that the scenes give to objects whose code looks for their names (KotodamaModel: the model view
+		// is "Adv" and its characters "Chara01".."Chara04"), by component type or component type.field
+		static readonly Dictionary<string, string> sceneObjectNames = new Dictionary<string, string> {
+			{ "CardModelView", "Adv" }, { "CardModelView.chara01Obj", "Chara01" }, { "CardModelView.chara02Obj", "Chara02" },
+			{ "CardModelView.chara03Obj", "Chara03" }, { "CardModelView.chara04Obj", "Chara04" },
+		};
+
 		// scenes that run before the game's data and registration exist hold no GameMain (its Awake would send them back)
 		static readonly string[] withoutGameMain = { "zero", "initialize", "create_user" };
 
 		public readonly GameServer.Server server;
 
-		/// <summary>Starts the server stand-in and the game with its files in dataDir.</summary>
+		/// <summary>Starts the server stand-in and sets the game up with its files in dataDir; Start runs it.</summary>
 		public KotodamaPlayer(string dataDir) {
 			Directory.CreateDirectory(dataDir);
 			PlayerLoop.Reset();
@@ -83,6 +90,10 @@ namespace Player {
 			KotodamaSetting.abDomain = server.Host;
 
 			RegisterScenes();
+		}
+
+		/// <summary>Loads scene 0 and runs the first frames, as a phone starts the game.</summary>
+		public void Start() {
 			Application.LoadLevel(0);
 			Frames(FramesAtStart);
 		}
@@ -94,8 +105,15 @@ namespace Player {
 			}
 		}
 
+		// scenes with no class in the game's code: their only button, wired in the scene, goes home
+		static readonly string[] withoutController = { "title", "minigame_title", "item_list", "infomation", "create_user_v2", "create_character_v2" };
+
 		static void Build(string scene) {
 			if (!withoutGameMain.Contains(scene)) AddRoot(typeof(GameMain));
+			if (withoutController.Contains(scene)) {
+				UIButton home = new GameObject("homeButton").AddComponent<UIButton>();
+				EventDelegate.Add(home.onClick, () => SingletonMonoBehaviour<GameMain>.instance.CallScene(GameScene.home));
+			}
 			if (controllers.TryGetValue(scene, out string names)) {
 				GameObject root = null;
 				foreach (string name in names.Split(' ')) {
@@ -103,6 +121,16 @@ namespace Player {
 					if (type == null) continue;
 					if (root == null) root = new GameObject(name);
 					if (root.GetComponent(type) == null) PlayerLoop.AddSceneComponent(root, type);
+				}
+				if (root != null) {
+					foreach (Component c in root.GetComponentsInChildren<Component>(true)) {
+						foreach (KeyValuePair<string, string> n in sceneObjectNames) {
+							string[] key = n.Key.Split('.');
+							if (key[0] != c.GetType().Name) continue;
+							GameObject named = key.Length == 1 ? c.gameObject : c.GetType().GetField(key[1]).GetValue(c) as GameObject;
+							if (named != null) named.name = n.Value;
+						}
+					}
 				}
 			}
 		}

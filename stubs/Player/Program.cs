@@ -7,6 +7,7 @@ namespace Player {
 		public static int Main(string[] args) {
 			string dataDir = args.Length > 0 ? args[0] : "PlayerData";
 			using (KotodamaPlayer player = new KotodamaPlayer(dataDir)) {
+				player.Start();
 				Console.WriteLine("scene: " + player.Scene);
 				while (!UnityEngine.PlayerLoop.quitRequested) {
 					Console.Write("> ");

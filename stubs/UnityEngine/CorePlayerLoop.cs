@@ -162,15 +162,16 @@ namespace UnityEngine {
 			return typeof(Component).IsAssignableFrom(type) && !type.IsAbstract && type != typeof(Transform) && !type.ContainsGenericParameters;
 		}
 
+		// the new component is on the object before the ones it requires are added (and awoken), so that they find it
 		internal static Component AddComponent(GameObject go, Type type) {
-			foreach (RequireComponent req in type.GetCustomAttributes(typeof(RequireComponent), true)) {
-				foreach (Type t in new[] { req.m_Type0, req.m_Type1, req.m_Type2 }) {
-					if (t != null && t != type && go.GetComponents<Component>().All(c => !t.IsInstanceOfType(c)) && CanAdd(t)) AddComponent(go, t);
-				}
-			}
 			Component c = (Component)Activator.CreateInstance(type, true);
 			c.gameObject = go;
 			go.components.Add(c);
+			foreach (RequireComponent req in type.GetCustomAttributes(typeof(RequireComponent), true)) {
+				foreach (Type t in new[] { req.m_Type0, req.m_Type1, req.m_Type2 }) {
+					if (t != null && go.components.All(x => x.destroyed || !t.IsInstanceOfType(x)) && CanAdd(t)) AddComponent(go, t);
+				}
+			}
 			if (fillDepth >= 0) Fill(c);
 			if (c is MonoBehaviour mb) {
 				behaviours.Add(mb);

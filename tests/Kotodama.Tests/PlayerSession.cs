@@ -33,6 +33,29 @@ namespace Kotodama.Tests {
 		/// <summary>What the game wrote to stderr (exceptions of its messages, errors it logs).</summary>
 		public string Errors { get { lock (errors) return errors.ToString(); } }
 
+		/// <summary>A new player registered through create_user and first_download, on the home screen.</summary>
+		public static PlayerSession AtHome(string productionName = "Kotodama Pro", int chara = 1) {
+			PlayerSession player = new PlayerSession();
+			player.Register("Taro", productionName, chara);
+			return player;
+		}
+
+		/// <summary>The create_user steps as a person taps them (no invitation code), then first_download and the news, to home.</summary>
+		public void Register(string userName, string productionName, int chara) {
+			Send("input userNameInput " + userName);
+			Send("input officeNameInput " + productionName);
+			Send("tap step1Btn");
+			Send("tap step2Btn");
+			Send("tap step3Ch0" + chara + "Btn");
+			Send("tap step4Btn");
+			Send("tap step5Btn");
+			Send("frames 100");
+			Send("tap endBtn");
+			Send("frames 60");
+			if (Send("scene") == "infomation") Send("tap homeButton");
+			Send("frames 60");
+		}
+
 		/// <summary>Types one command and returns what the Player printed for it.</summary>
 		public string Send(string command) {
 			process.StandardInput.WriteLine(command);

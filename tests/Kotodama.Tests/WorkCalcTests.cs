@@ -2,6 +2,7 @@ using Xunit;
 
 namespace Kotodama.Tests {
 
+	[Collection("game in this process")]
 	public class WorkCalcTests {
 		static u_Work Work(int endFromNow, u_Work.State state = u_Work.State.Working) {
 			u_Work uw = new u_Work();

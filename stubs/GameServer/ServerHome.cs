@@ -1,0 +1,82 @@
+// Game server stand-in: home's regular call (login bonuses, report and friend counts) and changing character.
+using System;
+using System.Collections.Generic;
+using System.Linq;
+
+namespace GameServer {
+
+	public partial class Server {
+		/// <summary>The user's reports and presents.</summary>
+		protected List<u_Prize> Prizes(UserDataSet user) {
+			int id = user.u_user[0].id;
+			if (!state.prizes.ContainsKey(id)) state.prizes[id] = new List<u_Prize>();
+			return state.prizes[id];
+		}
+
+		/// <summary>Puts the prizes of a prize set into the user's present box.</summary>
+		protected void GivePrizeSet(UserDataSet user, int prizeSetNo, int prizeCauseId, int textId) {
+			foreach (m_PrizeSet ps in Mst<m_PrizeSet>().Where(p => p.no == prizeSetNo)) {
+				m_Prize mp = Mst<m_Prize>().FirstOrDefault(p => p.id == ps.prizeId);
+				if (mp == null) continue;
+				Prizes(user).Add(new u_Prize {
+					prizeExist = true, id = state.nextPrizeId++, cate = (int)u_Prize.Cate.Present, kind = mp.kind, prm1 = mp.prm1, prm2 = mp.prm2,
+					prizeCauseId = prizeCauseId, textId = textId, state = (int)u_Prize.State.Registerd, regTime = Now,
+				});
+			}
+		}
+
+		int Today(int time) {
+			DateTime t = DateTimeOffset.FromUnixTimeSeconds(time).LocalDateTime.Date;
+			return (int)new DateTimeOffset(t).ToUnixTimeSeconds();
+		}
+
+		HttpRecvData_home_Regular home_Regular(HttpSendData_home_Regular request) {
+			UserDataSet user = User(request);
+			HttpRecvData_home_Regular answer = new HttpRecvData_home_Regular();
+			answer.u_loginBonusArr = new List<u_LoginBonus>();
+			int regTime = user.u_user[0].regTime;
+			foreach (m_LoginBonus mb in Mst<m_LoginBonus>().Where(p => (p.fromTime <= Now && Now < p.toTime) && (p.regFromTime == p.regToTime || (p.regFromTime <= regTime && regTime < p.regToTime)))) {
+				u_LoginBonus ub = user.u_loginBonusArr.FirstOrDefault(p => p.loginBonusId == mb.id);
+				if (ub != null && ub.time >= Today(Now)) continue;
+				if (ub == null) user.u_loginBonusArr.Add(ub = new u_LoginBonus { loginBonusId = mb.id });
+				ub.time = Now;
+				ub.totalDay++;
+				int days = Mst<m_LoginBonusPrize>().Count(p => p.loginBonusId == mb.id);
+				m_LoginBonusPrize prize = Mst<m_LoginBonusPrize>().FirstOrDefault(p => p.loginBonusId == mb.id && p.day == (days == 0 ? 0 : (ub.totalDay - 1) % days + 1));
+				if (prize != null) GivePrizeSet(user, prize.prizeSetNo, 0, 0);
+				answer.u_loginBonusArr.Add(ub);
+			}
+			// the client takes any list, even empty, as a bonus to show
+			if (answer.u_loginBonusArr.Count == 0) answer.u_loginBonusArr = null;
+			List<u_Prize> box = Prizes(user);
+			u_HomeParameter home = new u_HomeParameter {
+				presentNum = box.Count(p => p.cate == (int)u_Prize.Cate.Present && p.getTime == 0),
+				reportNum = box.Count(p => p.cate == (int)u_Prize.Cate.Report && p.state == (int)u_Prize.State.Registerd),
+				friendOfferNum = user.u_friendArr[0].offeredNum,
+			};
+			home.reportNew = home.reportNum > 0;
+			home.friendOfferNew = home.friendOfferNum > 0;
+			answer.reportNew = home.reportNew;
+			answer.reportNum = home.reportNum;
+			answer.presentNum = home.presentNum;
+			answer.friendOfferNew = home.friendOfferNew;
+			answer.friendOfferNum = home.friendOfferNum;
+			answer.u_homeParameterArr = new List<u_HomeParameter> { home };
+			answer.u_friend = user.u_friendArr[0];
+			return answer;
+		}
+
+		HttpRecvData_start_ChangeChara start_ChangeChara(HttpSendData_start_ChangeChara request) {
+			UserDataSet user = User(request);
+			HttpRecvData_start_ChangeChara answer = new HttpRecvData_start_ChangeChara();
+			if (!user.u_charaArr.Any(p => p.charaId == request.charaId)) {
+				answer.r = Refused;
+				return answer;
+			}
+			user.u_user[0].charaId = request.charaId;
+			answer.charaId = request.charaId;
+			answer.userDataSet = user;
+			return answer;
+		}
+	}
+}
