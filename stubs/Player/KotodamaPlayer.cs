@@ -75,14 +75,15 @@ namespace Player {
 
 		public readonly GameServer.Server server;
 
-		/// <summary>Starts the server stand-in and sets the game up with its files in dataDir; Start runs it.</summary>
-		public KotodamaPlayer(string dataDir) {
+		/// <summary>Starts the server stand-in and sets the game up with its files in dataDir; Start runs it.
+		/// The server keeps its state in serverState (by default in dataDir): another phone's start may share it.</summary>
+		public KotodamaPlayer(string dataDir, string serverState = null) {
 			Directory.CreateDirectory(dataDir);
 			PlayerLoop.Reset();
 			Application.persistentDataPath = Path.GetFullPath(dataDir);
 			Application.dataPath = SourceFolder();
 			Resources.placeholderType = AssetType;
-			server = new GameServer.Server(Path.Combine(Application.persistentDataPath, "server.json"));
+			server = new GameServer.Server(Path.GetFullPath(serverState ?? Path.Combine(dataDir, "server.json")));
 
 			// the game's server setting points at the stand-in on this machine
 			string unused = KotodamaSetting.domain;

@@ -6,7 +6,7 @@ namespace Player {
 	public static class Program {
 		public static int Main(string[] args) {
 			string dataDir = args.Length > 0 ? args[0] : "PlayerData";
-			using (KotodamaPlayer player = new KotodamaPlayer(dataDir)) {
+			using (KotodamaPlayer player = new KotodamaPlayer(dataDir, args.Length > 1 ? args[1] : null)) {
 				player.Start();
 				Console.WriteLine("scene: " + player.Scene);
 				while (!UnityEngine.PlayerLoop.quitRequested) {

@@ -10,9 +10,11 @@ namespace Kotodama.Tests {
 		readonly Process process;
 		public readonly string dataDir;
 
-		public PlayerSession(string dataDir = null) {
+		/// <summary>Starts the Player with its files in dataDir (a new folder if none), and the server's state in serverState (default: in dataDir).</summary>
+		public PlayerSession(string dataDir = null, string serverState = null) {
 			this.dataDir = dataDir ?? Path.Combine(Path.GetTempPath(), "kotodama-test-" + Guid.NewGuid().ToString("N"));
-			ProcessStartInfo info = new ProcessStartInfo("dotnet", "\"" + Path.Combine(AppContext.BaseDirectory, "Player.dll") + "\" \"" + this.dataDir + "\"") {
+			string args = "\"" + Path.Combine(AppContext.BaseDirectory, "Player.dll") + "\" \"" + this.dataDir + "\"" + (serverState == null ? "" : " \"" + serverState + "\"");
+			ProcessStartInfo info = new ProcessStartInfo("dotnet", args) {
 				RedirectStandardInput = true,
 				RedirectStandardOutput = true,
 				RedirectStandardError = true,
