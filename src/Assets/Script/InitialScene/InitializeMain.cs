@@ -93,7 +93,8 @@ public class InitializeMain : MonoBehaviour {
 
 	public static void SaveMst<T>(string recordSet)
 	{
-		KotodamaFileManager.writeEncFile(JsonMapper.ToObject<List<T>>(recordSet), "data", typeof(T).ToString());
+		// 行の値だけを保存(マスターのプロパティにはユーザーデータを読むものがある)
+		KotodamaFileManager.writeEncFile(JsonMapper.ToObject<List<Dictionary<string, object>>>(recordSet), "data", typeof(T).ToString());
 	}
 
 	private int onFinishGetUserData(HttpRecvData_data_GetUserData recvData)
