@@ -7,6 +7,11 @@ using Brinotor;
 /// </summary>
 public class ShopBoxComponent : MonoBehaviour
 {
+	const int REMAIN_TEXT_ID = 100203;		//残り数/総数
+	const int RESET_TEXT_ID = 100204;		//リセット回数/上限
+	const int ITEM_BTN_TEXT_ID = 100205;	//1回分の支払い数
+	const int ITEM_MAX_BTN_TEXT_ID = 100206;	//回数と支払い数
+
 	//ボタンの状態
 	public enum ButtonMode
 	{
@@ -111,6 +116,10 @@ public class ShopBoxComponent : MonoBehaviour
 		}
 
 		titleLabel.SetTextId(mBoxGacha.textId);
+		remainLabel.SetTextId(REMAIN_TEXT_ID);
+		resetLabel.SetTextId(RESET_TEXT_ID);
+		itemBtnLabel.SetTextId(ITEM_BTN_TEXT_ID);
+		itemMaxBtnLabel.SetTextId(ITEM_MAX_BTN_TEXT_ID);
 		UpdateComponent();
 	}
 

@@ -8,6 +8,9 @@ using Brinotor;
 /// </summary>
 public class ShopComponent3 : MonoBehaviour
 {
+	const int HAVE_TEXT_ID = 100201;	//所持数(2:アイテム 3:衣装 4:カード)
+	const int COST_TEXT_ID = 100202;	//価格
+
 	public GameObject itemIcon;			//商品のアイコン
 	public UiLabelTextId itemNameText;	//商品名
 	public UiLabelTextId haveText;		//所持数(衣装・カードはレベル)
@@ -50,6 +53,8 @@ public class ShopComponent3 : MonoBehaviour
 			KotodamaIconKind.IconSet(itemIcon, KotodamaCommon.IconName(mShopLineup.imgId));
 		}
 		ShopProgress.ShopLineupTextReplaceCheck(itemNameText, mShopLineup);
+		haveText.SetTextId(HAVE_TEXT_ID);
+		costText.SetTextId(COST_TEXT_ID);
 
 		//支払いリソースのアイコン
 		int cost_kind = mShopLineup.resourceKind;

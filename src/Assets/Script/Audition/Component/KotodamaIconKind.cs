@@ -9,7 +9,7 @@ using Brinotor;
 public static class KotodamaIconKind
 {
 	// リソース名のテキストID（＋種類）
-	const int RESOURCE_TEXT_ID = 50110000;
+	const int RESOURCE_TEXT_ID = 50100000;
 
 	// 種類（KotodamaSetting.ResourceKind と同じ番号）
 	public enum IconKind
