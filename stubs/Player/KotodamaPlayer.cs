@@ -45,6 +45,7 @@ namespace Player {
 			{ "serial", "SerialMain" },
 			{ "code_issue", "CodeIssueMain" },
 			{ "create_character", "CreateCharacterMain" },
+			{ "title", "TtileLogoYard" },
 		};
 
 		// the kind of asset in each of the game's resource folders (KotodamaCommon's file names); other names are prefabs
@@ -106,14 +107,19 @@ namespace Player {
 			}
 		}
 
-		// scenes with no class in the game's code: their only button, wired in the scene, goes home
-		static readonly string[] withoutController = { "title", "minigame_title", "item_list", "infomation", "create_user_v2", "create_character_v2" };
+		// scenes with no controller in the game's code: their only button, wired in the scene, goes home
+		// (the title's start button through GameMain.CallSceneLoginBonus, which nothing else calls)
+		static readonly string[] withoutController = { "minigame_title", "item_list", "infomation", "create_user_v2", "create_character_v2" };
 
 		static void Build(string scene) {
 			if (!withoutGameMain.Contains(scene)) AddRoot(typeof(GameMain));
 			if (withoutController.Contains(scene)) {
 				UIButton home = new GameObject("homeButton").AddComponent<UIButton>();
 				EventDelegate.Add(home.onClick, () => SingletonMonoBehaviour<GameMain>.instance.CallScene(GameScene.home));
+			}
+			if (scene == "title") {
+				UIButton start = new GameObject("startButton").AddComponent<UIButton>();
+				EventDelegate.Add(start.onClick, () => SingletonMonoBehaviour<GameMain>.instance.CallSceneLoginBonus());
 			}
 			if (controllers.TryGetValue(scene, out string names)) {
 				GameObject root = null;

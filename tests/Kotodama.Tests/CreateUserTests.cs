@@ -10,7 +10,12 @@ namespace Kotodama.Tests {
 				Assert.Contains("Hoshizora Pro", player.Send("show helpBar"));
 
 				using (PlayerSession again = new PlayerSession(player.dataDir)) {
-					Assert.Equal("scene: home", again.Started);
+					Assert.Equal("scene: title", again.Started);
+					again.Send("tap startButton");
+					Assert.Equal("infomation", again.Send("scene"));
+					again.Send("tap homeButton");
+					Assert.Equal("home", again.Send("scene"));
+					Assert.Equal("", again.Errors);
 				}
 			}
 		}

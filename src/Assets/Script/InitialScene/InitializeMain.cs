@@ -60,7 +60,7 @@ public class InitializeMain : MonoBehaviour {
 		}
 
 		initialized = true;
-		Application.LoadLevel(KotodamaCommon.GameSceneName(registered ? GameScene.home : GameScene.create_user));
+		Application.LoadLevel(KotodamaCommon.GameSceneName(registered ? GameScene.title : GameScene.create_user));
 	}
 
 	private IEnumerator WaitHttp()
