@@ -76,10 +76,10 @@ public class ReportMain : MonoBehaviour {
 
 		switch( nowStep ){
 		case ReportStep.Report:
-			reportGameObject.EndPresentStep();
+			reportGameObject.EndReportStep();
 			break;
 		case ReportStep.Present:
-			reportGameObject.EndReportStep();
+			reportGameObject.EndPresentStep();
 			break;
 		}
 		requestStep = change_step;

@@ -40,8 +40,10 @@ namespace GameServer {
 		public Server(string stateFile) {
 			this.stateFile = stateFile;
 			// a table's rows may stand in several files (data/m_Xxx.json, data/<area>/m_Xxx.json); m_Text is one row of text lines
-			foreach (IGrouping<string, string> table in Directory.GetFiles(Path.Combine(AppContext.BaseDirectory, "data"), "*.json", SearchOption.AllDirectories)
-				.OrderBy(f => f, StringComparer.Ordinal).GroupBy(f => Path.GetFileNameWithoutExtension(f))) {
+			// (the baseline's first, so that its header line stays the first line)
+			string dataDir = Path.Combine(AppContext.BaseDirectory, "data");
+			foreach (IGrouping<string, string> table in Directory.GetFiles(dataDir, "*.json", SearchOption.AllDirectories)
+				.OrderBy(f => Path.GetDirectoryName(f) != dataDir).ThenBy(f => f, StringComparer.Ordinal).GroupBy(f => Path.GetFileNameWithoutExtension(f))) {
 				JArray rows = new JArray(table.SelectMany(f => JArray.Parse(File.ReadAllText(f))));
 				if (table.Key == "m_Text") rows = new JArray(new JObject(new JProperty("text", new JArray(rows.SelectMany(r => r["text"])))));
 				masters[table.Key] = rows.ToString(Formatting.None);

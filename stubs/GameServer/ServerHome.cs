@@ -25,6 +25,21 @@ namespace GameServer {
 			}
 		}
 
+		/// <summary>A new user's box: the welcome presents and reports (prize sets of data/home).</summary>
+		void NewUser_Home(UserDataSet user) {
+			GivePrizeSet(user, WelcomePrizeSetNo, 0, WelcomeTextId);
+			Prizes(user).Add(new u_Prize {
+				prizeExist = true, id = state.nextPrizeId++, cate = (int)u_Prize.Cate.Report, prizeCauseId = 0, textId = WelcomeReportTextId,
+				state = (int)u_Prize.State.Registerd, regTime = Now,
+			});
+			Prizes(user).Add(new u_Prize {
+				prizeExist = true, id = state.nextPrizeId++, cate = (int)u_Prize.Cate.Report, kind = KindMoney, prm2 = 300, prizeCauseId = 0, textId = WelcomeReportPrizeTextId,
+				state = (int)u_Prize.State.Registerd, regTime = Now,
+			});
+		}
+
+		const int WelcomePrizeSetNo = 170001, WelcomeTextId = 170001, WelcomeReportTextId = 170002, WelcomeReportPrizeTextId = 170003, LoginBonusTextId = 170004;
+
 		int Today(int time) {
 			DateTime t = DateTimeOffset.FromUnixTimeSeconds(time).LocalDateTime.Date;
 			return (int)new DateTimeOffset(t).ToUnixTimeSeconds();
@@ -43,18 +58,13 @@ namespace GameServer {
 				ub.totalDay++;
 				int days = Mst<m_LoginBonusPrize>().Count(p => p.loginBonusId == mb.id);
 				m_LoginBonusPrize prize = Mst<m_LoginBonusPrize>().FirstOrDefault(p => p.loginBonusId == mb.id && p.day == (days == 0 ? 0 : (ub.totalDay - 1) % days + 1));
-				if (prize != null) GivePrizeSet(user, prize.prizeSetNo, 0, 0);
+				if (prize != null) GivePrizeSet(user, prize.prizeSetNo, 0, LoginBonusTextId);
 				answer.u_loginBonusArr.Add(ub);
 			}
 			// the client takes any list, even empty, as a bonus to show
 			if (answer.u_loginBonusArr.Count == 0) answer.u_loginBonusArr = null;
-			List<u_Prize> box = Prizes(user);
-			u_HomeParameter home = new u_HomeParameter {
-				presentNum = box.Count(p => p.cate == (int)u_Prize.Cate.Present && p.getTime == 0),
-				reportNum = box.Count(p => p.cate == (int)u_Prize.Cate.Report && p.state == (int)u_Prize.State.Registerd),
-				friendOfferNum = user.u_friendArr[0].offeredNum,
-			};
-			home.reportNew = home.reportNum > 0;
+			u_HomeParameter home = new u_HomeParameter { friendOfferNum = user.u_friendArr[0].offeredNum };
+			CountBox(user, out home.reportNum, out home.presentNum, out home.reportNew);
 			home.friendOfferNew = home.friendOfferNum > 0;
 			answer.reportNew = home.reportNew;
 			answer.reportNum = home.reportNum;

@@ -70,6 +70,12 @@ namespace Player {
 			{ "CardModelView.chara03Obj", "Chara03" }, { "CardModelView.chara04Obj", "Chara04" },
 		};
 
+		// the tag of the state that an animator of the scenes rests in when nothing is on (the controller's, see Animator.restTag),
+		// by AnimatorPlayController type or component type.field
+		static readonly Dictionary<string, string> animatorRests = new Dictionary<string, string> {
+			{ "LoginbonusMain.animCtrl", "patternStart" }, { "RewardWindowController2", "BaseWait" },
+		};
+
 		// scenes that run before the game's data and registration exist hold no GameMain (its Awake would send them back)
 		static readonly string[] withoutGameMain = { "zero", "initialize", "create_user" };
 
@@ -130,6 +136,12 @@ namespace Player {
 							if (key[0] != c.GetType().Name) continue;
 							GameObject named = key.Length == 1 ? c.gameObject : c.GetType().GetField(key[1]).GetValue(c) as GameObject;
 							if (named != null) named.name = n.Value;
+						}
+						foreach (KeyValuePair<string, string> n in animatorRests) {
+							string[] key = n.Key.Split('.');
+							if (key[0] != c.GetType().Name) continue;
+							AnimatorPlayController anim = (key.Length == 1 ? c : c.GetType().GetField(key[1]).GetValue(c)) as AnimatorPlayController;
+							if (anim != null && anim.animator != null) anim.animator.restTag = n.Value;
 						}
 					}
 				}

@@ -8,7 +8,8 @@
 // ClipLength seconds of animator time (game time times speed); once that state has been seen
 // and has run its length, the layer is back in Wait. normalizedTime grows with that time, so code
 // that waits for a state to end, or for the Wait state, goes on. States tagged otherwise (the
-// controller's own "Count", "Close"...) never come.
+// controller's own "Count", "Close"...) never come, but for the one the host names as restTag:
+// the resting state's tag before any parameter turns something on and after a bool turns off.
 using System;
 using System.Collections.Generic;
 using System.Text;
@@ -61,11 +62,16 @@ namespace UnityEngine {
 			public readonly List<Layer> layers = new List<Layer>();
 			public float clock;
 			public float clockAt;
+			public bool offRest = true;
 		}
 
 		State state;
 		float speedValue = 1f;
 		RuntimeAnimatorController controller;
+
+		/// <summary>The host's part (what the scene's controller holds): the tag of the state this animator rests in
+		/// before a parameter turns something on, and again after a bool turns off; none: "Wait".</summary>
+		public string restTag;
 
 		public bool applyRootMotion { get; set; }
 
@@ -90,6 +96,7 @@ namespace UnityEngine {
 						s.ints = new Dictionary<int, int>(state.ints);
 						s.floats = new Dictionary<int, float>(state.floats);
 						s.weights = new Dictionary<int, float>(state.weights);
+						s.offRest = state.offRest;
 					}
 					state = s;
 				}
@@ -124,7 +131,8 @@ namespace UnityEngine {
 			l.seen = false;
 		}
 
-		void Play(string stateName) {
+		void Play(string stateName, bool toOffRest = false) {
+			S.offRest = toOffRest;
 			float now = Clock();
 			Enter(LayerAt(0), 0, stateName, now);
 		}
@@ -149,7 +157,7 @@ namespace UnityEngine {
 				S.ints.Clear();
 				S.floats.Clear();
 				if (value == null) Enter(LayerAt(0), 0, null, Clock());
-				else Play(value.name);
+				else Play(value.name, true);
 			}
 		}
 
@@ -159,7 +167,7 @@ namespace UnityEngine {
 			// a played state that has been looked at once and has run its length gives way to Wait
 			if (!l.waiting && l.seen && now - l.enteredAt >= ClipLength) Enter(l, layerIndex, null, l.enteredAt + ClipLength);
 			l.seen = true;
-			return new AnimatorStateInfo { pathHash = l.pathHash, tag = l.tagHash, time = (now - l.enteredAt) / ClipLength, clipLength = ClipLength };
+			return new AnimatorStateInfo { pathHash = l.pathHash, tag = l.waiting && restTag != null && S.offRest ? StringToHash(restTag) : l.tagHash, time = (now - l.enteredAt) / ClipLength, clipLength = ClipLength };
 		}
 
 		public void SetLayerWeight(int layerIndex, float weight) { S.weights[layerIndex] = weight; }
@@ -170,7 +178,7 @@ namespace UnityEngine {
 			int id = StringToHash(name);
 			S.bools.TryGetValue(id, out bool old);
 			S.bools[id] = value;
-			if (old != value) Play(name);
+			if (old != value) Play(name, !value);
 		}
 
 		public bool GetBool(string name) {

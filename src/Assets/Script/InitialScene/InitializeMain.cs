@@ -60,7 +60,16 @@ public class InitializeMain : MonoBehaviour {
 		}
 
 		initialized = true;
-		Application.LoadLevel(KotodamaCommon.GameSceneName(registered ? GameScene.home : GameScene.create_user));
+		if (registered) {
+			// ゲーム本体(GameMain)の初期化を待ってからタイトルからホームへ(ログインボーナス確認あり)
+			GameMain gameMain = SingletonMonoBehaviour<GameMain>.instance;
+			while (!gameMain.paramInit) {
+				yield return 0;
+			}
+			gameMain.CallSceneLoginBonus();
+			yield break;
+		}
+		Application.LoadLevel(KotodamaCommon.GameSceneName(GameScene.create_user));
 	}
 
 	private IEnumerator WaitHttp()
