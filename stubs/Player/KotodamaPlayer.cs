@@ -45,6 +45,7 @@ namespace Player {
 			{ "serial", "SerialMain" },
 			{ "code_issue", "CodeIssueMain" },
 			{ "create_character", "CreateCharacterMain" },
+			{ "option", "OptionMain OptionGameObject OptionTestMessage" },
 		};
 
 		// the kind of asset in each of the game's resource folders (KotodamaCommon's file names); other names are prefabs
@@ -68,6 +69,12 @@ namespace Player {
 		static readonly Dictionary<string, string> sceneObjectNames = new Dictionary<string, string> {
 			{ "CardModelView", "Adv" }, { "CardModelView.chara01Obj", "Chara01" }, { "CardModelView.chara02Obj", "Chara02" },
 			{ "CardModelView.chara03Obj", "Chara03" }, { "CardModelView.chara04Obj", "Chara04" },
+		};
+
+		// the buttons that a scene wires in its inspector to a method of a component, by component type.button field
+		static readonly Dictionary<string, string> sceneClicks = new Dictionary<string, string> {
+			{ "OptionGameObject.slowButton", "ChangeSlowTextSpeed" }, { "OptionGameObject.normalButton", "ChangeNormalTextSpeed" },
+			{ "OptionGameObject.fastButton", "ChangeFastTextSpeed" },
 		};
 
 		// the tag of the state that an animator of the scenes rests in when nothing is on (the controller's, see Animator.restTag),
@@ -136,6 +143,13 @@ namespace Player {
 							if (key[0] != c.GetType().Name) continue;
 							GameObject named = key.Length == 1 ? c.gameObject : c.GetType().GetField(key[1]).GetValue(c) as GameObject;
 							if (named != null) named.name = n.Value;
+						}
+						foreach (KeyValuePair<string, string> n in sceneClicks) {
+							string[] key = n.Key.Split('.');
+							if (key[0] != c.GetType().Name) continue;
+							Component target = c;
+							UIButton button = (c.GetType().GetField(key[1]).GetValue(c) as Component)?.GetComponent<UIButton>();
+							if (button != null) EventDelegate.Add(button.onClick, () => target.GetType().GetMethod(n.Value).Invoke(target, null));
 						}
 						foreach (KeyValuePair<string, string> n in animatorRests) {
 							string[] key = n.Key.Split('.');
@@ -240,10 +254,16 @@ namespace Player {
 			}
 		}
 
-		/// <summary>A label's text, or the object's active children with the texts of their labels.</summary>
+		/// <summary>A label's text, a slider's or a popup list's value, a sound source's volume, or the object's active children with the texts of their labels.</summary>
 		public static string Show(GameObject go) {
 			UILabel label = go.GetComponents<UILabel>().FirstOrDefault();
 			if (label != null) return label.text;
+			UISlider slider = go.GetComponents<UISlider>().FirstOrDefault();
+			if (slider != null) return slider.value.ToString(System.Globalization.CultureInfo.InvariantCulture);
+			UIPopupList popup = go.GetComponents<UIPopupList>().FirstOrDefault();
+			if (popup != null) return popup.value;
+			AudioSource source = go.GetComponents<AudioSource>().FirstOrDefault();
+			if (source != null) return source.volume.ToString(System.Globalization.CultureInfo.InvariantCulture);
 			StringBuilder sb = new StringBuilder();
 			foreach (Transform child in go.transform) {
 				if (!child.gameObject.activeInHierarchy) continue;

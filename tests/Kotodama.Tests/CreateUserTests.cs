@@ -10,7 +10,9 @@ namespace Kotodama.Tests {
 				Assert.Contains("Hoshizora Pro", player.Send("show helpBar"));
 
 				using (PlayerSession again = new PlayerSession(player.dataDir)) {
-					Assert.Equal("scene: home", again.Started);
+					Assert.Equal("scene: infomation", again.Started);
+					again.GoHome();
+					Assert.Equal("home", again.Send("scene"));
 				}
 			}
 		}

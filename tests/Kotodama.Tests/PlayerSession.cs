@@ -42,7 +42,7 @@ namespace Kotodama.Tests {
 			return player;
 		}
 
-		/// <summary>The create_user steps as a person taps them (no invitation code), then first_download and the news, to home.</summary>
+		/// <summary>The create_user steps as a person taps them (no invitation code), then first_download, the login bonus and the news, to home.</summary>
 		public void Register(string userName, string productionName, int chara) {
 			Send("input userNameInput " + userName);
 			Send("input officeNameInput " + productionName);
@@ -54,6 +54,15 @@ namespace Kotodama.Tests {
 			Send("frames 100");
 			Send("tap endBtn");
 			Send("frames 60");
+			GoHome();
+		}
+
+		/// <summary>From the start of a session: closes the login bonus and the news, to home.</summary>
+		public void GoHome() {
+			if (Send("scene") == "loginbonus") {
+				Send("tap CloseBtn01");
+				Send("frames 60");
+			}
 			if (Send("scene") == "infomation") Send("tap homeButton");
 			Send("frames 60");
 		}
