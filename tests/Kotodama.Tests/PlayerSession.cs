@@ -44,6 +44,12 @@ namespace Kotodama.Tests {
 
 		/// <summary>The create_user steps as a person taps them (no invitation code), then first_download, the login bonus and the news, to home.</summary>
 		public void Register(string userName, string productionName, int chara) {
+			CreateUser(userName, productionName, chara);
+			GoHome();
+		}
+
+		/// <summary>The create_user steps and first_download, to the first scene of the session (the login bonus or the news).</summary>
+		public void CreateUser(string userName, string productionName, int chara) {
 			Send("input userNameInput " + userName);
 			Send("input officeNameInput " + productionName);
 			Send("tap step1Btn");
@@ -54,7 +60,6 @@ namespace Kotodama.Tests {
 			Send("frames 100");
 			Send("tap endBtn");
 			Send("frames 60");
-			GoHome();
 		}
 
 		/// <summary>From the start of a session: closes the login bonus and the news, to home.</summary>
