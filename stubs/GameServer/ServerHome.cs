@@ -55,9 +55,10 @@ namespace GameServer {
 				if (ub != null && ub.time >= Today(Now)) continue;
 				if (ub == null) user.u_loginBonusArr.Add(ub = new u_LoginBonus { loginBonusId = mb.id });
 				ub.time = Now;
-				ub.totalDay++;
 				int days = Mst<m_LoginBonusPrize>().Count(p => p.loginBonusId == mb.id);
-				m_LoginBonusPrize prize = Mst<m_LoginBonusPrize>().FirstOrDefault(p => p.loginBonusId == mb.id && p.day == (days == 0 ? 0 : (ub.totalDay - 1) % days + 1));
+				// the client shows the row of totalDay: after the last row the bonus starts over
+				ub.totalDay = ub.totalDay < days ? ub.totalDay + 1 : 1;
+				m_LoginBonusPrize prize = Mst<m_LoginBonusPrize>().FirstOrDefault(p => p.loginBonusId == mb.id && p.day == ub.totalDay);
 				if (prize != null) GivePrizeSet(user, prize.prizeSetNo, 0, LoginBonusTextId);
 				answer.u_loginBonusArr.Add(ub);
 			}
