@@ -60,7 +60,16 @@ public class InitializeMain : MonoBehaviour {
 		}
 
 		initialized = true;
-		Application.LoadLevel(KotodamaCommon.GameSceneName(registered ? GameScene.title : GameScene.create_user));
+		if (registered) {
+			// ゲーム本体(GameMain)の初期化を待ってからタイトルからホームへ(ログインボーナス確認あり)
+			GameMain gameMain = SingletonMonoBehaviour<GameMain>.instance;
+			while (!gameMain.paramInit) {
+				yield return 0;
+			}
+			gameMain.CallSceneLoginBonus();
+			yield break;
+		}
+		Application.LoadLevel(KotodamaCommon.GameSceneName(GameScene.create_user));
 	}
 
 	private IEnumerator WaitHttp()
@@ -93,8 +102,7 @@ public class InitializeMain : MonoBehaviour {
 
 	public static void SaveMst<T>(string recordSet)
 	{
-		// 行の値だけを保存(マスターのプロパティにはユーザーデータを読むものがある)
-		KotodamaFileManager.writeEncFile(JsonMapper.ToObject<List<Dictionary<string, object>>>(recordSet), "data", typeof(T).ToString());
+		KotodamaFileManager.writeEncFile(JsonMapper.ToObject<List<T>>(recordSet), "data", typeof(T).ToString());
 	}
 
 	private int onFinishGetUserData(HttpRecvData_data_GetUserData recvData)
