@@ -39,9 +39,10 @@ namespace GameServer {
 		/// <summary>Starts on a free port of 127.0.0.1; the state lives in stateFile (none: memory only).</summary>
 		public Server(string stateFile) {
 			this.stateFile = stateFile;
-			// a table's rows may stand in several files (data/m_Xxx.json, data/<area>/m_Xxx.json); m_Text is one row of text lines
-			foreach (IGrouping<string, string> table in Directory.GetFiles(Path.Combine(AppContext.BaseDirectory, "data"), "*.json", SearchOption.AllDirectories)
-				.OrderBy(f => f, StringComparer.Ordinal).GroupBy(f => Path.GetFileNameWithoutExtension(f))) {
+			// a table's rows may stand in several files (data/m_Xxx.json first, then data/<area>/m_Xxx.json); m_Text is one row of text lines
+			string data = Path.Combine(AppContext.BaseDirectory, "data");
+			foreach (IGrouping<string, string> table in Directory.GetFiles(data, "*.json", SearchOption.AllDirectories)
+				.OrderBy(f => Path.GetDirectoryName(f) != data).ThenBy(f => f, StringComparer.Ordinal).GroupBy(f => Path.GetFileNameWithoutExtension(f))) {
 				JArray rows = new JArray(table.SelectMany(f => JArray.Parse(File.ReadAllText(f))));
 				if (table.Key == "m_Text") rows = new JArray(new JObject(new JProperty("text", new JArray(rows.SelectMany(r => r["text"])))));
 				masters[table.Key] = rows.ToString(Formatting.None);
@@ -167,5 +168,7 @@ namespace GameServer {
 		/// <summary>Each user's reports and presents (the client fetches them with report_List).</summary>
 		public Dictionary<int, List<u_Prize>> prizes = new Dictionary<int, List<u_Prize>>();
 		public int nextPrizeId = 1;
+		/// <summary>Friend offers between users (state Ok: friends).</summary>
+		public List<s_FriendOffer> friendOffers = new List<s_FriendOffer>();
 	}
 }

@@ -32,7 +32,7 @@ namespace Player {
 			{ "audition", "AuditionMain" },
 			{ "battle_title", "BattleTitleMain" },
 			{ "battle2", "Btl2Main" },
-			{ "league", "LeagueMain LeagueGameObject LeagueTop LeagueMatchList LeagueMatchCheck LeagueDeckDress LeaguePrize LeagueRanking AuditionProgress" },
+			{ "league", "LeagueMain LeagueGameObject LeagueTop LeagueMatchList LeagueDeckDress LeagueMatchCheck LeaguePrize LeagueRanking AuditionProgress" },
 			{ "room", "RoomMain" },
 			{ "card_general", "CardGeneralMain" },
 			{ "card_model", "CardModelMain" },
