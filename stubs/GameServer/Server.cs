@@ -169,5 +169,7 @@ namespace GameServer {
 		/// <summary>Each user's reports and presents (the client fetches them with report_List).</summary>
 		public Dictionary<int, List<u_Prize>> prizes = new Dictionary<int, List<u_Prize>>();
 		public int nextPrizeId = 1;
+		/// <summary>Friend offers between users (state Ok: friends).</summary>
+		public List<s_FriendOffer> friendOffers = new List<s_FriendOffer>();
 	}
 }
