@@ -21,7 +21,7 @@ namespace Kotodama.Tests {
 				player.Send("frames 60");
 				player.Send("tap presentButton");
 				player.Send("frames 30");
-				Assert.Equal(new[] { "ScrollItem", "ScrollItem0: ようこそ！ / かたみ", "ScrollItem1: ようこそ！ / わだま", "ScrollItem2: ようこそ！ / スタミナドリンク", "ScrollItem3: ログインボーナス / かたみ" },
+				Assert.Equal(new[] { "ScrollItem", "ScrollItem0: ようこそ！ / かたみ", "ScrollItem1: ようこそ！ / わだま", "ScrollItem2: ようこそ！ / かなでドリンク", "ScrollItem3: ログインボーナス / かたみ" },
 					player.Send("show presentScrollView").Split('\n'));
 				int money = Points(player, 2);
 
@@ -29,7 +29,7 @@ namespace Kotodama.Tests {
 				Assert.Equal("事務所からのはじめてのプレゼントです", player.Send("show infoBodyLabel"));
 				player.Send("tap receiveButton");
 				player.Send("tap closeItemButton");
-				Assert.Equal(new[] { "ScrollItem", "ScrollItem0: ようこそ！ / わだま", "ScrollItem1: ようこそ！ / スタミナドリンク", "ScrollItem2: ログインボーナス / かたみ" },
+				Assert.Equal(new[] { "ScrollItem", "ScrollItem0: ようこそ！ / わだま", "ScrollItem1: ようこそ！ / かなでドリンク", "ScrollItem2: ログインボーナス / かたみ" },
 					player.Send("show presentScrollView").Split('\n'));
 				Assert.Equal(money + 1000, Points(player, 2));
 

@@ -17,7 +17,7 @@ namespace Kotodama.Tests {
 				player.Send("tap selectButton");
 				Assert.StartsWith("シリアルコードを受け付けました", player.Send("show SerialMain/systemWindow/SystemLabel"));
 				GameServer.State state = JsonConvert.DeserializeObject<GameServer.State>(File.ReadAllText(Path.Combine(player.dataDir, "server.json")));
-				u_Prize prize = state.prizes.Values.Single().Single();
+				u_Prize prize = state.prizes.Values.Single().Last();
 				Assert.Equal(new[] { (int)u_Prize.Cate.Present, 3, 100 }, new[] { prize.cate, prize.kind, prize.prm2 });
 
 				player.Send("tap SerialMain/systemWindow/SystemClose");

@@ -91,18 +91,12 @@ public class InitializeMain : MonoBehaviour {
 			return 0;
 		}
 
-		// テーブル毎に保存(KotodamaDataManager.getMstが読む)
+		// テーブル毎に行の値だけを保存(KotodamaDataManager.getMstが読む。マスターのプロパティにはユーザーデータを読むものがある)
 		foreach (MstRecordSet mst in recvData.mstList) {
-			Type type = Type.GetType(mst.name);
-			typeof(InitializeMain).GetMethod("SaveMst").MakeGenericMethod(type).Invoke(null, new object[] { mst.recordSet });
+			KotodamaFileManager.writeEncFile(JsonMapper.ToObject<List<Dictionary<string, object>>>(mst.recordSet), "data", mst.name);
 		}
 		mstTime = recvData.mstTime;
 		return 0;
-	}
-
-	public static void SaveMst<T>(string recordSet)
-	{
-		KotodamaFileManager.writeEncFile(JsonMapper.ToObject<List<T>>(recordSet), "data", typeof(T).ToString());
 	}
 
 	private int onFinishGetUserData(HttpRecvData_data_GetUserData recvData)
