@@ -199,6 +199,7 @@ namespace Player {
 				UICamera.Notify(go, "OnPress", true);
 				UICamera.Notify(go, "OnPress", false);
 				UICamera.Notify(go, "OnClick", null);
+				Input.releaseFrame = Time.frameCount + 1;
 				Frames(FramesPerCommand);
 				return "";
 			case "input":

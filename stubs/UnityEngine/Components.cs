@@ -7,8 +7,9 @@
 // value changes, plays on the base layer a state named and tagged after that parameter, for
 // ClipLength seconds of animator time (game time times speed); once that state has been seen
 // and has run its length, the layer is back in Wait. normalizedTime grows with that time, so code
-// that waits for a state to end, or for the Wait state, goes on. States tagged otherwise (the
-// controller's own "Count", "Close"...) never come.
+// that waits for a state to end, or for the Wait state, goes on. A controller's base resting state
+// ("BaseWait") is that one Wait state too. States tagged otherwise (the controller's own "Count",
+// "Close"...) never come.
 using System;
 using System.Collections.Generic;
 using System.Text;
@@ -71,8 +72,9 @@ namespace UnityEngine {
 
 		public AnimatorCullingMode cullingMode { get; set; } = AnimatorCullingMode.AlwaysAnimate;
 
-		// Unity's hash: the CRC-32 of the name
+		// Unity's hash: the CRC-32 of the name ("BaseWait" is the one resting state, Wait)
 		public static int StringToHash(string name) {
+			if (name == "BaseWait") name = "Wait";
 			uint crc = 0xFFFFFFFF;
 			foreach (byte b in Encoding.UTF8.GetBytes(name)) {
 				crc ^= b;

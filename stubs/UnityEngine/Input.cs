@@ -1,7 +1,7 @@
 // Stand-in for part of the Unity engine: input and the device (Input, Touch, KeyCode, Screen,
 // SystemInfo, Event, GUI), and physics queries (Physics, Ray, RaycastHit, LayerMask). There is no
 // touch screen, keyboard or physics world here: the Player drives the game through NGUI, so no key
-// is down, no finger touches and no ray hits anything.
+// is down and no ray hits anything; a finger only leaves the screen in the frame after a tap.
 using System;
 using System.Runtime.InteropServices;
 using System.Security.Cryptography;
@@ -48,7 +48,10 @@ namespace UnityEngine {
 
 		public static bool GetMouseButtonDown(int button) { return false; }
 
-		public static bool GetMouseButtonUp(int button) { return false; }
+		public static bool GetMouseButtonUp(int button) { return button == 0 && releaseFrame == Time.frameCount; }
+
+		/// <summary>The frame in which a finger leaves the screen (the Player's taps touch the screen too); -1: none.</summary>
+		public static int releaseFrame = -1;
 	}
 
 	public static class Screen {
