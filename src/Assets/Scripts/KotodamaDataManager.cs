@@ -818,6 +818,10 @@ public static class KotodamaDataManager
         {
             cache[cacheNo][typeof(u_Item).ToString()] = recvData.u_itemArr;
         }
+        if (recvData.u_koettaGroupArr != null)
+        {
+            cache[cacheNo][typeof(u_KoettaGroup).ToString()] = recvData.u_koettaGroupArr;
+        }
         if (recvData.u_pointArr != null)
         {
             cache[cacheNo][typeof(u_Point).ToString()] = recvData.u_pointArr;
