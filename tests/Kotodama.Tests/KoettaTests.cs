@@ -61,6 +61,7 @@ namespace Kotodama.Tests {
 			GameData.Master(new m_KoettaGroup { id = Group, textId = 1 });
 			GameData.Master(Post(1, 1, 2), Post(2, 0, 3, 4), Post(3, 1, 0), Post(4, 1, 0));
 			GameData.Master(Enumerable.Range(1, 4).Select(i => new m_KoettaText { id = i }).ToArray());
+			KotodamaDataManager.nowTime = CommonUtil.deviceTime;	// the phone's clock, as the server's time sets it
 			int now = KotodamaDataManager.nowTime;
 			u_KoettaPost greeting = new u_KoettaPost { groupId = Group, postId = 1, time = now - 100 };
 			Posts(greeting, new u_KoettaPost { groupId = Group, postId = 2, time = now - 90 });
