@@ -70,15 +70,15 @@ namespace Player {
 			{ "CardModelView.chara03Obj", "Chara03" }, { "CardModelView.chara04Obj", "Chara04" },
 		};
 
+		// scenes that run before the game's data and registration exist hold no GameMain (its Awake would send them back)
+		static readonly string[] withoutGameMain = { "zero", "initialize", "create_user" };
+
 		// the scenes' hidden templates (fields "Component.field") and what they hold on their components that a placeholder
 		// does not: "Component field=value ...", an enum's value or, empty, a reference that the template leaves unset
 		static readonly Dictionary<string, string> prefabFields = new Dictionary<string, string> {
 			{ "KoettaUiStep2.PlayerObj", "KoettaTalkComponent CompType=PlayerTalk IconSpr= NameLabel=" },
 			{ "KoettaUiStep2.TimeObj", "KoettaTalkComponent CompType=TimeLabel IconSpr= NameLabel=" },
 		};
-
-		// scenes that run before the game's data and registration exist hold no GameMain (its Awake would send them back)
-		static readonly string[] withoutGameMain = { "zero", "initialize", "create_user" };
 
 		public readonly GameServer.Server server;
 
@@ -138,15 +138,17 @@ namespace Player {
 							GameObject named = key.Length == 1 ? c.gameObject : c.GetType().GetField(key[1]).GetValue(c) as GameObject;
 							if (named != null) named.name = n.Value;
 						}
-						foreach (KeyValuePair<string, string> p in prefabFields.Where(p => p.Key.Split('.')[0] == c.GetType().Name)) {
-							string[] spec = p.Value.Split(' ');
-							GameObject prefab = (GameObject)c.GetType().GetField(p.Key.Split('.')[1]).GetValue(c);
-							prefab.SetActive(false);
-							Component pc = prefab.GetComponent(typeof(GameMain).Assembly.GetType(spec[0]));
-							foreach (string[] f in spec.Skip(1).Select(f => f.Split('='))) {
-								System.Reflection.FieldInfo fi = pc.GetType().GetField(f[0]);
-								fi.SetValue(pc, f[1] == "" ? null : Enum.Parse(fi.FieldType, f[1]));
-							}
+					}
+					foreach (KeyValuePair<string, string> p in prefabFields) {
+						string[] key = p.Key.Split('.'), spec = p.Value.Split(' ');
+						Component owner = root.GetComponent(typeof(GameMain).Assembly.GetType(key[0]));
+						if (owner == null) continue;
+						GameObject prefab = (GameObject)owner.GetType().GetField(key[1]).GetValue(owner);
+						prefab.SetActive(false);
+						Component pc = prefab.GetComponent(typeof(GameMain).Assembly.GetType(spec[0]));
+						foreach (string[] f in spec.Skip(1).Select(f => f.Split('='))) {
+							System.Reflection.FieldInfo fi = pc.GetType().GetField(f[0]);
+							fi.SetValue(pc, f[1] == "" ? null : Enum.Parse(fi.FieldType, f[1]));
 						}
 					}
 				}

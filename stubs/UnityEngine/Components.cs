@@ -7,9 +7,8 @@
 // value changes, plays on the base layer a state named and tagged after that parameter, for
 // ClipLength seconds of animator time (game time times speed); once that state has been seen
 // and has run its length, the layer is back in Wait. normalizedTime grows with that time, so code
-// that waits for a state to end, or for the Wait state, goes on. A controller's base resting state
-// ("BaseWait") is that one Wait state too. States tagged otherwise (the controller's own "Count",
-// "Close"...) never come.
+// that waits for a state to end, or for the Wait state, goes on. States tagged otherwise (the
+// controller's own "Count", "Close"...) never come.
 using System;
 using System.Collections.Generic;
 using System.Text;
