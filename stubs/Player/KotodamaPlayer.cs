@@ -86,6 +86,13 @@ namespace Player {
 		// scenes that run before the game's data and registration exist hold no GameMain (its Awake would send them back)
 		static readonly string[] withoutGameMain = { "zero", "initialize", "create_user" };
 
+		// the scenes' hidden templates (fields "Component.field") and what they hold on their components that a placeholder
+		// does not: "Component field=value ...", an enum's value or, empty, a reference that the template leaves unset
+		static readonly Dictionary<string, string> prefabFields = new Dictionary<string, string> {
+			{ "KoettaUiStep2.PlayerObj", "KoettaTalkComponent CompType=PlayerTalk IconSpr= NameLabel=" },
+			{ "KoettaUiStep2.TimeObj", "KoettaTalkComponent CompType=TimeLabel IconSpr= NameLabel=" },
+		};
+
 		public readonly GameServer.Server server;
 
 		/// <summary>Starts the server stand-in and sets the game up with its files in dataDir; Start runs it.
@@ -158,6 +165,18 @@ namespace Player {
 							if (anim != null && anim.animator != null) anim.animator.restTag = n.Value;
 						}
 					}
+					foreach (KeyValuePair<string, string> p in prefabFields) {
+						string[] key = p.Key.Split('.'), spec = p.Value.Split(' ');
+						Component owner = root.GetComponent(typeof(GameMain).Assembly.GetType(key[0]));
+						if (owner == null) continue;
+						GameObject prefab = (GameObject)owner.GetType().GetField(key[1]).GetValue(owner);
+						prefab.SetActive(false);
+						Component pc = prefab.GetComponent(typeof(GameMain).Assembly.GetType(spec[0]));
+						foreach (string[] f in spec.Skip(1).Select(f => f.Split('='))) {
+							System.Reflection.FieldInfo fi = pc.GetType().GetField(f[0]);
+							fi.SetValue(pc, f[1] == "" ? null : Enum.Parse(fi.FieldType, f[1]));
+						}
+					}
 				}
 			}
 		}
@@ -225,6 +244,7 @@ namespace Player {
 				UICamera.Notify(go, "OnPress", true);
 				UICamera.Notify(go, "OnPress", false);
 				UICamera.Notify(go, "OnClick", null);
+				Input.releaseFrame = Time.frameCount + 1;
 				Frames(FramesPerCommand);
 				return "";
 			case "input":

@@ -77,8 +77,9 @@ namespace UnityEngine {
 
 		public AnimatorCullingMode cullingMode { get; set; } = AnimatorCullingMode.AlwaysAnimate;
 
-		// Unity's hash: the CRC-32 of the name
+		// Unity's hash: the CRC-32 of the name ("BaseWait" is the one resting state, Wait)
 		public static int StringToHash(string name) {
+			if (name == "BaseWait") name = "Wait";
 			uint crc = 0xFFFFFFFF;
 			foreach (byte b in Encoding.UTF8.GetBytes(name)) {
 				crc ^= b;
