@@ -33,4 +33,5 @@ public enum GameScene
 	infomation,
 	create_user_v2,
 	create_character_v2,
+	option,
 }

@@ -170,9 +170,15 @@ namespace Player {
 
 		static GameObject Descend(GameObject go, string[] names, int i) {
 			if (i == names.Length) return go;
+			// a child of that name first, then one further down
 			foreach (Transform child in go.transform) {
-				if (!child.gameObject.activeInHierarchy) continue;
-				GameObject found = child.gameObject.name == names[i] ? Descend(child.gameObject, names, i + 1) : Descend(child.gameObject, names, i);
+				if (!child.gameObject.activeInHierarchy || child.gameObject.name != names[i]) continue;
+				GameObject found = Descend(child.gameObject, names, i + 1);
+				if (found != null) return found;
+			}
+			foreach (Transform child in go.transform) {
+				if (!child.gameObject.activeInHierarchy || child.gameObject.name == names[i]) continue;
+				GameObject found = Descend(child.gameObject, names, i);
 				if (found != null) return found;
 			}
 			return null;
@@ -228,10 +234,16 @@ namespace Player {
 			}
 		}
 
-		/// <summary>A label's text, or the object's active children with the texts of their labels.</summary>
+		/// <summary>A label's text, a slider's or a popup list's value, a sound source's volume, or the object's active children with the texts of their labels.</summary>
 		public static string Show(GameObject go) {
 			UILabel label = go.GetComponents<UILabel>().FirstOrDefault();
 			if (label != null) return label.text;
+			UISlider slider = go.GetComponents<UISlider>().FirstOrDefault();
+			if (slider != null) return slider.value.ToString(System.Globalization.CultureInfo.InvariantCulture);
+			UIPopupList popup = go.GetComponents<UIPopupList>().FirstOrDefault();
+			if (popup != null) return popup.value;
+			AudioSource source = go.GetComponents<AudioSource>().FirstOrDefault();
+			if (source != null) return source.volume.ToString(System.Globalization.CultureInfo.InvariantCulture);
 			StringBuilder sb = new StringBuilder();
 			foreach (Transform child in go.transform) {
 				if (!child.gameObject.activeInHierarchy) continue;

@@ -23,5 +23,24 @@ namespace Kotodama.Tests {
 			Assert.Equal(WorkCalc.State.AllEnd, WorkCalc.GetState(Work(300, u_Work.State.AllEnd), mw));
 			Assert.Equal(WorkCalc.State.None, WorkCalc.GetState(Work(300), null));
 		}
+
+		[Fact]
+		public void TheLastTenSecondsCannotBeCancelledAndTimeItemsCoverTheTimeLeft() {
+			GameData.Master(new m_Work { id = 1, term = 3600 });
+			GameData.Master(new m_Item { id = 103, kind1 = (int)m_Item.Kind.TimeShort, prm12 = 600 });
+			u_Work running = Work(1000);
+			running.workId = 1;
+			running.charaId = 1;
+			GameData.User(u => u.u_workArr.Add(running));
+
+			Assert.False(WorkCalc.IsNotCancel(running));
+			Assert.Equal(2, WorkCalc.NowWorkingSkipItemNum());
+			running.endTime = KotodamaDataManager.nowTime + 5;
+			Assert.True(WorkCalc.IsNotCancel(running));
+			Assert.Equal(1, WorkCalc.NowWorkingSkipItemNum());
+			running.endTime = KotodamaDataManager.nowTime - 5;
+			Assert.False(WorkCalc.IsNotCancel(running));
+			Assert.Equal(0, WorkCalc.NowWorkingSkipItemNum());
+		}
 	}
 }

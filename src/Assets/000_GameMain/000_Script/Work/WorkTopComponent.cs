@@ -6,6 +6,9 @@ using UnityEngine;
 /// </summary>
 public class WorkTopComponent : MonoBehaviour
 {
+	const int STATE_TEXT_ID = 120001;	// 状態(1:完了 2:受付中 3:実行中)
+	const int TIME_TEXT_ID = 120002;	// 残り時間の書式
+
 	public GameObject workObj;			// お仕事あり
 	public GameObject tempObj;			// 空き枠
 	public GameObject lockObj;			// ロック中
@@ -110,13 +113,13 @@ public class WorkTopComponent : MonoBehaviour
 			switch( state )
 			{
 				case WorkCalc.State.Wait:	// お仕事待ち
-					stateLabel.SetTextNo( 2 );
+					stateLabel.SetText( STATE_TEXT_ID, 2 );
 					break;
 				case WorkCalc.State.Now:	// お仕事中
-					stateLabel.SetTextNo( 3 );
+					stateLabel.SetText( STATE_TEXT_ID, 3 );
 					break;
 				default:					// 完了
-					stateLabel.SetTextNo( 1 );
+					stateLabel.SetText( STATE_TEXT_ID, 1 );
 					timeLabel.SetLabelText( string.Empty );
 					break;
 			}
@@ -126,6 +129,8 @@ public class WorkTopComponent : MonoBehaviour
 		if( ( state == WorkCalc.State.Wait || state == WorkCalc.State.Now ) && time != dispTime )
 		{
 			dispTime = time;
+			timeLabel.SetTextMode( UiLabelTextId.TextMode.TimeSpan );
+			timeLabel.SetTextId( TIME_TEXT_ID );
 			timeLabel.LabelDateTime( time );
 		}
 	}

@@ -2,7 +2,7 @@ using UnityEngine;
 
 /// <summary>
 /// ホーム画面　その他メニュー
-/// アイテム一覧、引継ぎコード発行、シリアルコード、マネージャーへ
+/// アイテム一覧、引継ぎコード発行、シリアルコード、マネージャー、キャラクター管理、オプションへ
 /// </summary>
 public class HomeOtherObject : MonoBehaviour
 {
@@ -11,6 +11,8 @@ public class HomeOtherObject : MonoBehaviour
     public UIButton codeIssueButton;
     public UIButton serialButton;
     public UIButton managerButton;
+    public UIButton createCharacterButton;
+    public UIButton optionButton;
 
     private HomeMain homeMain;
 
@@ -20,6 +22,8 @@ public class HomeOtherObject : MonoBehaviour
         EventDelegate.Add(codeIssueButton.onClick, CodeIssueButtonClick);
         EventDelegate.Add(serialButton.onClick, SerialButtonClick);
         EventDelegate.Add(managerButton.onClick, ManagerButtonClick);
+        EventDelegate.Add(createCharacterButton.onClick, CreateCharacterButtonClick);
+        EventDelegate.Add(optionButton.onClick, OptionButtonClick);
     }
 
     void Start()
@@ -66,5 +70,15 @@ public class HomeOtherObject : MonoBehaviour
     void ManagerButtonClick()
     {
         homeMain.EndHome(GameScene.manager);
+    }
+
+    void CreateCharacterButtonClick()
+    {
+        homeMain.EndHome(GameScene.create_character);
+    }
+
+    void OptionButtonClick()
+    {
+        homeMain.EndHome(GameScene.option);
     }
 }
