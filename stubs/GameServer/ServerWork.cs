@@ -10,9 +10,8 @@ namespace GameServer {
 	public partial class Server {
 		const int PointCoin = 1, PointFan = 7, PointItem = 8;
 
-		/// <summary>A new user's time items and release item, to start with.</summary>
+		/// <summary>A new user's release item, to start with (create_character).</summary>
 		void NewUser_Work(UserDataSet user) {
-			AddItem(user, General.workShortItemId, 3);
 			AddItem(user, General.releaseKeyItemId, 1);
 		}
 
