@@ -8,21 +8,21 @@ using System.Linq;
 namespace GameServer {
 
 	public partial class Server {
-		const int PointCoin = 1, PointFan = 7, PointItem = 8;
+		const int PrizeCoin = 1, PrizeFan = 7, PrizeItem = 8;
 
 		/// <summary>A new user's release item, to start with (create_character).</summary>
 		void NewUser_Work(UserDataSet user) {
-			AddItem(user, General.releaseKeyItemId, 1);
+			AddUserItem(user, General.releaseKeyItemId, 1);
 		}
 
-		u_Item AddItem(UserDataSet user, int itemId, int num) {
+		u_Item AddUserItem(UserDataSet user, int itemId, int num) {
 			u_Item ui = user.u_itemArr.FirstOrDefault(p => p.itemId == itemId);
 			if (ui == null) user.u_itemArr.Add(ui = new u_Item { itemId = itemId });
 			ui.num += num;
 			return ui;
 		}
 
-		u_Chara NowChara(UserDataSet user) {
+		u_Chara CharaPlayed(UserDataSet user) {
 			return user.u_charaArr.First(p => p.charaId == user.u_user[0].charaId);
 		}
 
@@ -45,7 +45,7 @@ namespace GameServer {
 			UserDataSet user = User(request);
 			HttpRecvData_work_Start answer = new HttpRecvData_work_Start();
 			m_Work mw = Mst<m_Work>().FirstOrDefault(p => p.id == request.workId);
-			u_Chara c = NowChara(user);
+			u_Chara c = CharaPlayed(user);
 			List<u_Work> works = Works(user);
 			if (mw == null || works.Count >= user.u_user[0].scheduleLimit || Stamina(c) < mw.stamina) {
 				answer.r = Refused;
@@ -75,7 +75,7 @@ namespace GameServer {
 			a.r = HttpRecvDataBase.RCode.WorkUpdated;
 			a.u_workArr = user.u_workArr;
 			a.u_user = user.u_user[0];
-			a.u_chara = NowChara(user);
+			a.u_chara = CharaPlayed(user);
 			a.u_pointArr = user.u_pointArr;
 			a.u_itemArr = user.u_itemArr;
 			return answer;
@@ -87,12 +87,12 @@ namespace GameServer {
 			foreach (m_PrizeSet ps in Mst<m_PrizeSet>().Where(p => p.no == prizeSetNo)) {
 				m_Prize mp = Mst<m_Prize>().FirstOrDefault(p => p.id == ps.prizeId);
 				if (mp == null) continue;
-				if (mp.kind == PointCoin) {
+				if (mp.kind == PrizeCoin) {
 					user.u_user[0].freeCoin += mp.prm2;
-				} else if (mp.kind == PointFan) {
-					NowChara(user).fan += mp.prm2;
-				} else if (mp.kind == PointItem) {
-					AddItem(user, mp.prm1, mp.prm2);
+				} else if (mp.kind == PrizeFan) {
+					CharaPlayed(user).fan += mp.prm2;
+				} else if (mp.kind == PrizeItem) {
+					AddUserItem(user, mp.prm1, mp.prm2);
 					shown.u_itemArr.Add(new u_Item { itemId = mp.prm1, num = mp.prm2 });
 					continue;
 				} else {
@@ -128,7 +128,7 @@ namespace GameServer {
 			answer.u_work = uw;
 			answer.u_workArr = user.u_workArr;
 			answer.u_user = user.u_user[0];
-			answer.u_chara = NowChara(user);
+			answer.u_chara = CharaPlayed(user);
 			answer.u_pointArr = user.u_pointArr;
 			answer.u_itemArr = user.u_itemArr;
 			return answer;
