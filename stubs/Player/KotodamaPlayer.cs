@@ -215,9 +215,15 @@ namespace Player {
 
 		static GameObject Descend(GameObject go, string[] names, int i) {
 			if (i == names.Length) return go;
+			// a child of that name first, then one further down
 			foreach (Transform child in go.transform) {
-				if (!child.gameObject.activeInHierarchy) continue;
-				GameObject found = child.gameObject.name == names[i] ? Descend(child.gameObject, names, i + 1) : Descend(child.gameObject, names, i);
+				if (!child.gameObject.activeInHierarchy || child.gameObject.name != names[i]) continue;
+				GameObject found = Descend(child.gameObject, names, i + 1);
+				if (found != null) return found;
+			}
+			foreach (Transform child in go.transform) {
+				if (!child.gameObject.activeInHierarchy || child.gameObject.name == names[i]) continue;
+				GameObject found = Descend(child.gameObject, names, i);
 				if (found != null) return found;
 			}
 			return null;
