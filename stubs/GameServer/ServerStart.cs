@@ -125,7 +125,7 @@ namespace GameServer {
 				for (int i = 0; i + 1 < pairs.Length; i += 2) {
 					int serifId = int.Parse(pairs[i]);
 					u_Serif s = user.u_serifArr.FirstOrDefault(p => p.serifId == serifId);
-					if (s == null) user.u_serifArr.Add(s = new u_Serif { serifId = serifId, lv = 1, regTime = Now, getNum = 1 });
+					if (s == null) user.u_serifArr.Add(s = new u_Serif { serifId = serifId, lv = 1, num = 1, regTime = Now, getNum = 1 });
 					else s.num++;
 					user.u_deckArr.Add(new u_Deck { charaId = charaId, no = 1, serifId = serifId });
 				}

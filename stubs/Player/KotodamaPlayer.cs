@@ -70,6 +70,17 @@ namespace Player {
 			{ "CardModelView.chara03Obj", "Chara03" }, { "CardModelView.chara04Obj", "Chara04" },
 		};
 
+		// how many objects the scenes and prefabs hold in list fields that the code indexes, by "Type.field"
+		static readonly Dictionary<string, int> sceneListSizes = new Dictionary<string, int> {
+			{ "GachaGameObject.resultCardYardList", 10 }, { "CardGeneralWindowList.cardYardList", 4 }, { "CardGeneralEtcList.sellWindowCardYard", 10 },
+		};
+
+		// the states that the scenes' animator controllers go on to, by the parameter that plays the state before
+		// (GachaStaging: a new card's state leads to the one tagged "ScenePlay", where the card model scene opens)
+		static readonly Dictionary<string, string> animatorNextStates = new Dictionary<string, string> {
+			{ "NewCard_bool", "ScenePlay" },
+		};
+
 		// scenes that run before the game's data and registration exist hold no GameMain (its Awake would send them back)
 		static readonly string[] withoutGameMain = { "zero", "initialize", "create_user" };
 
@@ -83,6 +94,8 @@ namespace Player {
 			Application.persistentDataPath = Path.GetFullPath(dataDir);
 			Application.dataPath = SourceFolder();
 			Resources.placeholderType = AssetType;
+			foreach (KeyValuePair<string, string> n in animatorNextStates) Animator.nextStates[n.Key] = n.Value;
+			foreach (KeyValuePair<string, int> n in sceneListSizes) PlayerLoop.listSizes[n.Key] = n.Value;
 			server = new GameServer.Server(Path.GetFullPath(serverState ?? Path.Combine(dataDir, "server.json")));
 
 			// the game's server setting points at the stand-in on this machine

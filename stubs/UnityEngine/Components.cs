@@ -8,7 +8,8 @@
 // ClipLength seconds of animator time (game time times speed); once that state has been seen
 // and has run its length, the layer is back in Wait. normalizedTime grows with that time, so code
 // that waits for a state to end, or for the Wait state, goes on. States tagged otherwise (the
-// controller's own "Count", "Close"...) never come.
+// controller's own "Count", "Close"...) never come, unless the host names them in nextStates: the
+// state that a parameter's state leads to (played for ClipLength more, then Wait).
 using System;
 using System.Collections.Generic;
 using System.Text;
@@ -43,12 +44,16 @@ namespace UnityEngine {
 		// how long every state's clip lasts, in seconds of animator time
 		internal const float ClipLength = 1f;
 
+		/// <summary>The state (named and tagged so) that a parameter's state leads to in the scenes' controllers, by parameter name; the host fills it.</summary>
+		public static readonly Dictionary<string, string> nextStates = new Dictionary<string, string>();
+
 		class Layer {
 			public int pathHash;
 			public int tagHash;
 			public bool waiting;
 			public float enteredAt;
 			public bool seen;
+			public string name;
 		}
 
 		// the state lives in one object, so that a copy made by Instantiate sees it is not its own
@@ -120,6 +125,7 @@ namespace UnityEngine {
 			if (l.waiting) stateName = "Wait";
 			l.pathHash = StringToHash((index == 0 ? "Base Layer" : "Layer " + index) + "." + stateName);
 			l.tagHash = StringToHash(stateName);
+			l.name = stateName;
 			l.enteredAt = now;
 			l.seen = false;
 		}
@@ -157,7 +163,10 @@ namespace UnityEngine {
 			float now = Clock();
 			Layer l = LayerAt(layerIndex);
 			// a played state that has been looked at once and has run its length gives way to Wait
-			if (!l.waiting && l.seen && now - l.enteredAt >= ClipLength) Enter(l, layerIndex, null, l.enteredAt + ClipLength);
+			if (!l.waiting && l.seen && now - l.enteredAt >= ClipLength) {
+				nextStates.TryGetValue(l.name, out string next);
+				Enter(l, layerIndex, next, l.enteredAt + ClipLength);
+			}
 			l.seen = true;
 			return new AnimatorStateInfo { pathHash = l.pathHash, tag = l.tagHash, time = (now - l.enteredAt) / ClipLength, clipLength = ClipLength };
 		}

@@ -277,6 +277,7 @@ namespace UnityEngine {
 			try {
 				for (Type t = c.GetType(); t != null && t != typeof(MonoBehaviour) && t != typeof(Component); t = t.BaseType) {
 					foreach (FieldInfo f in t.GetFields(AllInstance | BindingFlags.DeclaredOnly)) {
+						if (Serialized(f) && listSizes.TryGetValue(t.Name + "." + f.Name, out int n)) f.SetValue(c, FillList(c, f.FieldType, f.Name, n));
 						if (!Serialized(f) || f.GetValue(c) != null) continue;
 						object v = FillValue(c, f.FieldType, f.Name);
 						if (v != null) f.SetValue(c, v);
@@ -310,6 +311,24 @@ namespace UnityEngine {
 				return AddComponent(child, type);
 			}
 			return null;
+		}
+
+		/// <summary>How many objects the scenes give to a list or array field, by "Type.field" (the host fills it; others stay empty).</summary>
+		public static readonly Dictionary<string, int> listSizes = new Dictionary<string, int>();
+
+		// a list or array of n objects, children named after the field and their index
+		static object FillList(Component owner, Type type, string name, int n) {
+			Type item = type.IsArray ? type.GetElementType() : type.GetGenericArguments()[0];
+			IList list = (IList)Activator.CreateInstance(typeof(List<>).MakeGenericType(item));
+			for (int i = 0; i < n; i++) {
+				GameObject child = NewPlaceholder(name + i, owner.gameObject.live);
+				child.transform.SetParent(owner.transform, false);
+				list.Add(item == typeof(GameObject) ? child : (object)AddComponent(child, item));
+			}
+			if (!type.IsArray) return list;
+			Array array = Array.CreateInstance(item, n);
+			list.CopyTo(array, 0);
+			return array;
 		}
 
 		static Component FindInParents(Component c, Type type) {
