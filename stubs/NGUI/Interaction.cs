@@ -163,5 +163,10 @@ public class UIPopupList : MonoBehaviour {
 		}
 	}
 
+	// as NGUI: a list that the scene left without a choice takes its first item
+	void Start() {
+		if (string.IsNullOrEmpty(mSelectedItem) && items.Count > 0) value = items[0];
+	}
+
 	void OnClick() { mOpen = !mOpen && NGUITools.GetActive(this); }
 }

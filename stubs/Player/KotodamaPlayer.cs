@@ -73,6 +73,13 @@ namespace Player {
 		// how many objects the scenes and prefabs hold in list fields that the code indexes, by "Type.field"
 		static readonly Dictionary<string, int> sceneListSizes = new Dictionary<string, int> {
 			{ "GachaGameObject.resultCardYardList", 10 }, { "CardGeneralWindowList.cardYardList", 4 }, { "CardGeneralEtcList.sellWindowCardYard", 10 },
+			{ "CardGeneralDeckList2.lockBtnList", 5 }, { "CardGeneralDeckList2Filter.rareOnOffBtnList", 6 }, { "CardGeneralDeckList2Filter.costOnOffBtnList", 9 },
+			{ "CardGeneralDeckList2Filter.sortOnOffBtnList", 6 }, { "CardGeneralDeckList2Filter.typeOnOffBtnList", 8 }, { "CardGeneralDeckList2Filter.attrOnOffBtnList", 4 },
+		};
+
+		// the fields that the scenes leave unassigned, by "Type.field" (a card list without its own sort and filter window)
+		static readonly string[] sceneUnassigned = {
+			"CardViewControll.SortFilterScript", "CardViewControll.SortFilterOpenBtn", "CardViewControll.SortFilterOpenLabel", "CardViewControll.extraFilterOnOff",
 		};
 
 		// the states that the scenes' animator controllers go on to, by the parameter that plays the state before
@@ -96,6 +103,7 @@ namespace Player {
 			Resources.placeholderType = AssetType;
 			foreach (KeyValuePair<string, string> n in animatorNextStates) Animator.nextStates[n.Key] = n.Value;
 			foreach (KeyValuePair<string, int> n in sceneListSizes) PlayerLoop.listSizes[n.Key] = n.Value;
+			PlayerLoop.unassigned.UnionWith(sceneUnassigned);
 			server = new GameServer.Server(Path.GetFullPath(serverState ?? Path.Combine(dataDir, "server.json")));
 
 			// the game's server setting points at the stand-in on this machine

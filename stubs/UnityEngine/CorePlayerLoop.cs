@@ -278,7 +278,7 @@ namespace UnityEngine {
 				for (Type t = c.GetType(); t != null && t != typeof(MonoBehaviour) && t != typeof(Component); t = t.BaseType) {
 					foreach (FieldInfo f in t.GetFields(AllInstance | BindingFlags.DeclaredOnly)) {
 						if (Serialized(f) && listSizes.TryGetValue(t.Name + "." + f.Name, out int n)) f.SetValue(c, FillList(c, f.FieldType, f.Name, n));
-						if (!Serialized(f) || f.GetValue(c) != null) continue;
+						if (!Serialized(f) || f.GetValue(c) != null || unassigned.Contains(t.Name + "." + f.Name)) continue;
 						object v = FillValue(c, f.FieldType, f.Name);
 						if (v != null) f.SetValue(c, v);
 					}
@@ -312,6 +312,9 @@ namespace UnityEngine {
 			}
 			return null;
 		}
+
+		/// <summary>The fields that the scenes leave unassigned, by "Type.field" (the host fills it).</summary>
+		public static readonly HashSet<string> unassigned = new HashSet<string>();
 
 		/// <summary>How many objects the scenes give to a list or array field, by "Type.field" (the host fills it; others stay empty).</summary>
 		public static readonly Dictionary<string, int> listSizes = new Dictionary<string, int>();
