@@ -6,12 +6,12 @@ using System.Linq;
 namespace GameServer {
 
 	public partial class Server {
-		const int PointCoin = 1;
+		const int PointCoin = 1, LessonTicket = 110001;
 
 		readonly Random lessonRandom = new Random();
 
-		/// <summary>A new user also holds the first five cards of the other characters (the card scene keeps at least 15 cards);
-		/// the first card of its deck is its favourite.</summary>
+		/// <summary>A new user also holds the first five cards of the other characters (the card scene keeps at least 15 cards)
+		/// and a ticket of the event lesson; the first card of its deck is its favourite.</summary>
 		void NewUser_Cards(UserDataSet user) {
 			foreach (m_Deck deck in Mst<m_Deck>()) {
 				string[] pairs = deck.serifDeck.Split(';');
@@ -19,6 +19,7 @@ namespace GameServer {
 					AddSerif(user, int.Parse(pairs[i]), 0);
 				}
 			}
+			user.u_itemArr.Add(new u_Item { itemId = LessonTicket, num = 1 });
 			user.u_user[0].favSerifId = user.u_deckArr.Select(p => p.serifId).FirstOrDefault();
 		}
 

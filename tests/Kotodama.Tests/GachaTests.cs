@@ -7,6 +7,7 @@ namespace Kotodama.Tests {
 	public class GachaTests {
 		// each new card opens the card model scene on top of the lesson; its back button closes it
 		static void CloseCardModels(PlayerSession player) {
+			player.Send("frames 100");
 			for (int i = 0; i < 12 && !player.Send("tap cdDetail/endBtn").StartsWith("no active object"); i++) player.Send("frames 100");
 			player.Send("frames 100");
 		}
