@@ -70,6 +70,46 @@ namespace Player {
 			{ "CardModelView.chara03Obj", "Chara03" }, { "CardModelView.chara04Obj", "Chara04" },
 		};
 
+		// the lists of objects that the scenes and their prefabs fill in the inspector, by component type.field: their number,
+		// and the name before each one's number when the code reads it (PlayerLoop.sceneLists)
+		static readonly Dictionary<string, string> sceneLists = new Dictionary<string, string> {
+			// room: the eight types' labels and gauges
+			{ "RoomStatus.paramLabelList", "8" }, { "RoomStatus.addParamLabelList", "8" }, { "RoomStatus.subParamLabelList", "8" },
+			{ "RoomStatusWindow.typeGaugeList", "8" }, { "RoomDressInfomation.subTypeList", "8" },
+			// room: the dress's name, its ability slots and their delete buttons (the code reads their number from "btnDel1"...), a coordinate's dress icons
+			{ "RoomDressInfomation.DressNameLabelList", "1" }, { "AbilityIconYard.abilityYardList", "3" },
+			{ "RoomDressInfomation.deleteBtnList", "3 btnDel" }, { "RoomDressSetItem.iconYardList", "10" },
+		};
+
+		// the values that the scenes give in the inspector to the object made for a field, by component type.field.member (PlayerLoop.sceneValues)
+		static readonly Dictionary<string, string> sceneValues = new Dictionary<string, string> {
+			// room: the coordinates' banner stays where the player puts it; the labels' texts with their numbers (data/room/m_Text)
+			{ "RoomDressSetWindow.scrBanner.changeBannerTime", "0" },
+			{ "RoomStatus.pointLabel.textId", "150201" }, { "RoomStatus.rankLabel.textId", "150202" }, { "RoomStatus.relashipLabel.textId", "150203" },
+			{ "RoomRelashipGauge.relashipLabel.textId", "150203" }, { "RoomStatusWindow.extraPointLabel.textId", "150204" },
+			{ "RoomStatusWindow.limitPointLabel.textId", "150205" }, { "RoomComponentIcon.numLabel.textId", "150206" },
+			{ "RoomDressSetItem.titleLabel.textId", "150207" }, { "RoomDressSetWindow.OpenLimitLabel.textId", "150208" },
+			{ "RoomDressInfomation.deleteAfterClystalLabel.textId", "150209" }, { "RoomDressAbilityListWindow2.afterItemNumLabel.textId", "150210" },
+			{ "RoomDressAbilityListWindow2.afterCrystalNumLabel.textId", "150211" },
+		};
+
+		// the fields, by component type.field, whose object the scene shares (PlayerLoop.sceneShared): "" the one object of
+		// their type that the scene holds, or the other field of the component whose object they are on too
+		static readonly Dictionary<string, string> sceneShared = new Dictionary<string, string> {
+			// room: its one character model, background and system window; the status points' window and its controller
+			{ "RoomCostumeChange.cdModelView", "" }, { "RoomCostumeChange.kotodamaBG", "" }, { "RoomPresent.cdModelView", "" },
+			{ "RoomPresent.kotodamaBG", "" }, { "RoomPreview.cdModelView", "" }, { "RoomPreview.kotodamaBG", "" },
+			{ "RoomGameObject.systemWindow", "" }, { "RoomCostumeChange.systemWindowCtrl", "" }, { "RoomDressSetWindow.systemWindowCtrl", "" },
+			{ "RoomPresent.systemWindowCtrl", "" }, { "RoomComponentIcon.numLabel", "numIconYard" },
+			{ "RoomStatus.pointWindow", "pointWindowCtrl" },
+		};
+
+		// the tags of the states that parameters lead to, where the game waits for them (Animator.stateTags)
+		static readonly Dictionary<string, string> stateTags = new Dictionary<string, string> {
+			// room: the preview's UI hides (for the screenshot)
+			{ "UIVisible_bool", "Close" },
+		};
+
 		// scenes that run before the game's data and registration exist hold no GameMain (its Awake would send them back)
 		static readonly string[] withoutGameMain = { "zero", "initialize", "create_user" };
 
@@ -100,6 +140,10 @@ namespace Player {
 		}
 
 		public static void RegisterScenes() {
+			foreach (KeyValuePair<string, string> p in sceneLists) PlayerLoop.sceneLists[p.Key] = p.Value;
+			foreach (KeyValuePair<string, string> p in sceneValues) PlayerLoop.sceneValues[p.Key] = p.Value;
+			foreach (KeyValuePair<string, string> p in sceneShared) PlayerLoop.sceneShared[p.Key] = p.Value;
+			foreach (KeyValuePair<string, string> p in stateTags) Animator.stateTags[p.Key] = p.Value;
 			PlayerLoop.RegisterScene("zero", () => Build("zero"));
 			foreach (string name in Enum.GetNames(typeof(GameScene))) {
 				PlayerLoop.RegisterScene(name, () => Build(name));

@@ -8,7 +8,8 @@
 // ClipLength seconds of animator time (game time times speed); once that state has been seen
 // and has run its length, the layer is back in Wait. normalizedTime grows with that time, so code
 // that waits for a state to end, or for the Wait state, goes on. States tagged otherwise (the
-// controller's own "Count", "Close"...) never come.
+// controller's own "Count", "Close"...) never come, unless the host names the tag of the state that
+// a parameter leads to (Animator.stateTags).
 using System;
 using System.Collections.Generic;
 using System.Text;
@@ -115,11 +116,14 @@ namespace UnityEngine {
 			return s.layers[index];
 		}
 
+		/// <summary>The tag of the state that a parameter leads to, where the game waits for that tag (by parameter name); set by the host.</summary>
+		public static readonly Dictionary<string, string> stateTags = new Dictionary<string, string>();
+
 		static void Enter(Layer l, int index, string stateName, float now) {
 			l.waiting = stateName == null;
 			if (l.waiting) stateName = "Wait";
 			l.pathHash = StringToHash((index == 0 ? "Base Layer" : "Layer " + index) + "." + stateName);
-			l.tagHash = StringToHash(stateName);
+			l.tagHash = StringToHash(stateTags.TryGetValue(stateName, out string tag) ? tag : stateName);
 			l.enteredAt = now;
 			l.seen = false;
 		}

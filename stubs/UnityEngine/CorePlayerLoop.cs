@@ -33,6 +33,17 @@ namespace UnityEngine {
 		/// <summary>Exceptions thrown by the game's messages and coroutines (Unity logs them and goes on).</summary>
 		public static readonly List<Exception> errors = new List<Exception>();
 
+		/// <summary>The lists that scenes and prefabs fill in the inspector, by "ComponentType.field": the number of objects,
+		/// and the name before each one's number (default: the field's name); set by the host.</summary>
+		public static readonly Dictionary<string, string> sceneLists = new Dictionary<string, string>();
+
+		/// <summary>The values that scenes give in the inspector to the object made for a field, by "ComponentType.field.member"; set by the host.</summary>
+		public static readonly Dictionary<string, string> sceneValues = new Dictionary<string, string>();
+
+		/// <summary>The fields, by "ComponentType.field", whose object the scene shares: "" the one it holds once (the first made of that type),
+		/// or the name of another field of the component, on whose object this one is too; set by the host.</summary>
+		public static readonly Dictionary<string, string> sceneShared = new Dictionary<string, string>();
+
 		/// <summary>Set by Application.Quit.</summary>
 		public static bool quitRequested;
 
@@ -277,7 +288,7 @@ namespace UnityEngine {
 			try {
 				for (Type t = c.GetType(); t != null && t != typeof(MonoBehaviour) && t != typeof(Component); t = t.BaseType) {
 					foreach (FieldInfo f in t.GetFields(AllInstance | BindingFlags.DeclaredOnly)) {
-						if (!Serialized(f) || f.GetValue(c) != null) continue;
+						if (!Serialized(f) || (f.GetValue(c) != null && !(f.GetValue(c) is ICollection l && l.Count == 0 && sceneLists.ContainsKey(c.GetType().Name + "." + f.Name)))) continue;
 						object v = FillValue(c, f.FieldType, f.Name);
 						if (v != null) f.SetValue(c, v);
 					}
@@ -290,24 +301,45 @@ namespace UnityEngine {
 
 		static object FillValue(Component owner, Type type, string name) {
 			if (type == typeof(string)) return "";
+			if (type.IsArray || (type.IsGenericType && type.GetGenericTypeDefinition() == typeof(List<>))) {
+				Type element = type.IsArray ? type.GetElementType() : type.GetGenericArguments()[0];
+				string[] size = sceneLists.TryGetValue(owner.GetType().Name + "." + name, out string entry) ? entry.Split(' ') : new[] { "0" };
+				Array items = Array.CreateInstance(element, int.Parse(size[0]));
+				for (int i = 0; i < items.Length; i++) {
+					GameObject item = NewPlaceholder((size.Length > 1 ? size[1] : name) + (i + 1), owner.gameObject.live);
+					item.transform.SetParent(owner.transform, false);
+					items.SetValue(element == typeof(GameObject) ? (object)item : AddComponent(item, element), i);
+				}
+				if (type.IsArray) return items;
+				IList list = (IList)Activator.CreateInstance(type);
+				foreach (object item in items) list.Add(item);
+				return list;
+			}
 			if (type.IsClass && type.IsSerializable && !type.IsAbstract && !typeof(Delegate).IsAssignableFrom(type) && !typeof(Object).IsAssignableFrom(type) && type.GetConstructor(Type.EmptyTypes) != null) {
 				return Activator.CreateInstance(type);
 			}
-			if (type.IsArray) return Array.CreateInstance(type.GetElementType(), 0);
-			if (type.IsGenericType && type.GetGenericTypeDefinition() == typeof(List<>)) return Activator.CreateInstance(type);
 			if (type == typeof(GameObject) || typeof(Component).IsAssignableFrom(type)) {
+				sceneShared.TryGetValue(owner.GetType().Name + "." + name, out string shared);
 				if (typeof(Component).IsAssignableFrom(type)) {
 					// a reference to a part of the same scene object
 					Component existing = owner.gameObject.GetComponents<Component>().FirstOrDefault(x => type.IsInstanceOfType(x) && x != owner)
-						?? FindInParents(owner, type);
+						?? FindInParents(owner, type) ?? (shared == "" ? objects.Where(o => !o.destroyed && !o.transform.root.gameObject.persistent).SelectMany(o => o.components).FirstOrDefault(x => !x.destroyed && type.IsInstanceOfType(x)) : null);
 					if (existing != null) return existing;
 					if (!CanAdd(type) || fillStack.Contains(type)) return null;
 				}
-				GameObject child = NewPlaceholder(name, owner.gameObject.live);
-				child.transform.SetParent(owner.transform, false);
+				GameObject child = owner.transform.children.Select(t => t.gameObject).FirstOrDefault(go => !string.IsNullOrEmpty(shared) && go.name == shared);
+				if (child == null) {
+					child = NewPlaceholder(name, owner.gameObject.live);
+					child.transform.SetParent(owner.transform, false);
+				}
 				if (type == typeof(GameObject)) return child;
 				if (type == typeof(Transform)) return child.transform;
-				return AddComponent(child, type);
+				Component made = AddComponent(child, type);
+				foreach (KeyValuePair<string, string> value in sceneValues.Where(p => p.Key.StartsWith(owner.GetType().Name + "." + name + "."))) {
+					FieldInfo vf = type.GetField(value.Key.Substring(owner.GetType().Name.Length + name.Length + 2), AllInstance);
+					vf.SetValue(made, Convert.ChangeType(value.Value, vf.FieldType, System.Globalization.CultureInfo.InvariantCulture));
+				}
+				return made;
 			}
 			return null;
 		}

@@ -1,4 +1,5 @@
 using UnityEngine;
+using System.Collections;
 using Brinotor;
 
 /// <summary>
@@ -10,9 +11,14 @@ public class RoomRelashipGauge : MonoBehaviour
     public UiLabelTextId relashipLabel;
     public GameObject relashipMaxIcon;
 
-    private void Start()
+    // RelashipWindowControllerと同じく1秒ごとに見直す
+    private IEnumerator Start()
     {
-        UpdateParam();
+        while (true)
+        {
+            UpdateParam();
+            yield return new WaitForSeconds(1.0f);
+        }
     }
 
     /// <summary>

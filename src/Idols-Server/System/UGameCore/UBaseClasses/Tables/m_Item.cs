@@ -8,7 +8,7 @@ public class m_Item
         RecoverStamina = 4,
         CharaType = 11,
         TimeShort = 12,
-        Ability = 13,
+        Ability = 21,
     }
     
     /// <summary>アイテム説明テキストID</summary>
