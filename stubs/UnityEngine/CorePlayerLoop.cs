@@ -288,7 +288,9 @@ namespace UnityEngine {
 			try {
 				for (Type t = c.GetType(); t != null && t != typeof(MonoBehaviour) && t != typeof(Component); t = t.BaseType) {
 					foreach (FieldInfo f in t.GetFields(AllInstance | BindingFlags.DeclaredOnly)) {
-						if (!Serialized(f) || (f.GetValue(c) != null && !(f.GetValue(c) is ICollection l && l.Count == 0 && sceneLists.ContainsKey(c.GetType().Name + "." + f.Name)))) continue;
+						object now = f.GetValue(c);
+						// a list that the scene fills may start empty
+						if (!Serialized(f) || (now != null && !(now is ICollection l && l.Count == 0 && sceneLists.ContainsKey(c.GetType().Name + "." + f.Name)))) continue;
 						object v = FillValue(c, f.FieldType, f.Name);
 						if (v != null) f.SetValue(c, v);
 					}
@@ -302,6 +304,7 @@ namespace UnityEngine {
 		static object FillValue(Component owner, Type type, string name) {
 			if (type == typeof(string)) return "";
 			if (type.IsArray || (type.IsGenericType && type.GetGenericTypeDefinition() == typeof(List<>))) {
+				// empty, or the objects the scene fills it with
 				Type element = type.IsArray ? type.GetElementType() : type.GetGenericArguments()[0];
 				string[] size = sceneLists.TryGetValue(owner.GetType().Name + "." + name, out string entry) ? entry.Split(' ') : new[] { "0" };
 				Array items = Array.CreateInstance(element, int.Parse(size[0]));
@@ -321,12 +324,13 @@ namespace UnityEngine {
 			if (type == typeof(GameObject) || typeof(Component).IsAssignableFrom(type)) {
 				sceneShared.TryGetValue(owner.GetType().Name + "." + name, out string shared);
 				if (typeof(Component).IsAssignableFrom(type)) {
-					// a reference to a part of the same scene object
+					// a reference to a part of the same scene object, or to the one the scene shares
 					Component existing = owner.gameObject.GetComponents<Component>().FirstOrDefault(x => type.IsInstanceOfType(x) && x != owner)
-						?? FindInParents(owner, type) ?? (shared == "" ? objects.Where(o => !o.destroyed && !o.transform.root.gameObject.persistent).SelectMany(o => o.components).FirstOrDefault(x => !x.destroyed && type.IsInstanceOfType(x)) : null);
+						?? FindInParents(owner, type) ?? (shared == "" ? FindInScene(type) : null);
 					if (existing != null) return existing;
 					if (!CanAdd(type) || fillStack.Contains(type)) return null;
 				}
+				// on the object made for the other field it shares, or its own
 				GameObject child = owner.transform.children.Select(t => t.gameObject).FirstOrDefault(go => !string.IsNullOrEmpty(shared) && go.name == shared);
 				if (child == null) {
 					child = NewPlaceholder(name, owner.gameObject.live);
@@ -335,6 +339,7 @@ namespace UnityEngine {
 				if (type == typeof(GameObject)) return child;
 				if (type == typeof(Transform)) return child.transform;
 				Component made = AddComponent(child, type);
+				// the values the scene gives it
 				foreach (KeyValuePair<string, string> value in sceneValues.Where(p => p.Key.StartsWith(owner.GetType().Name + "." + name + "."))) {
 					FieldInfo vf = type.GetField(value.Key.Substring(owner.GetType().Name.Length + name.Length + 2), AllInstance);
 					vf.SetValue(made, Convert.ChangeType(value.Value, vf.FieldType, System.Globalization.CultureInfo.InvariantCulture));
@@ -342,6 +347,11 @@ namespace UnityEngine {
 				return made;
 			}
 			return null;
+		}
+
+		// the first of that type in the loaded scene (not in the objects kept from earlier scenes)
+		static Component FindInScene(Type type) {
+			return objects.Where(o => !o.destroyed && !o.transform.root.gameObject.persistent).SelectMany(o => o.components).FirstOrDefault(x => !x.destroyed && type.IsInstanceOfType(x));
 		}
 
 		static Component FindInParents(Component c, Type type) {
