@@ -127,6 +127,11 @@ namespace GameServer {
 			return state.users.TryGetValue(request.httpDataHead.token, out UserDataSet u) ? u : null;
 		}
 
+		/// <summary>The user's row of the character it plays now.</summary>
+		protected u_Chara NowChara(UserDataSet user) {
+			return user.u_charaArr.First(p => p.charaId == user.u_user[0].charaId);
+		}
+
 		// ---- the data APIs of the start ----
 
 		HttpRecvData_data_GetTime data_GetTime(HttpSendDataBase request) {

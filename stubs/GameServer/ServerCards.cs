@@ -207,7 +207,7 @@ namespace GameServer {
 				user.u_deckArr.AddRange(deck.Value.Select(id => new u_Deck { charaId = charaId, no = no, serifId = id }));
 			}
 			if (request.defDeckNo > 0) {
-				u_Chara chara = user.u_charaArr.First(p => p.charaId == user.u_user[0].charaId);
+				u_Chara chara = NowChara(user);
 				chara.defDeckNo = request.defDeckNo;
 			}
 			answer.serifIdListDict = decks;

@@ -58,10 +58,6 @@ namespace GameServer {
 			return JsonConvert.DeserializeObject<T>(JsonConvert.SerializeObject(o, json), json);
 		}
 
-		u_Chara NowChara(UserDataSet user) {
-			return user.u_charaArr.First(p => p.charaId == user.u_user[0].charaId);
-		}
-
 		u_Serif FavSerif(UserDataSet user) {
 			return user.u_serifArr.FirstOrDefault(p => p.serifId == user.u_user[0].favSerifId)
 				?? user.u_serifArr.FirstOrDefault(p => p.serifId == user.u_deckArr.First().serifId);

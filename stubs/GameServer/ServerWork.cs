@@ -22,10 +22,6 @@ namespace GameServer {
 			return ui;
 		}
 
-		u_Chara CharaPlayed(UserDataSet user) {
-			return user.u_charaArr.First(p => p.charaId == user.u_user[0].charaId);
-		}
-
 		// the jobs of the character played now
 		List<u_Work> Works(UserDataSet user) {
 			return user.u_workArr.Where(p => p.charaId == user.u_user[0].charaId).ToList();
@@ -45,7 +41,7 @@ namespace GameServer {
 			UserDataSet user = User(request);
 			HttpRecvData_work_Start answer = new HttpRecvData_work_Start();
 			m_Work mw = Mst<m_Work>().FirstOrDefault(p => p.id == request.workId);
-			u_Chara c = CharaPlayed(user);
+			u_Chara c = NowChara(user);
 			List<u_Work> works = Works(user);
 			if (mw == null || works.Count >= user.u_user[0].scheduleLimit || Stamina(c) < mw.stamina) {
 				answer.r = Refused;
@@ -75,7 +71,7 @@ namespace GameServer {
 			a.r = HttpRecvDataBase.RCode.WorkUpdated;
 			a.u_workArr = user.u_workArr;
 			a.u_user = user.u_user[0];
-			a.u_chara = CharaPlayed(user);
+			a.u_chara = NowChara(user);
 			a.u_pointArr = user.u_pointArr;
 			a.u_itemArr = user.u_itemArr;
 			return answer;
@@ -90,7 +86,7 @@ namespace GameServer {
 				if (mp.kind == PrizeCoin) {
 					user.u_user[0].freeCoin += mp.prm2;
 				} else if (mp.kind == PrizeFan) {
-					CharaPlayed(user).fan += mp.prm2;
+					NowChara(user).fan += mp.prm2;
 				} else if (mp.kind == PrizeItem) {
 					AddUserItem(user, mp.prm1, mp.prm2);
 					shown.u_itemArr.Add(new u_Item { itemId = mp.prm1, num = mp.prm2 });
@@ -128,7 +124,7 @@ namespace GameServer {
 			answer.u_work = uw;
 			answer.u_workArr = user.u_workArr;
 			answer.u_user = user.u_user[0];
-			answer.u_chara = CharaPlayed(user);
+			answer.u_chara = NowChara(user);
 			answer.u_pointArr = user.u_pointArr;
 			answer.u_itemArr = user.u_itemArr;
 			return answer;

@@ -9,8 +9,9 @@
 // and has run its length, the layer is back in Wait. normalizedTime grows with that time, so code
 // that waits for a state to end, or for the Wait state, goes on. States tagged otherwise (the
 // controller's own "Count", "Close"...) never come, but for those the host names: restTag, the resting
-// state's tag before any parameter turns something on and after a bool turns off, and nextStates, the
-// state that a parameter's state leads to (played for ClipLength more, then Wait).
+// state's tag before any parameter turns something on and after a bool turns off; nextStates, the
+// state that a parameter's state leads to (played for ClipLength more, then Wait); and stateTags,
+// the tag of the state that a parameter leads to.
 using System;
 using System.Collections.Generic;
 using System.Text;
@@ -128,11 +129,14 @@ namespace UnityEngine {
 			return s.layers[index];
 		}
 
+		/// <summary>The tag of the state that a parameter leads to, where the game waits for that tag (by parameter name); set by the host.</summary>
+		public static readonly Dictionary<string, string> stateTags = new Dictionary<string, string>();
+
 		static void Enter(Layer l, int index, string stateName, float now) {
 			l.waiting = stateName == null;
 			if (l.waiting) stateName = "Wait";
 			l.pathHash = StringToHash((index == 0 ? "Base Layer" : "Layer " + index) + "." + stateName);
-			l.tagHash = StringToHash(stateName);
+			l.tagHash = StringToHash(stateTags.TryGetValue(stateName, out string tag) ? tag : stateName);
 			l.name = stateName;
 			l.enteredAt = now;
 			l.seen = false;
