@@ -30,19 +30,19 @@ namespace Kotodama.Tests {
 
 				player.Send("tap uiTopMenu/scrView/ScrollItem1");
 				Assert.Contains("ScrollItem0: 320 / 320 / 320 / 320", player.Send("show uiCardList/cvCtrl/ScrViewContrlLR"));
-				player.Send("tap uiCardList/cvCtrl/ScrViewContrlLR/ScrollItem0/cardYardList0");
+				player.Send("tap uiCardList/cvCtrl/ScrViewContrlLR/ScrollItem0/cardYardList1");
 				Assert.Equal("はじめまして（すばる）", player.Send("show uiCardList/windowInfo01"));
 				player.Send("tap uiCardList/windowCtrl/closeButton");
 				player.Send("tap backButton");
 
 				player.Send("tap uiTopMenu/scrView/ScrollItem2");
 				Assert.Equal("ChoiceOkBtn is disabled", player.Send("tap ChoiceOkBtn"));
-				for (int i = 1; i <= 3; i++) player.Send("tap uiCardEtc/cvCtrl/ScrViewContrlLR/ScrollItem0/cardYardList" + i);
+				for (int i = 2; i <= 4; i++) player.Send("tap uiCardEtc/cvCtrl/ScrViewContrlLR/ScrollItem0/cardYardList" + i);
 				player.Send("tap ChoiceOkBtn");
 				player.Send("tap SellWindowOkBtn");
 				Assert.Contains("ScrollItem0: 100\n", player.Send("show uiCardEtc/cvCtrl/ScrViewContrlLR") + "\n");
 				player.Send("tap uiCardEtc/programSelectRightBtn");
-				for (int i = 1; i <= 3; i++) player.Send("tap uiCardEtc/cvCtrl/ScrViewContrlLR/ScrollItem0/cardYardList" + i);
+				for (int i = 2; i <= 4; i++) player.Send("tap uiCardEtc/cvCtrl/ScrViewContrlLR/ScrollItem0/cardYardList" + i);
 				player.Send("tap ChoiceOkBtn");
 				Assert.Equal("カードは15枚以上残してください", player.Send("show uiCardEtc/systemWindowCtrl/SystemLabel"));
 

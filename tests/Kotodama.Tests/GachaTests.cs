@@ -14,7 +14,7 @@ namespace Kotodama.Tests {
 
 		// the cards that the result window shows: one yard a card, its label the number drawn when more than one
 		static int DrawnCards(PlayerSession player) {
-			return Enumerable.Range(0, 10).Select(i => player.Send("show resultCardYardList" + i).Split(" / "))
+			return Enumerable.Range(1, 10).Select(i => player.Send("show resultCardYardList" + i).Split(" / "))
 				.Where(p => p[0] != "").Sum(p => p.Length > 1 ? int.Parse(p[1]) : 1);
 		}
 
