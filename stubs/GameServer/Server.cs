@@ -39,11 +39,11 @@ namespace GameServer {
 		/// <summary>Starts on a free port of 127.0.0.1; the state lives in stateFile (none: memory only).</summary>
 		public Server(string stateFile) {
 			this.stateFile = stateFile;
-			// a table's rows may stand in several files (data/m_Xxx.json, data/<area>/m_Xxx.json); m_Text is one row of text lines
+			// a table's rows may stand in several files (data/m_Xxx.json, data/<area>/m_Xxx.json); m_Text is one row of text lines, its header first
 			foreach (IGrouping<string, string> table in Directory.GetFiles(Path.Combine(AppContext.BaseDirectory, "data"), "*.json", SearchOption.AllDirectories)
 				.OrderBy(f => f, StringComparer.Ordinal).GroupBy(f => Path.GetFileNameWithoutExtension(f))) {
 				JArray rows = new JArray(table.SelectMany(f => JArray.Parse(File.ReadAllText(f))));
-				if (table.Key == "m_Text") rows = new JArray(new JObject(new JProperty("text", new JArray(rows.SelectMany(r => r["text"])))));
+				if (table.Key == "m_Text") rows = new JArray(new JObject(new JProperty("text", new JArray(rows.SelectMany(r => r["text"]).OrderBy(t => ((string)t).StartsWith("id,") ? 0 : 1)))));
 				masters[table.Key] = rows.ToString(Formatting.None);
 			}
 			state = stateFile != null && File.Exists(stateFile)

@@ -75,6 +75,10 @@ namespace UnityEngine {
 		internal bool persistent;
 		// stands for scene or prefab content that has no file here: it gives the components and children asked of it
 		internal bool placeholder;
+		// a copy made by Instantiate (a list item made from its template)
+		internal bool clone;
+		// a placeholder made for a serialized field of a component of this parent, in a copy (until its parent is asked or changed)
+		internal Transform fieldOwner;
 
 		public int layer;
 		public string tag = "Untagged";
@@ -99,7 +103,7 @@ namespace UnityEngine {
 		public bool activeSelf { get { return active; } }
 
 		public bool activeInHierarchy {
-			get { return active && !destroyed && (transform.parent == null || transform.parent.gameObject.activeInHierarchy); }
+			get { return active && !destroyed && (transform.parentTransform == null || transform.parentTransform.gameObject.activeInHierarchy); }
 		}
 
 		public void SetActive(bool value) {
@@ -156,7 +160,7 @@ namespace UnityEngine {
 		}
 
 		public T GetComponentInParent<T>() {
-			for (Transform t = transform; t != null; t = t.parent) {
+			for (Transform t = transform; t != null; t = t.parentTransform) {
 				foreach (Component c in t.gameObject.components) {
 					if (!c.destroyed && c is T found) return found;
 				}

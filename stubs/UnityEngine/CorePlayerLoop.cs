@@ -62,7 +62,7 @@ namespace UnityEngine {
 		/// <summary>Destroys every object, forgets the build list and the time: a fresh player.</summary>
 		public static void Reset() {
 			foreach (GameObject go in objects.ToArray()) {
-				if (go.transform.parent == null) DestroyNow(go);
+				if (go.transform.parentTransform == null) DestroyNow(go);
 			}
 			objects.Clear();
 			behaviours.Clear();
@@ -135,7 +135,7 @@ namespace UnityEngine {
 			string name = sceneNames[index];
 			if (!additive) {
 				foreach (GameObject go in objects.ToArray()) {
-					if (go.transform.parent == null && !go.persistent && !go.destroyed) DestroyNow(go);
+					if (go.transform.parentTransform == null && !go.persistent && !go.destroyed) DestroyNow(go);
 				}
 				destroyQueue.RemoveAll(d => d.Key.destroyed);
 				Application.loadedLevel = index;
@@ -305,6 +305,7 @@ namespace UnityEngine {
 				}
 				GameObject child = NewPlaceholder(name, owner.gameObject.live);
 				child.transform.SetParent(owner.transform, false);
+				if (owner.gameObject.clone) child.fieldOwner = owner.transform;
 				if (type == typeof(GameObject)) return child;
 				if (type == typeof(Transform)) return child.transform;
 				return AddComponent(child, type);
@@ -313,7 +314,7 @@ namespace UnityEngine {
 		}
 
 		static Component FindInParents(Component c, Type type) {
-			for (Transform t = c.transform.parent; t != null; t = t.parent) {
+			for (Transform t = c.transform.parentTransform; t != null; t = t.parentTransform) {
 				foreach (Component x in t.gameObject.components) {
 					if (!x.destroyed && type.IsInstanceOfType(x)) return x;
 				}
@@ -348,7 +349,7 @@ namespace UnityEngine {
 				bool wasActive = go.activeInHierarchy;
 				foreach (Component c in go.components.ToArray()) DestroyComponent(c, wasActive);
 				go.destroyed = true;
-				go.transform.parent?.children.Remove(go.transform);
+				go.transform.parentTransform?.children.Remove(go.transform);
 				objects.Remove(go);
 			} else if (obj is Transform t) {
 				DestroyNow(t.gameObject);
@@ -408,6 +409,7 @@ namespace UnityEngine {
 		static GameObject CopyObjects(GameObject src, Transform parent, Dictionary<Object, Object> map, List<MonoBehaviour> made) {
 			GameObject dst = new GameObject(src.name, true);
 			dst.placeholder = src.placeholder;
+			dst.clone = true;
 			dst.layer = src.layer;
 			dst.tag = src.tag;
 			if (!src.activeSelf) dst.SetActive(false);

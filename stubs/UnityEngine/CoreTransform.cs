@@ -6,14 +6,25 @@ namespace UnityEngine {
 
 	public class Transform : Component, IEnumerable {
 		internal readonly List<Transform> children = new List<Transform>();
-		Transform parentTransform;
+		internal Transform parentTransform;
 
 		public Vector3 localPosition = Vector3.zero;
 		public Quaternion localRotation = Quaternion.identity;
 		public Vector3 localScale = Vector3.one;
 
 		public Transform parent {
-			get { return parentTransform; }
+			get {
+				// in a prefab, an object a field refers to sat somewhere inside the component's object:
+				// asked for its parent, a field's placeholder in a copy gets a frame of its own (same name, same place)
+				if (gameObject.fieldOwner != null && parentTransform == gameObject.fieldOwner) {
+					GameObject frame = PlayerLoop.NewPlaceholder(gameObject.name, gameObject.live);
+					frame.transform.SetParent(parentTransform, false);
+					parentTransform.children.Remove(frame.transform);
+					parentTransform.children.Insert(parentTransform.children.IndexOf(this), frame.transform);
+					SetParent(frame.transform, false);
+				}
+				return parentTransform;
+			}
 			set { SetParent(value, true); }
 		}
 
@@ -21,6 +32,7 @@ namespace UnityEngine {
 
 		public void SetParent(Transform newParent, bool worldPositionStays) {
 			if (parentTransform == newParent) return;
+			gameObject.fieldOwner = null;
 			Vector3 pos = position;
 			Quaternion rot = rotation;
 			bool before = gameObject.activeInHierarchy;
