@@ -70,6 +70,13 @@ namespace Player {
 			{ "CardModelView.chara03Obj", "Chara03" }, { "CardModelView.chara04Obj", "Chara04" },
 		};
 
+		// list fields that the scenes filled with objects (each a placeholder named after the field and its index),
+		// by component type.field, and how many
+		static readonly Dictionary<string, int> sceneLists = new Dictionary<string, int> {
+			{ "Btl2UiStatus.cardYardList", 5 }, { "Btl2UiStatus.lifeIconList", 5 }, { "Btl2UiStatus.WinIconList", 2 },
+			{ "Btl2UiFieldCard.cardYardList", 5 }, { "Btl2GameObject.chainIconList", 9 }, { "Btl2UiCardInfoWindow.attrObjList", 4 },
+		};
+
 		// scenes that run before the game's data and registration exist hold no GameMain (its Awake would send them back)
 		static readonly string[] withoutGameMain = { "zero", "initialize", "create_user" };
 
@@ -131,6 +138,17 @@ namespace Player {
 							GameObject named = key.Length == 1 ? c.gameObject : c.GetType().GetField(key[1]).GetValue(c) as GameObject;
 							if (named != null) named.name = n.Value;
 						}
+						foreach (KeyValuePair<string, int> n in sceneLists) {
+							string[] key = n.Key.Split('.');
+							if (key[0] != c.GetType().Name) continue;
+							System.Collections.IList list = (System.Collections.IList)c.GetType().GetField(key[1]).GetValue(c);
+							Type element = list.GetType().GetGenericArguments()[0];
+							for (int i = list.Count; i < n.Value; i++) {
+								GameObject item = PlayerLoop.NewPlaceholder(key[1] + i, true);
+								item.transform.SetParent(c.transform, false);
+								list.Add(element == typeof(GameObject) ? item : PlayerLoop.AddSceneComponent(item, element));
+							}
+						}
 					}
 				}
 			}
@@ -168,12 +186,21 @@ namespace Player {
 			return null;
 		}
 
+		// the nearest active object of the next name below go (the shallowest first), then the rest of the path below it
 		static GameObject Descend(GameObject go, string[] names, int i) {
 			if (i == names.Length) return go;
-			foreach (Transform child in go.transform) {
-				if (!child.gameObject.activeInHierarchy) continue;
-				GameObject found = child.gameObject.name == names[i] ? Descend(child.gameObject, names, i + 1) : Descend(child.gameObject, names, i);
-				if (found != null) return found;
+			List<GameObject> level = new List<GameObject> { go };
+			while (level.Count > 0) {
+				List<GameObject> below = new List<GameObject>();
+				foreach (GameObject g in level) {
+					foreach (Transform child in g.transform) {
+						if (!child.gameObject.activeInHierarchy) continue;
+						GameObject found = child.gameObject.name == names[i] ? Descend(child.gameObject, names, i + 1) : null;
+						if (found != null) return found;
+						below.Add(child.gameObject);
+					}
+				}
+				level = below;
 			}
 			return null;
 		}

@@ -3,12 +3,13 @@
 // values set on them; nothing is drawn, played or simulated.
 //
 // The Animator has no controller asset to read, so it keeps a small state machine of its own:
-// each layer rests in the state "Base Layer.Wait" (tag "Wait"); a trigger, or a parameter whose
-// value changes, plays on the base layer a state named and tagged after that parameter, for
-// ClipLength seconds of animator time (game time times speed); once that state has been seen
-// and has run its length, the layer is back in Wait. normalizedTime grows with that time, so code
-// that waits for a state to end, or for the Wait state, goes on. States tagged otherwise (the
-// controller's own "Count", "Close"...) never come.
+// each layer rests in the state "Base Layer.Wait" (tag "Wait"; an Animator made while the scene runs
+// first plays "Entry"); a trigger, or a parameter whose value changes, plays on the base layer a state
+// named and tagged after that parameter, for ClipLength seconds of animator time (game time times
+// speed); once that state has been seen and has run its length, the layer is back in Wait.
+// normalizedTime grows with that time, so code that waits for a state to end, or for the Wait state,
+// goes on. The controller's own tags ("Count", "Close"...) are the names the game hashes: a playing
+// state shows them in turn (see StringToHash).
 using System;
 using System.Collections.Generic;
 using System.Text;
@@ -65,14 +66,26 @@ namespace UnityEngine {
 
 		State state;
 		float speedValue = 1f;
+		// made while the scene runs (a window or part the code shows): it plays its controller's entry before it waits
+		readonly bool entry = PlayerLoop.SceneRunning;
 		RuntimeAnimatorController controller;
 
 		public bool applyRootMotion { get; set; }
 
 		public AnimatorCullingMode cullingMode { get; set; } = AnimatorCullingMode.AlwaysAnimate;
 
-		// Unity's hash: the CRC-32 of the name
+		// the names the game's code hashes are its states' tags: a playing state shows its own tag and, frame by frame,
+		// each of those that does not name a waiting or off state, so that code waiting for a state's tag goes on
+		static readonly List<int> gameTags = new List<int>();
+
 		public static int StringToHash(string name) {
+			int hash = Hash(name);
+			if (!name.Contains("Wait") && !name.Contains("WAIT") && name != "OFF" && !gameTags.Contains(hash)) gameTags.Add(hash);
+			return hash;
+		}
+
+		// Unity's hash: the CRC-32 of the name
+		static int Hash(string name) {
 			uint crc = 0xFFFFFFFF;
 			foreach (byte b in Encoding.UTF8.GetBytes(name)) {
 				crc ^= b;
@@ -110,7 +123,7 @@ namespace UnityEngine {
 			while (s.layers.Count <= index) {
 				Layer l = new Layer();
 				s.layers.Add(l);
-				Enter(l, s.layers.Count - 1, null, s.clock);
+				Enter(l, s.layers.Count - 1, entry && s.layers.Count == 1 ? "Entry" : null, s.clock);
 			}
 			return s.layers[index];
 		}
@@ -118,8 +131,8 @@ namespace UnityEngine {
 		static void Enter(Layer l, int index, string stateName, float now) {
 			l.waiting = stateName == null;
 			if (l.waiting) stateName = "Wait";
-			l.pathHash = StringToHash((index == 0 ? "Base Layer" : "Layer " + index) + "." + stateName);
-			l.tagHash = StringToHash(stateName);
+			l.pathHash = Hash((index == 0 ? "Base Layer" : "Layer " + index) + "." + stateName);
+			l.tagHash = Hash(stateName);
 			l.enteredAt = now;
 			l.seen = false;
 		}
@@ -159,7 +172,9 @@ namespace UnityEngine {
 			// a played state that has been looked at once and has run its length gives way to Wait
 			if (!l.waiting && l.seen && now - l.enteredAt >= ClipLength) Enter(l, layerIndex, null, l.enteredAt + ClipLength);
 			l.seen = true;
-			return new AnimatorStateInfo { pathHash = l.pathHash, tag = l.tagHash, time = (now - l.enteredAt) / ClipLength, clipLength = ClipLength };
+			int tag = l.tagHash;
+			if (!l.waiting && Time.frameCount % (gameTags.Count + 1) < gameTags.Count) tag = gameTags[Time.frameCount % (gameTags.Count + 1)];
+			return new AnimatorStateInfo { pathHash = l.pathHash, tag = tag, time = (now - l.enteredAt) / ClipLength, clipLength = ClipLength };
 		}
 
 		public void SetLayerWeight(int layerIndex, float weight) { S.weights[layerIndex] = weight; }
@@ -167,38 +182,38 @@ namespace UnityEngine {
 		public void SetTrigger(string name) { Play(name); }
 
 		public void SetBool(string name, bool value) {
-			int id = StringToHash(name);
+			int id = Hash(name);
 			S.bools.TryGetValue(id, out bool old);
 			S.bools[id] = value;
 			if (old != value) Play(name);
 		}
 
 		public bool GetBool(string name) {
-			S.bools.TryGetValue(StringToHash(name), out bool value);
+			S.bools.TryGetValue(Hash(name), out bool value);
 			return value;
 		}
 
 		public void SetInteger(string name, int value) {
-			int id = StringToHash(name);
+			int id = Hash(name);
 			S.ints.TryGetValue(id, out int old);
 			S.ints[id] = value;
 			if (old != value) Play(name);
 		}
 
 		public int GetInteger(string name) {
-			S.ints.TryGetValue(StringToHash(name), out int value);
+			S.ints.TryGetValue(Hash(name), out int value);
 			return value;
 		}
 
 		public void SetFloat(string name, float value) {
-			int id = StringToHash(name);
+			int id = Hash(name);
 			S.floats.TryGetValue(id, out float old);
 			S.floats[id] = value;
 			if (old != value) Play(name);
 		}
 
 		public float GetFloat(string name) {
-			S.floats.TryGetValue(StringToHash(name), out float value);
+			S.floats.TryGetValue(Hash(name), out float value);
 			return value;
 		}
 	}

@@ -131,8 +131,15 @@ namespace UnityEngine {
 			return i;
 		}
 
+		// the frame a scene was last loaded in
+		static int sceneFrame;
+
+		/// <summary>A scene has been built and has run its first frame (what appears now was not in the scene file).</summary>
+		internal static bool SceneRunning { get { return pendingAwake == null && Time.frameCount > sceneFrame + 1; } }
+
 		internal static void LoadNow(int index, bool additive) {
 			string name = sceneNames[index];
+			sceneFrame = Time.frameCount;
 			if (!additive) {
 				foreach (GameObject go in objects.ToArray()) {
 					if (go.transform.parentTransform == null && !go.persistent && !go.destroyed) DestroyNow(go);
@@ -257,7 +264,7 @@ namespace UnityEngine {
 
 		// ---- serialized references ----
 
-		internal static GameObject NewPlaceholder(string name, bool live) {
+		public static GameObject NewPlaceholder(string name, bool live) {
 			GameObject go = new GameObject(name, live);
 			go.placeholder = true;
 			return go;
