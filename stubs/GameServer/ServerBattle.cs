@@ -12,6 +12,11 @@ namespace GameServer {
 		// guests shown when the server knows fewer other players (ids of the battle area's block)
 		static readonly string[][] fixedGuests = { new[] { "130001", "ひかり", "スタジオ星空" }, new[] { "130002", "かなた", "オフィス虹橋" } };
 
+		// a new producer starts with one BP recovery item
+		void NewUser_Battle(UserDataSet user) {
+			user.u_itemArr.Add(new u_Item { itemId = 130001, num = 1 });
+		}
+
 		u_Chara NowChara(UserDataSet user) {
 			return user.u_charaArr.First(p => p.charaId == user.u_user[0].charaId);
 		}

@@ -75,6 +75,8 @@ namespace Player {
 		static readonly Dictionary<string, int> sceneLists = new Dictionary<string, int> {
 			{ "Btl2UiStatus.cardYardList", 5 }, { "Btl2UiStatus.lifeIconList", 5 }, { "Btl2UiStatus.WinIconList", 2 },
 			{ "Btl2UiFieldCard.cardYardList", 5 }, { "Btl2GameObject.chainIconList", 9 }, { "Btl2UiCardInfoWindow.attrObjList", 4 },
+			{ "AuditionUiStep2.step2NormalButtonList", 1 }, { "AuditionUiStep2.step2EventButtonListList", 1 },
+			{ "AuditionUiStep2.step2TutorialButtonListList", 1 }, { "AuditionUiStep2.step2BattleButtonListList", 1 },
 		};
 
 		// scenes that run before the game's data and registration exist hold no GameMain (its Awake would send them back)
