@@ -24,7 +24,7 @@ namespace Kotodama.Tests {
 				// play a card while one can be played, else end the turn (and close the round's result)
 				int played = 0;
 				for (int i = 0; i < 80 && player.Send("show resultAudition").StartsWith("no active"); i++) {
-					Match card = Regex.Match(player.Send("show uiStatusUser"), @"(cardYardList\d): \d+ / \+");
+					Match card = Regex.Match(player.Send("show uiStatusUser"), @"(cardYardList\d): \d+ / [+-]\d+");
 					if (card.Success) {
 						player.Send("tap uiStatusUser/" + card.Groups[1].Value);
 						played++;
