@@ -264,6 +264,7 @@ namespace UnityEngine {
 
 		// ---- serialized references ----
 
+		/// <summary>An object standing for scene or prefab content that has no file here (the Player fills a scene's lists with them).</summary>
 		public static GameObject NewPlaceholder(string name, bool live) {
 			GameObject go = new GameObject(name, live);
 			go.placeholder = true;
