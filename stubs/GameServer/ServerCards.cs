@@ -6,7 +6,7 @@ using System.Linq;
 namespace GameServer {
 
 	public partial class Server {
-		const int PointCoin = 1, LessonTicket = 110001;
+		const int LessonTicket = 110001;
 
 		readonly Random lessonRandom = new Random();
 

@@ -9,7 +9,7 @@ namespace GameServer {
 		/// <summary>A refusal the client checks only as "not 0" (the real codes are not known).</summary>
 		public const HttpRecvDataBase.RCode Refused = (HttpRecvDataBase.RCode)100;
 
-		const int PointMoney = 2, PointCrystal = 3;
+		const int PointCoin = 1, PointMoney = 2, PointCrystal = 3;
 
 		m_GeneralSetting General { get { return Mst<m_GeneralSetting>().First(); } }
 

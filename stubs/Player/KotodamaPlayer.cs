@@ -107,6 +107,11 @@ namespace Player {
 			{ "GachaGameObject.resultCardYardList", "10" }, { "CardGeneralWindowList.cardYardList", "4" }, { "CardGeneralEtcList.sellWindowCardYard", "10" },
 			{ "CardGeneralDeckList2.lockBtnList", "5" }, { "CardGeneralDeckList2Filter.rareOnOffBtnList", "6" }, { "CardGeneralDeckList2Filter.costOnOffBtnList", "9" },
 			{ "CardGeneralDeckList2Filter.sortOnOffBtnList", "6" }, { "CardGeneralDeckList2Filter.typeOnOffBtnList", "8" }, { "CardGeneralDeckList2Filter.attrOnOffBtnList", "4" },
+			// battle and audition: the hand, lives, wins, field cards, chain icons, the card window's colours, the audition's mode tabs
+			{ "Btl2UiStatus.cardYardList", "5" }, { "Btl2UiStatus.lifeIconList", "5" }, { "Btl2UiStatus.WinIconList", "2" },
+			{ "Btl2UiFieldCard.cardYardList", "5" }, { "Btl2GameObject.chainIconList", "9" }, { "Btl2UiCardInfoWindow.attrObjList", "4" },
+			{ "AuditionUiStep2.step2NormalButtonList", "1" }, { "AuditionUiStep2.step2EventButtonListList", "1" },
+			{ "AuditionUiStep2.step2TutorialButtonListList", "1" }, { "AuditionUiStep2.step2BattleButtonListList", "1" },
 		};
 
 		// the values that the scenes give in the inspector to the object made for a field, by component type.field.member (PlayerLoop.sceneValues)
@@ -274,18 +279,21 @@ namespace Player {
 			return null;
 		}
 
+		// the nearest active object of the next name below go (the shallowest first), then the rest of the path below it
 		static GameObject Descend(GameObject go, string[] names, int i) {
 			if (i == names.Length) return go;
-			// a child of that name first, then one further down
-			foreach (Transform child in go.transform) {
-				if (!child.gameObject.activeInHierarchy || child.gameObject.name != names[i]) continue;
-				GameObject found = Descend(child.gameObject, names, i + 1);
-				if (found != null) return found;
-			}
-			foreach (Transform child in go.transform) {
-				if (!child.gameObject.activeInHierarchy || child.gameObject.name == names[i]) continue;
-				GameObject found = Descend(child.gameObject, names, i);
-				if (found != null) return found;
+			List<GameObject> level = new List<GameObject> { go };
+			while (level.Count > 0) {
+				List<GameObject> below = new List<GameObject>();
+				foreach (GameObject g in level) {
+					foreach (Transform child in g.transform) {
+						if (!child.gameObject.activeInHierarchy) continue;
+						GameObject found = child.gameObject.name == names[i] ? Descend(child.gameObject, names, i + 1) : null;
+						if (found != null) return found;
+						below.Add(child.gameObject);
+					}
+				}
+				level = below;
 			}
 			return null;
 		}

@@ -73,7 +73,7 @@ namespace UnityEngine {
 		/// <summary>Destroys every object, forgets the build list and the time: a fresh player.</summary>
 		public static void Reset() {
 			foreach (GameObject go in objects.ToArray()) {
-				if (go.transform.parent == null) DestroyNow(go);
+				if (go.transform.parentTransform == null) DestroyNow(go);
 			}
 			objects.Clear();
 			behaviours.Clear();
@@ -142,11 +142,18 @@ namespace UnityEngine {
 			return i;
 		}
 
+		// the frame a scene was last loaded in
+		static int sceneFrame;
+
+		/// <summary>A scene has been built and has run its first frame (what appears now was not in the scene file).</summary>
+		internal static bool SceneRunning { get { return pendingAwake == null && Time.frameCount > sceneFrame + 1; } }
+
 		internal static void LoadNow(int index, bool additive) {
 			string name = sceneNames[index];
+			sceneFrame = Time.frameCount;
 			if (!additive) {
 				foreach (GameObject go in objects.ToArray()) {
-					if (go.transform.parent == null && !go.persistent && !go.destroyed) DestroyNow(go);
+					if (go.transform.parentTransform == null && !go.persistent && !go.destroyed) DestroyNow(go);
 				}
 				destroyQueue.RemoveAll(d => d.Key.destroyed);
 				Application.loadedLevel = index;
@@ -268,7 +275,8 @@ namespace UnityEngine {
 
 		// ---- serialized references ----
 
-		internal static GameObject NewPlaceholder(string name, bool live) {
+		/// <summary>An object standing for scene or prefab content that has no file here (the Player fills a scene's lists with them).</summary>
+		public static GameObject NewPlaceholder(string name, bool live) {
 			GameObject go = new GameObject(name, live);
 			go.placeholder = true;
 			return go;
@@ -335,6 +343,7 @@ namespace UnityEngine {
 				if (child == null) {
 					child = NewPlaceholder(name, owner.gameObject.live);
 					child.transform.SetParent(owner.transform, false);
+					if (owner.gameObject.clone) child.fieldOwner = owner.transform;
 				}
 				if (type == typeof(GameObject)) return child;
 				if (type == typeof(Transform)) return child.transform;
@@ -358,7 +367,7 @@ namespace UnityEngine {
 		}
 
 		static Component FindInParents(Component c, Type type) {
-			for (Transform t = c.transform.parent; t != null; t = t.parent) {
+			for (Transform t = c.transform.parentTransform; t != null; t = t.parentTransform) {
 				foreach (Component x in t.gameObject.components) {
 					if (!x.destroyed && type.IsInstanceOfType(x)) return x;
 				}
@@ -393,7 +402,7 @@ namespace UnityEngine {
 				bool wasActive = go.activeInHierarchy;
 				foreach (Component c in go.components.ToArray()) DestroyComponent(c, wasActive);
 				go.destroyed = true;
-				go.transform.parent?.children.Remove(go.transform);
+				go.transform.parentTransform?.children.Remove(go.transform);
 				objects.Remove(go);
 			} else if (obj is Transform t) {
 				DestroyNow(t.gameObject);
@@ -453,6 +462,7 @@ namespace UnityEngine {
 		static GameObject CopyObjects(GameObject src, Transform parent, Dictionary<Object, Object> map, List<MonoBehaviour> made) {
 			GameObject dst = new GameObject(src.name, true);
 			dst.placeholder = src.placeholder;
+			dst.clone = true;
 			dst.layer = src.layer;
 			dst.tag = src.tag;
 			if (!src.activeSelf) dst.SetActive(false);
