@@ -54,6 +54,7 @@ namespace UnityEngine {
 			public int tagHash;
 			public bool waiting;
 			public float enteredAt;
+			public int enteredFrame;
 			public bool seen;
 			public string name;
 		}
@@ -150,6 +151,7 @@ namespace UnityEngine {
 			l.tagHash = Hash(stateTags.TryGetValue(stateName, out string tag) ? tag : stateName);
 			l.name = stateName;
 			l.enteredAt = now;
+			l.enteredFrame = Time.frameCount;
 			l.seen = false;
 		}
 
@@ -186,15 +188,18 @@ namespace UnityEngine {
 		public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex) {
 			float now = Clock();
 			Layer l = LayerAt(layerIndex);
-			// a played state that has been looked at once and has run its length gives way to Wait
-			if (!l.waiting && l.seen && now - l.enteredAt >= ClipLength) {
+			// a played state lasts long enough to show each of the game's tags once, frame by frame from its start;
+			// once it has been looked at and has run its length, it gives way to Wait
+			float length = Math.Max(ClipLength, (gameTags.Count + 1) * PlayerLoop.frameStep);
+			if (!l.waiting && l.seen && now - l.enteredAt >= length) {
 				nextStates.TryGetValue(l.name, out string next);
-				Enter(l, layerIndex, next, l.enteredAt + ClipLength);
+				Enter(l, layerIndex, next, l.enteredAt + length);
 			}
 			l.seen = true;
 			int tag = l.waiting && restTag != null && S.offRest ? Hash(restTag) : l.tagHash;
-			if (!l.waiting && Time.frameCount % (gameTags.Count + 1) < gameTags.Count) tag = gameTags[Time.frameCount % (gameTags.Count + 1)];
-			return new AnimatorStateInfo { pathHash = l.pathHash, tag = tag, time = (now - l.enteredAt) / ClipLength, clipLength = ClipLength };
+			int shown = (Time.frameCount - l.enteredFrame) % (gameTags.Count + 1);
+			if (!l.waiting && shown < gameTags.Count) tag = gameTags[shown];
+			return new AnimatorStateInfo { pathHash = l.pathHash, tag = tag, time = (now - l.enteredAt) / length, clipLength = length };
 		}
 
 		public void SetLayerWeight(int layerIndex, float weight) { S.weights[layerIndex] = weight; }
