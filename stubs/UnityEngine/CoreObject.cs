@@ -14,8 +14,6 @@ namespace UnityEngine {
 
 		public virtual string name { get { return objName; } set { objName = value; } }
 
-		public int GetInstanceID() { return id; }
-
 		internal void Renew() {
 			id = ++nextId;
 			destroyed = false;
@@ -226,7 +224,6 @@ namespace UnityEngine {
 			}
 		}
 
-		public bool isActiveAndEnabled { get { return isEnabled && gameObject != null && gameObject.activeInHierarchy; } }
 	}
 
 	public class MonoBehaviour : Behaviour {

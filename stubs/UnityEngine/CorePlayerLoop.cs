@@ -614,8 +614,6 @@ namespace UnityEngine {
 
 		public static float time { get; private set; }
 
-		public static float realtimeSinceStartup { get { return time; } }
-
 		public static int frameCount { get; private set; }
 
 		internal static void Advance(float step) {

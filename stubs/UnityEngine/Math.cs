@@ -91,8 +91,6 @@ namespace UnityEngine {
 			z *= scale.z;
 		}
 
-		public static float Dot(Vector3 a, Vector3 b) { return a.x * b.x + a.y * b.y + a.z * b.z; }
-
 		public static Vector3 Cross(Vector3 a, Vector3 b) {
 			return new Vector3(a.y * b.z - a.z * b.y, a.z * b.x - a.x * b.z, a.x * b.y - a.y * b.x);
 		}
@@ -245,8 +243,6 @@ namespace UnityEngine {
 
 		public static Color white { get { return new Color(1f, 1f, 1f, 1f); } }
 
-		public static Color black { get { return new Color(0f, 0f, 0f, 1f); } }
-
 		public static Color clear { get { return new Color(0f, 0f, 0f, 0f); } }
 
 		public override string ToString() { return string.Format("RGBA({0:F3}, {1:F3}, {2:F3}, {3:F3})", r, g, b, a); }
@@ -279,10 +275,6 @@ namespace UnityEngine {
 
 		public static float Floor(float f) { return (float)Math.Floor(f); }
 
-		public static int FloorToInt(float f) { return (int)Math.Floor(f); }
-
-		public static int RoundToInt(float f) { return (int)Math.Round(f, MidpointRounding.ToEven); }
-
 		public static float Min(float a, float b) { return a < b ? a : b; }
 
 		public static float Max(float a, float b) { return a > b ? a : b; }
@@ -293,14 +285,12 @@ namespace UnityEngine {
 
 		public static float Clamp01(float value) { return Clamp(value, 0f, 1f); }
 
-		public static float Lerp(float a, float b, float t) { return a + (b - a) * Clamp01(t); }
 	}
 
 	public static class Random {
 		static System.Random generator = new System.Random();
 
 		/// <summary>Makes the sequence repeatable (tests).</summary>
-		public static void InitState(int seed) { generator = new System.Random(seed); }
 
 		// max is excluded; Unity gives min when max is not above it
 		public static int Range(int min, int max) { return max <= min ? min : generator.Next(min, max); }
