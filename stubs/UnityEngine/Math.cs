@@ -284,13 +284,10 @@ namespace UnityEngine {
 		public static int Clamp(int value, int min, int max) { return value < min ? min : value > max ? max : value; }
 
 		public static float Clamp01(float value) { return Clamp(value, 0f, 1f); }
-
 	}
 
 	public static class Random {
 		static System.Random generator = new System.Random();
-
-		/// <summary>Makes the sequence repeatable (tests).</summary>
 
 		// max is excluded; Unity gives min when max is not above it
 		public static int Range(int min, int max) { return max <= min ? min : generator.Next(min, max); }
