@@ -70,6 +70,8 @@ namespace UnityEngine {
 			public float clock;
 			public float clockAt;
 			public bool offRest = true;
+			// the bool that turned the animator out of its resting state
+			public int restLeftBy;
 		}
 
 		State state;
@@ -79,8 +81,9 @@ namespace UnityEngine {
 		RuntimeAnimatorController controller;
 
 		/// <summary>The host's part (what the scene's controller holds): the tag of the state this animator rests in
-		/// before a parameter turns something on, and again after a bool turns off; none: "Wait".</summary>
-		public string restTag;
+		/// before a parameter turns something on, and again once the bool that turned it on turns off; none: "Wait". A property, not a field that
+		/// a scene fills (an empty string would be a tag no state has).</summary>
+		public string restTag { get; set; }
 
 		public bool applyRootMotion { get; set; }
 
@@ -116,6 +119,7 @@ namespace UnityEngine {
 						s.floats = new Dictionary<int, float>(state.floats);
 						s.weights = new Dictionary<int, float>(state.weights);
 						s.offRest = state.offRest;
+						s.restLeftBy = state.restLeftBy;
 					}
 					state = s;
 				}
@@ -210,7 +214,10 @@ namespace UnityEngine {
 			int id = Hash(name);
 			S.bools.TryGetValue(id, out bool old);
 			S.bools[id] = value;
-			if (old != value) Play(name, !value);
+			if (old != value) {
+				if (value && S.offRest) S.restLeftBy = id;
+				Play(name, !value && (S.offRest || id == S.restLeftBy));
+			}
 		}
 
 		public bool GetBool(string name) {
