@@ -88,12 +88,6 @@ namespace Player {
 			"CardViewControll.SortFilterScript", "CardViewControll.SortFilterOpenBtn", "CardViewControll.SortFilterOpenLabel", "CardViewControll.extraFilterOnOff",
 		};
 
-		// the states that the scenes' animator controllers go on to, by the parameter that plays the state before
-		// (GachaStaging: a new card's state leads to the one tagged "ScenePlay", where the card model scene opens)
-		static readonly Dictionary<string, string> animatorNextStates = new Dictionary<string, string> {
-			{ "NewCard_bool", "ScenePlay" },
-		};
-
 		// the lists of objects that the scenes and their prefabs fill in the inspector, by component type.field: their number,
 		// and the name before each one's number when the code reads it (PlayerLoop.sceneLists)
 		static readonly Dictionary<string, string> sceneLists = new Dictionary<string, string> {
@@ -137,12 +131,6 @@ namespace Player {
 			{ "RoomStatus.pointWindow", "pointWindowCtrl" },
 		};
 
-		// the tags of the states that parameters lead to, where the game waits for them (Animator.stateTags)
-		static readonly Dictionary<string, string> stateTags = new Dictionary<string, string> {
-			// room: the preview's UI hides (for the screenshot)
-			{ "UIVisible_bool", "Close" },
-		};
-
 		// scenes that run before the game's data and registration exist hold no GameMain (its Awake would send them back)
 		static readonly string[] withoutGameMain = { "zero", "initialize", "create_user" };
 
@@ -163,7 +151,6 @@ namespace Player {
 			Application.persistentDataPath = Path.GetFullPath(dataDir);
 			Application.dataPath = SourceFolder();
 			Resources.placeholderType = AssetType;
-			foreach (KeyValuePair<string, string> n in animatorNextStates) Animator.nextStates[n.Key] = n.Value;
 			PlayerLoop.unassigned.UnionWith(sceneUnassigned);
 			server = new GameServer.Server(Path.GetFullPath(serverState ?? Path.Combine(dataDir, "server.json")));
 
@@ -185,7 +172,6 @@ namespace Player {
 			foreach (KeyValuePair<string, string> p in sceneLists) PlayerLoop.sceneLists[p.Key] = p.Value;
 			foreach (KeyValuePair<string, string> p in sceneValues) PlayerLoop.sceneValues[p.Key] = p.Value;
 			foreach (KeyValuePair<string, string> p in sceneShared) PlayerLoop.sceneShared[p.Key] = p.Value;
-			foreach (KeyValuePair<string, string> p in stateTags) Animator.stateTags[p.Key] = p.Value;
 			PlayerLoop.RegisterScene("zero", () => Build("zero"));
 			foreach (string name in Enum.GetNames(typeof(GameScene))) {
 				PlayerLoop.RegisterScene(name, () => Build(name));

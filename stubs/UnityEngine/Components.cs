@@ -5,13 +5,14 @@
 // The Animator has no controller asset to read, so it keeps a small state machine of its own:
 // each layer rests in the state "Base Layer.Wait" (tag "Wait"; an Animator made while the scene runs
 // first plays "Entry"); a trigger, or a parameter whose value changes, plays on the base layer a state
-// named and tagged after that parameter, for ClipLength seconds of animator time (game time times
-// speed); once that state has been seen and has run its length, the layer is back in Wait.
-// normalizedTime grows with that time, so code that waits for a state to end, or for the Wait state,
-// goes on. The controller's own tags ("Count", "Close"...) are the names the game hashes: a playing
-// state shows them in turn (see StringToHash). The host may name more of a controller: restTag, the
-// resting state's tag before any parameter turns something on and after a bool turns off; nextStates,
-// the state that a parameter's state leads to; and stateTags, the tag of the state a parameter leads to.
+// named and tagged after that parameter; once that state has been seen and has run its length, the
+// layer is back in Wait. normalizedTime grows with animator time (game time times speed), so code that
+// waits for a state to end, or for the Wait state, goes on. The controller's own tags ("Count", "Close",
+// "ScenePlay"...) are the names the game hashes (StringToHash), but for those of waiting and off states:
+// a playing state shows them in turn, one a frame, and lasts ClipLength or, if longer, long enough to
+// show each once. The host may name one more part of a controller: restTag, the tag of the state an
+// animator rests in before a parameter turns something on, and again once the bool that turned it on
+// turns off.
 using System;
 using System.Collections.Generic;
 using System.Text;
@@ -46,9 +47,6 @@ namespace UnityEngine {
 		// how long every state's clip lasts, in seconds of animator time
 		internal const float ClipLength = 1f;
 
-		/// <summary>The state (named and tagged so) that a parameter's state leads to in the scenes' controllers, by parameter name; the host fills it.</summary>
-		public static readonly Dictionary<string, string> nextStates = new Dictionary<string, string>();
-
 		class Layer {
 			public int pathHash;
 			public int tagHash;
@@ -56,7 +54,6 @@ namespace UnityEngine {
 			public float enteredAt;
 			public int enteredFrame;
 			public bool seen;
-			public string name;
 		}
 
 		// the state lives in one object, so that a copy made by Instantiate sees it is not its own
@@ -81,8 +78,8 @@ namespace UnityEngine {
 		RuntimeAnimatorController controller;
 
 		/// <summary>The host's part (what the scene's controller holds): the tag of the state this animator rests in
-		/// before a parameter turns something on, and again once the bool that turned it on turns off; none: "Wait". A property, not a field that
-		/// a scene fills (an empty string would be a tag no state has).</summary>
+		/// before a parameter turns something on, and again once the bool that turned it on turns off; none: "Wait".
+		/// A property: a field would be filled by the scene builder with "", a tag no state has.</summary>
 		public string restTag { get; set; }
 
 		public bool applyRootMotion { get; set; }
@@ -145,15 +142,11 @@ namespace UnityEngine {
 			return s.layers[index];
 		}
 
-		/// <summary>The tag of the state that a parameter leads to, where the game waits for that tag (by parameter name); set by the host.</summary>
-		public static readonly Dictionary<string, string> stateTags = new Dictionary<string, string>();
-
 		static void Enter(Layer l, int index, string stateName, float now) {
 			l.waiting = stateName == null;
 			if (l.waiting) stateName = "Wait";
 			l.pathHash = Hash((index == 0 ? "Base Layer" : "Layer " + index) + "." + stateName);
-			l.tagHash = Hash(stateTags.TryGetValue(stateName, out string tag) ? tag : stateName);
-			l.name = stateName;
+			l.tagHash = Hash(stateName);
 			l.enteredAt = now;
 			l.enteredFrame = Time.frameCount;
 			l.seen = false;
@@ -195,10 +188,7 @@ namespace UnityEngine {
 			// a played state lasts long enough to show each of the game's tags once, frame by frame from its start;
 			// once it has been looked at and has run its length, it gives way to Wait
 			float length = Math.Max(ClipLength, (gameTags.Count + 1) * PlayerLoop.frameStep);
-			if (!l.waiting && l.seen && now - l.enteredAt >= length) {
-				nextStates.TryGetValue(l.name, out string next);
-				Enter(l, layerIndex, next, l.enteredAt + length);
-			}
+			if (!l.waiting && l.seen && now - l.enteredAt >= length) Enter(l, layerIndex, null, l.enteredAt + length);
 			l.seen = true;
 			int tag = l.waiting && restTag != null && S.offRest ? Hash(restTag) : l.tagHash;
 			int shown = (Time.frameCount - l.enteredFrame) % (gameTags.Count + 1);
