@@ -14,7 +14,9 @@ namespace Kotodama.Tests {
 			new[] { "reportButton", "report", "homeButton" }, new[] { "otherButton itemListButton", "item_list", "homeButton" },
 			new[] { "otherButton codeIssueButton", "code_issue", "homeButton" }, new[] { "otherButton serialButton", "serial", "backButton" },
 			new[] { "otherButton managerButton", "manager", "homeButton" }, new[] { "otherButton createCharacterButton", "create_character", "backBtn" },
-			new[] { "otherButton optionButton", "option", "backButton" }, new[] { "Banner0", "shop", null },
+			new[] { "otherButton optionButton", "option", "backButton" }, new[] { "workButton", "oshigoto", "homeButton" },
+			new[] { "shopButton", "shop", "homeButton" }, new[] { "friendButton", "friend", "homeButton" },
+			new[] { "koettaButton", "koetta", "homeBtn" }, new[] { "Banner0", "shop", "homeButton" },
 		};
 
 		[Fact]
@@ -30,9 +32,8 @@ namespace Kotodama.Tests {
 
 				foreach (string[] way in menu) {
 					foreach (string button in way[0].Split(' ')) player.Send("tap " + button);
-					player.Send("frames 60");
+					player.Send("frames 90");
 					Assert.Equal(way[1], player.Send("scene"));
-					if (way[2] == null) continue;
 					player.Send("tap " + way[2]);
 					player.Send("frames 60");
 					Assert.Equal("home", player.Send("scene"));
