@@ -31,6 +31,11 @@ namespace Kotodama.Tests {
 				player.Send("tap codeCheckButton");
 				Assert.Equal("合言葉は入力済みです", player.Send("show codeiInfoLabel"));
 				Assert.Equal("codeCheckButton is disabled", player.Send("tap codeCheckButton"));
+
+				// home greets the new name
+				player.Send("tap homeButton");
+				player.Send("frames 60");
+				Assert.Contains("Saburo", player.Send("show helpBar"));
 			}
 		}
 
