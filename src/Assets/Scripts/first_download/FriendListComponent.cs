@@ -162,8 +162,14 @@ public class FriendListComponent : MonoBehaviour {
 
     int OnFinishApproval(HttpRecvData_friend_Agree recvData)
     {
+        return OnFinishAgree(recvData, 60009122, 60009126);
+    }
+
+    // 承認・拒否の結果(成功時と申請がない時のテキストだけが違う)
+    int OnFinishAgree(HttpRecvData_friend_Agree recvData, int done_text, int not_offer_text)
+    {
         if (recvData.r == HttpRecvDataBase.RCode.FriendAgreeNotOffer) {
-            friendGameObject.systemWindow.SystemWindowOpen(60009126);
+            friendGameObject.systemWindow.SystemWindowOpen(not_offer_text);
             friendGameObject.UpdatePendingStep(userData);
         } else if (recvData.r == HttpRecvDataBase.RCode.FriendAgreeUserNotExist) {
             friendGameObject.systemWindow.SystemWindowOpen(60009125);
@@ -173,7 +179,7 @@ public class FriendListComponent : MonoBehaviour {
         } else if (recvData.r == HttpRecvDataBase.RCode.FriendAgreeHisNumMax) {
             friendGameObject.systemWindow.SystemWindowOpen(60009123);
         } else {
-            friendGameObject.systemWindow.SystemWindowOpen(60009122);
+            friendGameObject.systemWindow.SystemWindowOpen(done_text);
             friendGameObject.UpdatePendingStep(userData);
         }
         ChangeProductLabel();
@@ -195,22 +201,7 @@ public class FriendListComponent : MonoBehaviour {
 
     int OnFinishDenial(HttpRecvData_friend_Agree recvData)
     {
-        if (recvData.r == HttpRecvDataBase.RCode.FriendAgreeNotOffer) {
-            friendGameObject.systemWindow.SystemWindowOpen(60009132);
-            friendGameObject.UpdatePendingStep(userData);
-        } else if (recvData.r == HttpRecvDataBase.RCode.FriendAgreeUserNotExist) {
-            friendGameObject.systemWindow.SystemWindowOpen(60009125);
-            friendGameObject.UpdatePendingStep(userData);
-        } else if (recvData.r == HttpRecvDataBase.RCode.FriendAgreeMyNumMax) {
-            friendGameObject.systemWindow.SystemWindowOpen(60009124);
-        } else if (recvData.r == HttpRecvDataBase.RCode.FriendAgreeHisNumMax) {
-            friendGameObject.systemWindow.SystemWindowOpen(60009123);
-        } else {
-            friendGameObject.systemWindow.SystemWindowOpen(60009132);
-            friendGameObject.UpdatePendingStep(userData);
-        }
-        ChangeProductLabel();
-        return 0;
+        return OnFinishAgree(recvData, 60009132, 60009132);
     }
 
     //----------------申請取消
