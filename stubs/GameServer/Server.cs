@@ -132,6 +132,143 @@ namespace GameServer {
 			return user.u_charaArr.First(p => p.charaId == user.u_user[0].charaId);
 		}
 
+		/// <summary>A copy of rows, as the client would get them.</summary>
+		static T Copy<T>(T o) {
+			return JsonConvert.DeserializeObject<T>(JsonConvert.SerializeObject(o, json), json);
+		}
+
+		// ---- the user's points, items and prizes (kinds: KotodamaSetting.ResourceKind) ----
+
+		/// <summary>The user's row of a point kind (money, crystal...), made if missing.</summary>
+		u_Point Point(UserDataSet user, int kind) {
+			u_Point up = user.u_pointArr.FirstOrDefault(p => p.kind == kind);
+			if (up == null) user.u_pointArr.Add(up = new u_Point { kind = kind });
+			return up;
+		}
+
+		/// <summary>The user's row of an item, made if missing.</summary>
+		u_Item Item(UserDataSet user, int itemId) {
+			u_Item ui = user.u_itemArr.FirstOrDefault(p => p.itemId == itemId);
+			if (ui == null) user.u_itemArr.Add(ui = new u_Item { itemId = itemId });
+			return ui;
+		}
+
+		/// <summary>What the user has of a kind (the client's KotodamaIconKind.IconNum); kind 0 costs nothing.</summary>
+		int PointNow(UserDataSet user, int kind, int itemId = 0) {
+			u_Chara c = NowChara(user);
+			m_GeneralSetting g = General;
+			switch (kind) {
+			case 0: return int.MaxValue;
+			case PointCoin: return user.u_user[0].freeCoin + user.u_user[0].payCoin;
+			case PointStamina: return c.staminaMaxTime <= Now ? c.maxStamina + c.staminaOverVol : c.maxStamina - (int)Math.Ceiling((double)(c.staminaMaxTime - Now) / g.staminaRecoverTime);
+			case PointBp: return c.bpMaxTime <= Now ? g.bpMax : g.bpMax - (int)Math.Ceiling((double)(c.bpMaxTime - Now) / g.bpRecoverTime);
+			case PointPvpBp: return c.pvpBpMaxTime <= Now ? g.pvpBpMax + c.pvpBpOverVol : g.pvpBpMax - (int)Math.Ceiling((double)(c.pvpBpMaxTime - Now) / g.pvpBpRecoverTime);
+			case PointItem: return user.u_itemArr.Where(p => p.itemId == itemId).Sum(p => p.num);
+			}
+			return user.u_pointArr.Where(p => p.kind == kind).Sum(p => p.vol);
+		}
+
+		/// <summary>Takes vol of a kind (coins: free ones first; negative vol recovers stamina/BP, up to their max); the caller has checked what the user has.</summary>
+		void PointSpend(UserDataSet user, int kind, int vol, int itemId = 0) {
+			u_Chara c = NowChara(user);
+			m_GeneralSetting g = General;
+			switch (kind) {
+			case 0:
+				return;
+			case PointCoin:
+				int free = Math.Min(user.u_user[0].freeCoin, vol);
+				user.u_user[0].freeCoin -= free;
+				user.u_user[0].payCoin -= vol - free;
+				return;
+			case PointStamina:
+				int over = Math.Min(c.staminaOverVol, Math.Max(vol, 0));
+				c.staminaOverVol -= over;
+				c.staminaMaxTime = Math.Max(c.staminaMaxTime, Now) + (vol - over) * g.staminaRecoverTime;
+				if (c.staminaMaxTime < Now) {
+					c.staminaOverVol += (Now - c.staminaMaxTime) / g.staminaRecoverTime;
+					c.staminaMaxTime = Now;
+				}
+				return;
+			case PointBp:
+				c.bpMaxTime = Math.Max(Math.Max(c.bpMaxTime, Now) + vol * g.bpRecoverTime, Now);
+				return;
+			case PointPvpBp:
+				c.pvpBpMaxTime = Math.Max(Math.Max(c.pvpBpMaxTime, Now) + vol * g.pvpBpRecoverTime, Now);
+				return;
+			case PointItem:
+				Item(user, itemId).num -= vol;
+				return;
+			}
+			Point(user, kind).vol -= vol;
+		}
+
+		/// <summary>Takes vol of a kind; false (nothing taken) if the user has too little.</summary>
+		bool Spend(UserDataSet user, int kind, int vol, int itemId = 0) {
+			if (PointNow(user, kind, itemId) < vol) return false;
+			PointSpend(user, kind, vol, itemId);
+			return true;
+		}
+
+		/// <summary>dress_UpCoordiLimit, work_UpScheduleLimit: one more of a limit, bought with coins, up to its max.</summary>
+		T BuyLimit<T>(UserDataSet user, T answer, ref int limit, int max, int price) where T : HttpRecvDataBase {
+			dynamic a = answer;
+			if (limit >= max || !Spend(user, PointCoin, price)) {
+				a.r = Refused;
+				return answer;
+			}
+			limit++;
+			a.newLimit = limit;
+			a.u_user = user.u_user[0];
+			return answer;
+		}
+
+		/// <summary>The prizes of a prize set.</summary>
+		IEnumerable<m_Prize> PrizeSet(int prizeSetNo) {
+			return Mst<m_PrizeSet>().Where(p => p.no == prizeSetNo).Select(ps => Mst<m_Prize>().FirstOrDefault(p => p.id == ps.prizeId)).Where(mp => mp != null);
+		}
+
+		/// <summary>Gives a prize (kind, prm1 = id, prm2 = number) at once and adds it to what the reward window shows.</summary>
+		void GivePrize(UserDataSet user, int kind, int prm1, int prm2, ShowPrize show) {
+			switch (kind) {
+			case PointItem:
+				Item(user, prm1).num += prm2;
+				if (show.u_itemArr == null) show.u_itemArr = new List<u_Item>();
+				show.u_itemArr.Add(new u_Item { itemId = prm1, num = prm2 });
+				return;
+			case PointSerif:
+				u_Serif serif = user.u_serifArr.FirstOrDefault(p => p.serifId == prm1);
+				if (serif == null) user.u_serifArr.Add(serif = new u_Serif { serifId = prm1, lv = 1, regTime = Now, isNew = true });
+				else serif.num++;
+				serif.getNum++;
+				if (show.u_serifArr == null) show.u_serifArr = new List<u_Serif>();
+				show.u_serifArr.Add(serif);
+				return;
+			case PointDress:
+				if (!user.u_dressArr.Any(p => p.dressId == prm1)) user.u_dressArr.Add(new u_Dress { dressId = prm1, lv = 1 });
+				if (show.u_dressArr == null) show.u_dressArr = new List<u_Dress>();
+				show.u_dressArr.Add(new u_Dress { dressId = prm1, lv = 1 });
+				return;
+			case PointCoin:
+				user.u_user[0].freeCoin += prm2;
+				break;
+			case PointFan:
+				NowChara(user).fan += prm2;
+				break;
+			default:
+				PointSpend(user, kind, -prm2);
+				break;
+			}
+			if (show.u_pointArr == null) show.u_pointArr = new List<u_Point>();
+			show.u_pointArr.Add(new u_Point { kind = kind, vol = prm2 });
+		}
+
+		/// <summary>Gives the prizes of a prize set at once and says what was given (a result screen's ShowPrize).</summary>
+		ShowPrize GivePrizeSetNow(UserDataSet user, int prizeSetNo) {
+			ShowPrize show = new ShowPrize { u_pointArr = new List<u_Point>(), u_itemArr = new List<u_Item>() };
+			foreach (m_Prize mp in PrizeSet(prizeSetNo)) GivePrize(user, mp.kind, mp.prm1, mp.prm2, show);
+			return show;
+		}
+
 		// ---- the data APIs of the start ----
 
 		HttpRecvData_data_GetTime data_GetTime(HttpSendDataBase request) {

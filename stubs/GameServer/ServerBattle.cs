@@ -7,81 +7,12 @@ using System.Linq;
 namespace GameServer {
 
 	public partial class Server {
-		const int PointStamina = 4, PointItem = 8, PointBp = 9, PointPvpBp = 10;
-
 		// guests shown when the server knows fewer other players (ids of the battle area's block)
 		static readonly string[][] fixedGuests = { new[] { "130001", "ひかり", "スタジオ星空" }, new[] { "130002", "かなた", "オフィス虹橋" } };
 
 		// a new producer starts with one BP recovery item
 		void NewUser_Battle(UserDataSet user) {
-			user.u_itemArr.Add(new u_Item { itemId = 130001, num = 1 });
-		}
-
-		/// <summary>What the user has of a resource (the client's KotodamaIconKind.IconNum).</summary>
-		int PointNow(UserDataSet user, int kind) {
-			u_Chara c = NowChara(user);
-			m_GeneralSetting g = General;
-			switch (kind) {
-			case 0: return int.MaxValue;
-			case PointCoin: return user.u_user[0].freeCoin + user.u_user[0].payCoin;
-			case PointStamina: return c.staminaMaxTime <= Now ? c.maxStamina + c.staminaOverVol : c.maxStamina - (int)Math.Ceiling((double)(c.staminaMaxTime - Now) / g.staminaRecoverTime);
-			case PointBp: return c.bpMaxTime <= Now ? g.bpMax : g.bpMax - (int)Math.Ceiling((double)(c.bpMaxTime - Now) / g.bpRecoverTime);
-			case PointPvpBp: return c.pvpBpMaxTime <= Now ? g.pvpBpMax : g.pvpBpMax - (int)Math.Ceiling((double)(c.pvpBpMaxTime - Now) / g.pvpBpRecoverTime);
-			}
-			return user.u_pointArr.Where(p => p.kind == kind).Select(p => p.vol).FirstOrDefault();
-		}
-
-		/// <summary>Spends vol of a resource (negative vol recovers it, up to its max).</summary>
-		void PointSpend(UserDataSet user, int kind, int vol) {
-			u_Chara c = NowChara(user);
-			m_GeneralSetting g = General;
-			switch (kind) {
-			case 0:
-				return;
-			case PointCoin:
-				int free = Math.Min(user.u_user[0].freeCoin, vol);
-				user.u_user[0].freeCoin -= free;
-				user.u_user[0].payCoin -= vol - free;
-				return;
-			case PointStamina:
-				int over = Math.Min(c.staminaOverVol, Math.Max(vol, 0));
-				c.staminaOverVol -= over;
-				c.staminaMaxTime = Math.Max(c.staminaMaxTime, Now) + (vol - over) * g.staminaRecoverTime;
-				if (c.staminaMaxTime < Now) {
-					c.staminaOverVol += (Now - c.staminaMaxTime) / g.staminaRecoverTime;
-					c.staminaMaxTime = Now;
-				}
-				return;
-			case PointBp:
-				c.bpMaxTime = Math.Max(Math.Max(c.bpMaxTime, Now) + vol * g.bpRecoverTime, Now);
-				return;
-			case PointPvpBp:
-				c.pvpBpMaxTime = Math.Max(Math.Max(c.pvpBpMaxTime, Now) + vol * g.pvpBpRecoverTime, Now);
-				return;
-			}
-			u_Point up = user.u_pointArr.FirstOrDefault(p => p.kind == kind);
-			if (up == null) user.u_pointArr.Add(up = new u_Point { kind = kind });
-			up.vol -= vol;
-		}
-
-		/// <summary>Gives the prizes of a prize set at once and says what was given (the result screen's ShowPrize).</summary>
-		ShowPrize GivePrizeSetNow(UserDataSet user, int prizeSetNo) {
-			ShowPrize show = new ShowPrize { u_pointArr = new List<u_Point>(), u_itemArr = new List<u_Item>() };
-			foreach (m_PrizeSet ps in Mst<m_PrizeSet>().Where(p => p.no == prizeSetNo)) {
-				m_Prize mp = Mst<m_Prize>().FirstOrDefault(p => p.id == ps.prizeId);
-				if (mp == null) continue;
-				if (mp.kind == PointItem) {
-					u_Item ui = user.u_itemArr.FirstOrDefault(p => p.itemId == mp.prm1);
-					if (ui == null) user.u_itemArr.Add(ui = new u_Item { itemId = mp.prm1 });
-					ui.num += mp.prm2;
-					show.u_itemArr.Add(new u_Item { itemId = mp.prm1, num = mp.prm2 });
-				} else {
-					if (mp.kind == PointCoin) user.u_user[0].freeCoin += mp.prm2;
-					else PointSpend(user, mp.kind, -mp.prm2);
-					show.u_pointArr.Add(new u_Point { kind = mp.kind, vol = mp.prm2 });
-				}
-			}
-			return show;
+			Item(user, 130001).num++;
 		}
 
 		List<ShowPrize> ShowPrizeSet(UserDataSet user, int prizeSetNo) {
@@ -114,11 +45,10 @@ namespace GameServer {
 			UserDataSet user = User(request);
 			HttpRecvData_audition_Start answer = new HttpRecvData_audition_Start();
 			m_Audition ma = Mst<m_Audition>().FirstOrDefault(p => p.id == request.auditionId);
-			if (ma == null || ma.enable == 0 || PointNow(user, ma.pointKind) < ma.pointVol) {
+			if (ma == null || ma.enable == 0 || !Spend(user, ma.pointKind, ma.pointVol)) {
 				answer.r = Refused;
 				return answer;
 			}
-			PointSpend(user, ma.pointKind, ma.pointVol);
 			u_Audition ua = user.u_auditionArr.FirstOrDefault(p => p.auditionId == ma.id);
 			if (ua == null) user.u_auditionArr.Add(ua = new u_Audition { auditionId = ma.id });
 			ua.lastStartTime = Now;
@@ -145,6 +75,13 @@ namespace GameServer {
 			case 6: return request.maxSerifScore <= prm2;
 			}
 			return false;
+		}
+
+		// a challenge cleared for the first time: its time is kept
+		bool FirstCleared(ref int clearedTime, int kind, int prm2, HttpSendData_audition_End request) {
+			if (clearedTime != 0 || !ChallengeCleared(kind, prm2, request)) return false;
+			clearedTime = Now;
+			return true;
 		}
 
 		HttpRecvData_audition_End audition_End(HttpSendData_audition_End request) {
@@ -196,26 +133,14 @@ namespace GameServer {
 				answer.showPrizeChainC = showChain[0]; answer.showPrizeChainB = showChain[1]; answer.showPrizeChainA = showChain[2]; answer.showPrizeChainS = showChain[3];
 				ua.scoreMaxRank = Math.Max(ua.scoreMaxRank, answer.scoreRank);
 				ua.chainMaxRank = Math.Max(ua.chainMaxRank, answer.chainRank);
-				if (ua.challCCleared == 0 && ChallengeCleared(ma.challCKind, ma.challCPrm2, request)) {
-					ua.challCCleared = Now;
-					answer.challCCleared = true;
-					answer.showPrizeChallC = ShowPrizeSet(user, map.challPrizeC);
-				}
-				if (ua.challBCleared == 0 && ChallengeCleared(ma.challBKind, ma.challBPrm2, request)) {
-					ua.challBCleared = Now;
-					answer.challBCleared = true;
-					answer.showPrizeChallB = ShowPrizeSet(user, map.challPrizeB);
-				}
-				if (ua.challACleared == 0 && ChallengeCleared(ma.challAKind, ma.challAPrm2, request)) {
-					ua.challACleared = Now;
-					answer.challACleared = true;
-					answer.showPrizeChallA = ShowPrizeSet(user, map.challPrizeA);
-				}
-				if (ua.challSCleared == 0 && ChallengeCleared(ma.challSKind, ma.challSPrm2, request)) {
-					ua.challSCleared = Now;
-					answer.challSCleared = true;
-					answer.showPrizeChallS = ShowPrizeSet(user, map.challPrizeS);
-				}
+				answer.challCCleared = FirstCleared(ref ua.challCCleared, ma.challCKind, ma.challCPrm2, request);
+				if (answer.challCCleared) answer.showPrizeChallC = ShowPrizeSet(user, map.challPrizeC);
+				answer.challBCleared = FirstCleared(ref ua.challBCleared, ma.challBKind, ma.challBPrm2, request);
+				if (answer.challBCleared) answer.showPrizeChallB = ShowPrizeSet(user, map.challPrizeB);
+				answer.challACleared = FirstCleared(ref ua.challACleared, ma.challAKind, ma.challAPrm2, request);
+				if (answer.challACleared) answer.showPrizeChallA = ShowPrizeSet(user, map.challPrizeA);
+				answer.challSCleared = FirstCleared(ref ua.challSCleared, ma.challSKind, ma.challSPrm2, request);
+				if (answer.challSCleared) answer.showPrizeChallS = ShowPrizeSet(user, map.challPrizeS);
 				answer.clearedRank = cleared.ToArray();
 			}
 			answer.u_audition = ua;
@@ -245,16 +170,14 @@ namespace GameServer {
 			UserDataSet user = User(request);
 			HttpRecvData_chara_StaminaRecover answer = new HttpRecvData_chara_StaminaRecover();
 			m_Item mi = Mst<m_Item>().FirstOrDefault(p => p.id == request.itemId);
-			u_Item ui = user.u_itemArr.FirstOrDefault(p => p.itemId == request.itemId);
-			if (mi == null || ui == null || ui.num <= 0 || (mi.kind1 != PointStamina && mi.kind1 != PointBp && mi.kind1 != PointPvpBp)) {
+			if (mi == null || (mi.kind1 != PointStamina && mi.kind1 != PointBp && mi.kind1 != PointPvpBp) || !Spend(user, PointItem, 1, mi.id)) {
 				answer.r = Refused;
 				return answer;
 			}
-			ui.num--;
 			PointSpend(user, mi.kind1, -mi.prm11);
 			answer.itemId = mi.id;
 			answer.u_chara = NowChara(user);
-			answer.u_itemArr = new List<u_Item> { ui };
+			answer.u_itemArr = new List<u_Item> { Item(user, mi.id) };
 			return answer;
 		}
 	}

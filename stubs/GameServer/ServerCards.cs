@@ -19,7 +19,7 @@ namespace GameServer {
 					AddSerif(user, int.Parse(pairs[i]), 0);
 				}
 			}
-			user.u_itemArr.Add(new u_Item { itemId = LessonTicket, num = 1 });
+			Item(user, LessonTicket).num++;
 			user.u_user[0].favSerifId = user.u_deckArr.Select(p => p.serifId).FirstOrDefault();
 		}
 
@@ -32,28 +32,6 @@ namespace GameServer {
 				return false;
 			}
 			user.u_serifArr.Add(new u_Serif { serifId = serifId, lv = 1, num = Math.Max(n, 1), getNum = Math.Max(n, 1), regTime = Now });
-			return true;
-		}
-
-		u_Point PointOf(UserDataSet user, int kind) {
-			u_Point p = user.u_pointArr.FirstOrDefault(x => x.kind == kind);
-			if (p == null) user.u_pointArr.Add(p = new u_Point { kind = kind });
-			return p;
-		}
-
-		/// <summary>Takes points of a kind (1: coins, free ones first); false if the user has too few.</summary>
-		bool SpendPoint(UserDataSet user, int kind, int vol) {
-			u_User u = user.u_user[0];
-			if (kind == PointCoin) {
-				if (u.freeCoin + u.payCoin < vol) return false;
-				int free = Math.Min(u.freeCoin, vol);
-				u.freeCoin -= free;
-				u.payCoin -= vol - free;
-				return true;
-			}
-			u_Point p = PointOf(user, kind);
-			if (p.vol < vol) return false;
-			p.vol -= vol;
 			return true;
 		}
 
@@ -89,7 +67,7 @@ namespace GameServer {
 				answer.delItemId = item.itemId;
 				answer.delItemNum = lesson.itemVol * times;
 			} else {
-				if (lesson.pointKind == 0 || !SpendPoint(user, lesson.pointKind, lesson.pointVol * times)) {
+				if (lesson.pointKind == 0 || !Spend(user, lesson.pointKind, lesson.pointVol * times)) {
 					answer.r = Refused;
 					return answer;
 				}
@@ -145,7 +123,7 @@ namespace GameServer {
 				user.u_serifArr.Remove(s);
 				user.u_deckArr.RemoveAll(p => p.serifId == s.serifId);
 			}
-			PointOf(user, request.type == u_Serif.DisposeType.Money ? PointMoney : PointCrystal).vol += gain;
+			Point(user, request.type == u_Serif.DisposeType.Money ? PointMoney : PointCrystal).vol += gain;
 			answer.serifIdList = cards.Select(p => p.serifId).ToList();
 			answer.type = request.type;
 			answer.u_pointArr = user.u_pointArr;
@@ -166,7 +144,7 @@ namespace GameServer {
 			// the copies held go into the level; the missing ones are paid in crystals (Card.LvUpCrystal)
 			m_SerifCrystalNum mc = Mst<m_SerifCrystalNum>().FirstOrDefault(p => p.rarity == ms.rarity + 100);
 			int missing = Math.Max(0, grow.nextSerifNum - s.num);
-			if (!SpendPoint(user, PointCrystal, (mc == null ? 0 : mc.num) * missing)) {
+			if (!Spend(user, PointCrystal, (mc == null ? 0 : mc.num) * missing)) {
 				answer.r = Refused;
 				return answer;
 			}

@@ -71,11 +71,8 @@ namespace GameServer {
 			owner.u_inviteArr[0].num++;
 			GivePrizeSet(user, General.inviteesPrizeSetId, 0, 0);
 			GivePrizeSet(owner, General.inviterPrizeSetId, 0, 0);
-			List<u_Prize> box = Prizes(user);
 			answer.inviteCode = request.inviteCode;
-			answer.presentNum = box.Count(p => p.cate == (int)u_Prize.Cate.Present && p.getTime == 0);
-			answer.reportNum = box.Count(p => p.cate == (int)u_Prize.Cate.Report && p.state == (int)u_Prize.State.Registerd);
-			answer.reportNew = answer.reportNum > 0;
+			CountBox(user, out answer.reportNum, out answer.presentNum, out answer.reportNew);
 			return answer;
 		}
 

@@ -15,27 +15,22 @@ namespace GameServer {
 
 		/// <summary>Puts the prizes of a prize set into the user's present box.</summary>
 		protected void GivePrizeSet(UserDataSet user, int prizeSetNo, int prizeCauseId, int textId) {
-			foreach (m_PrizeSet ps in Mst<m_PrizeSet>().Where(p => p.no == prizeSetNo)) {
-				m_Prize mp = Mst<m_Prize>().FirstOrDefault(p => p.id == ps.prizeId);
-				if (mp == null) continue;
-				Prizes(user).Add(new u_Prize {
-					prizeExist = true, id = state.nextPrizeId++, cate = (int)u_Prize.Cate.Present, kind = mp.kind, prm1 = mp.prm1, prm2 = mp.prm2,
-					prizeCauseId = prizeCauseId, textId = textId, state = (int)u_Prize.State.Registerd, regTime = Now,
-				});
-			}
+			foreach (m_Prize mp in PrizeSet(prizeSetNo)) AddToBox(user, u_Prize.Cate.Present, mp.kind, mp.prm1, mp.prm2, prizeCauseId, textId);
+		}
+
+		/// <summary>Puts a report or present (kind, prm1, prm2) into the user's box.</summary>
+		protected void AddToBox(UserDataSet user, u_Prize.Cate cate, int kind, int prm1, int prm2, int prizeCauseId, int textId) {
+			Prizes(user).Add(new u_Prize {
+				prizeExist = true, id = state.nextPrizeId++, cate = (int)cate, kind = kind, prm1 = prm1, prm2 = prm2,
+				prizeCauseId = prizeCauseId, textId = textId, state = (int)u_Prize.State.Registerd, regTime = Now,
+			});
 		}
 
 		/// <summary>A new user's box: the welcome presents and reports (prize sets of data/home).</summary>
 		void NewUser_Home(UserDataSet user) {
 			GivePrizeSet(user, WelcomePrizeSetNo, 0, WelcomeTextId);
-			Prizes(user).Add(new u_Prize {
-				prizeExist = true, id = state.nextPrizeId++, cate = (int)u_Prize.Cate.Report, prizeCauseId = 0, textId = WelcomeReportTextId,
-				state = (int)u_Prize.State.Registerd, regTime = Now,
-			});
-			Prizes(user).Add(new u_Prize {
-				prizeExist = true, id = state.nextPrizeId++, cate = (int)u_Prize.Cate.Report, kind = KindMoney, prm2 = 300, prizeCauseId = 0, textId = WelcomeReportPrizeTextId,
-				state = (int)u_Prize.State.Registerd, regTime = Now,
-			});
+			AddToBox(user, u_Prize.Cate.Report, 0, 0, 0, 0, WelcomeReportTextId);
+			AddToBox(user, u_Prize.Cate.Report, PointMoney, 0, 300, 0, WelcomeReportPrizeTextId);
 		}
 
 		const int WelcomePrizeSetNo = 170001, WelcomeTextId = 170001, WelcomeReportTextId = 170002, WelcomeReportPrizeTextId = 170003, LoginBonusTextId = 170004;

@@ -2,7 +2,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using Newtonsoft.Json;
 
 namespace GameServer {
 
@@ -26,8 +25,6 @@ namespace GameServer {
 			for (int i = 0; i < others.Length; i++) {
 				if (!state.users.ContainsKey(OtherFirstId + i)) NewOther(OtherFirstId + i, others[i]);
 			}
-			// no invitation code entered yet: the client reads it as a string
-			if (user.u_inviteArr[0].usedCode == null) user.u_inviteArr[0].usedCode = "";
 			u_League ul = user.u_leagueArr[0];
 			ul.auditionId = LeagueAuditionId;
 			ul.rank = Mst<m_LeagueRank>().First(p => p.leagueClass == ul.leagueClass).id;
@@ -39,23 +36,9 @@ namespace GameServer {
 		}
 
 		void NewOther(int id, (string name, string production, int chara, int win, int lose, int point) o) {
-			UserDataSet other = new UserDataSet();
-			foreach (System.Reflection.FieldInfo f in typeof(UserDataSet).GetFields()) {
-				if (f.FieldType.IsGenericType) f.SetValue(other, Activator.CreateInstance(f.FieldType));
-			}
-			other.u_user.Add(new u_User { id = id, name = o.name, productionName = o.production, introduction = "よろしくお願いします", charaId = o.chara, userCode = id.ToString("00000000"), regTime = Now });
-			other.u_inviteArr.Add(new u_Invite { code = "K" + id.ToString("0000000"), usedCode = "" });
-			other.u_friendArr.Add(new u_Friend { numMax = 30 });
-			other.u_leagueArr.Add(new u_League { leagueClass = 1, rank = Mst<m_LeagueRank>().First().id, winNumTotal = o.win, loseNumTotal = o.lose, pointTotal = o.point, auditionId = LeagueAuditionId });
-			other.u_auditionStatArr.Add(new u_AuditionStat());
-			other.s_leagueSwitchArr.Add(new s_LeagueSwitch { dayNo = 1, dayDate = Now, weekNo = 1, weekDate = Now });
-			state.users[id] = other;
-			AddChara(other, o.chara);
+			UserDataSet other = AddUser(new u_User { id = id, name = o.name, productionName = o.production, introduction = "よろしくお願いします", charaId = o.chara, userCode = id.ToString("00000000"), regTime = Now },
+				new u_League { leagueClass = 1, rank = Mst<m_LeagueRank>().First().id, winNumTotal = o.win, loseNumTotal = o.lose, pointTotal = o.point, auditionId = LeagueAuditionId });
 			other.u_user[0].favSerifId = other.u_deckArr[0].serifId;
-		}
-
-		static T Copy<T>(T o) {
-			return JsonConvert.DeserializeObject<T>(JsonConvert.SerializeObject(o, json), json);
 		}
 
 		u_Serif FavSerif(UserDataSet user) {
@@ -215,22 +198,16 @@ namespace GameServer {
 			return answer;
 		}
 
-		int PvpBp(u_Chara uc) {
-			if (uc.pvpBpMaxTime <= Now) return General.pvpBpMax + uc.pvpBpOverVol;
-			return General.pvpBpMax - (int)Math.Ceiling((double)(uc.pvpBpMaxTime - Now) / General.pvpBpRecoverTime);
-		}
-
 		HttpRecvData_league_BattleStart league_BattleStart(HttpSendData_league_BattleStart request) {
 			UserDataSet user = User(request);
 			HttpRecvData_league_BattleStart answer = new HttpRecvData_league_BattleStart();
 			u_Chara uc = NowChara(user);
 			m_Audition ma = Mst<m_Audition>().First(p => p.id == user.u_leagueArr[0].auditionId);
 			answer.u_league = user.u_leagueArr[0];
-			if (!state.users.ContainsKey(request.enemyUserId) || request.enemyUserId == user.u_user[0].id || PvpBp(uc) < ma.pointVol) {
+			if (!state.users.ContainsKey(request.enemyUserId) || request.enemyUserId == user.u_user[0].id || !Spend(user, PointPvpBp, ma.pointVol)) {
 				answer.r = Refused;
 				return answer;
 			}
-			uc.pvpBpMaxTime = Math.Max(uc.pvpBpMaxTime, Now) + General.pvpBpRecoverTime * ma.pointVol;
 			user.u_leagueArr[0].lastBattleTime = Now;
 			answer.u_chara = uc;
 			return answer;
@@ -252,7 +229,7 @@ namespace GameServer {
 				ul.pointTotal += ml.prizeRankPoint;
 				ul.pointEvent += ml.prizeRankPoint;
 				NowChara(user).fan += ml.prizeFan;
-				user.u_pointArr.First(p => p.kind == PointMoney).vol += ml.prizeMoney;
+				Point(user, PointMoney).vol += ml.prizeMoney;
 				// a prize of the class whose border the wins have just reached
 				foreach (s_LeaguePrize sp in LeaguePrizes(user, false).Where(p => p.prizeLabel.border == ul.winNumTotal)) {
 					GivePrizeSet(user, sp.prizeSetNo, 0, LabelClassPrizeText);

@@ -24,21 +24,8 @@ namespace GameServer {
 				SetCoordiDress(second, stage);
 				user.u_coordiArr.Add(second);
 			}
-			foreach (m_Gift g in Mst<m_Gift>().Where(p => p.charaId == c.charaId)) AddItem(user, g.itemId, 5);
-			foreach (m_Item mi in Mst<m_Item>().Where(p => p.kind1 == ItemKindAbility)) AddItem(user, mi.id, 3);
-		}
-
-		u_Item AddItem(UserDataSet user, int itemId, int num) {
-			u_Item ui = user.u_itemArr.FirstOrDefault(p => p.itemId == itemId);
-			if (ui == null) user.u_itemArr.Add(ui = new u_Item { itemId = itemId });
-			ui.num += num;
-			return ui;
-		}
-
-		u_Point Crystal(UserDataSet user) {
-			u_Point p = user.u_pointArr.FirstOrDefault(x => x.kind == PointCrystal);
-			if (p == null) user.u_pointArr.Add(p = new u_Point { kind = PointCrystal });
-			return p;
+			foreach (m_Gift g in Mst<m_Gift>().Where(p => p.charaId == c.charaId)) Item(user, g.itemId).num += 5;
+			foreach (m_Item mi in Mst<m_Item>().Where(p => p.kind1 == ItemKindAbility)) Item(user, mi.id).num += 3;
 		}
 
 		// the coordinate's field of the dress's category (the baseline's clothes are category 2)
@@ -101,20 +88,7 @@ namespace GameServer {
 
 		HttpRecvData_dress_UpCoordiLimit dress_UpCoordiLimit(HttpSendData_dress_UpCoordiLimit request) {
 			UserDataSet user = User(request);
-			HttpRecvData_dress_UpCoordiLimit answer = new HttpRecvData_dress_UpCoordiLimit();
-			u_User u = user.u_user[0];
-			int price = General.coodiLimitUpPrice;
-			if (u.freeCoin + u.payCoin < price || u.coordiLimit >= General.coodiMaxNum + General.payCoordiLimit) {
-				answer.r = Refused;
-				return answer;
-			}
-			int free = Math.Min(u.freeCoin, price);
-			u.freeCoin -= free;
-			u.payCoin -= price - free;
-			u.coordiLimit++;
-			answer.newLimit = u.coordiLimit;
-			answer.u_user = u;
-			return answer;
+			return BuyLimit(user, new HttpRecvData_dress_UpCoordiLimit(), ref user.u_user[0].coordiLimit, General.coodiMaxNum + General.payCoordiLimit, General.coodiLimitUpPrice);
 		}
 
 		// the ability kit (an item, sent in serifIdArr) gives one of the abilities of its rate table
@@ -127,7 +101,7 @@ namespace GameServer {
 			u_Item ui = user.u_itemArr.FirstOrDefault(p => p.itemId == itemId && p.num > 0);
 			m_AbilityGeneRate rate = mi == null ? null : Mst<m_AbilityGeneRate>().FirstOrDefault(p => p.rarity == mi.prm11);
 			if (md == null || !user.u_dressArr.Any(p => p.dressId == md.id) || ui == null || rate == null
-				|| user.u_abilityArr.Count(p => p.dressId == md.id) >= md.abilitySlotNum || Crystal(user).vol < rate.crystal) {
+				|| user.u_abilityArr.Count(p => p.dressId == md.id) >= md.abilitySlotNum || Point(user, PointCrystal).vol < rate.crystal) {
 				answer.r = Refused;
 				return answer;
 			}
@@ -143,7 +117,7 @@ namespace GameServer {
 				return answer;
 			}
 			ui.num--;
-			Crystal(user).vol -= rate.crystal;
+			Point(user, PointCrystal).vol -= rate.crystal;
 			u_Ability ua = new u_Ability { dressId = md.id, abilityId = got.abilityId, regTime = Now };
 			user.u_abilityArr.Add(ua);
 			answer.u_ability = ua;
@@ -151,7 +125,7 @@ namespace GameServer {
 			answer.abilityRank = HttpRecvData_dress_SetAbility.AbbilityRank.Normal - grade;
 			answer.u_user = user.u_user[0];
 			answer.u_chara = NowChara(user);
-			answer.u_pointArr = new List<u_Point> { Crystal(user) };
+			answer.u_pointArr = new List<u_Point> { Point(user, PointCrystal) };
 			answer.u_itemArr = new List<u_Item> { ui };
 			return answer;
 		}
@@ -160,17 +134,16 @@ namespace GameServer {
 			UserDataSet user = User(request);
 			HttpRecvData_dress_DeleteAbility answer = new HttpRecvData_dress_DeleteAbility();
 			u_Ability ua = user.u_abilityArr.FirstOrDefault(p => p.dressId == request.dressId && p.abilityId == request.abilityId);
-			if (ua == null || Crystal(user).vol < General.abilityDelCrystal) {
+			if (ua == null || !Spend(user, PointCrystal, General.abilityDelCrystal)) {
 				answer.r = Refused;
 				return answer;
 			}
 			user.u_abilityArr.Remove(ua);
-			Crystal(user).vol -= General.abilityDelCrystal;
 			answer.dressId = request.dressId;
 			answer.abilityId = request.abilityId;
 			answer.u_user = user.u_user[0];
 			answer.u_chara = NowChara(user);
-			answer.u_pointArr = new List<u_Point> { Crystal(user) };
+			answer.u_pointArr = new List<u_Point> { Point(user, PointCrystal) };
 			return answer;
 		}
 
@@ -180,12 +153,10 @@ namespace GameServer {
 			HttpRecvData_chara_PresentToChara answer = new HttpRecvData_chara_PresentToChara();
 			u_Chara c = NowChara(user);
 			m_Gift gift = Mst<m_Gift>().FirstOrDefault(p => p.itemId == request.itemId && p.charaId == c.charaId);
-			u_Item ui = user.u_itemArr.FirstOrDefault(p => p.itemId == request.itemId);
-			if (gift == null || ui == null || request.num < 1 || ui.num < request.num) {
+			if (gift == null || request.num < 1 || !Spend(user, PointItem, request.num, request.itemId)) {
 				answer.r = Refused;
 				return answer;
 			}
-			ui.num -= request.num;
 			c.relashipExp += gift.relashipExpVol * request.num;
 			int maxLv = Mst<m_CharaLv>().Where(p => p.id == c.lv).Select(p => p.maxRelashipLv).FirstOrDefault();
 			m_RerashipLv next;
@@ -195,7 +166,7 @@ namespace GameServer {
 			}
 			answer.u_user = user.u_user[0];
 			answer.u_chara = c;
-			answer.u_itemArr = new List<u_Item> { ui };
+			answer.u_itemArr = new List<u_Item> { Item(user, request.itemId) };
 			return answer;
 		}
 	}

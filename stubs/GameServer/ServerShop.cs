@@ -7,8 +7,6 @@ using Newtonsoft.Json.Linq;
 namespace GameServer {
 
 	public partial class Server {
-		const int ShopKindCoin = 1, ShopKindItem = 8;
-
 		// the serial codes this server knows, each one the only code of its campaign (m_SerialCate)
 		static readonly Dictionary<string, int> serialCodes = new Dictionary<string, int> {
 			{ "KOTODAMA2015", 100001 },
@@ -20,56 +18,14 @@ namespace GameServer {
 
 		readonly Random boxRandom = new Random();
 
-		/// <summary>What the user holds of a resource kind: coins, an item, or points.</summary>
-		int ShopHolding(UserDataSet user, int kind, int itemId) {
-			if (kind == ShopKindCoin) return user.u_user[0].freeCoin + user.u_user[0].payCoin;
-			if (kind == ShopKindItem) return user.u_itemArr.Where(p => p.itemId == itemId).Sum(p => p.num);
-			return user.u_pointArr.Where(p => p.kind == kind).Sum(p => p.vol);
-		}
-
-		u_Point ShopPoint(UserDataSet user, int kind) {
-			u_Point point = user.u_pointArr.FirstOrDefault(p => p.kind == kind);
-			if (point == null) user.u_pointArr.Add(point = new u_Point { kind = kind });
-			return point;
-		}
-
-		u_Item ShopItem(UserDataSet user, int itemId) {
-			u_Item item = user.u_itemArr.FirstOrDefault(p => p.itemId == itemId);
-			if (item == null) user.u_itemArr.Add(item = new u_Item { itemId = itemId });
-			return item;
-		}
-
-		/// <summary>Takes vol of a resource kind (free coins first); the caller has checked the holding.</summary>
-		void ShopPay(UserDataSet user, int kind, int itemId, int vol) {
-			u_User u = user.u_user[0];
-			if (kind == ShopKindCoin) {
-				int free = Math.Min(u.freeCoin, vol);
-				u.freeCoin -= free;
-				u.payCoin -= vol - free;
-			} else if (kind == ShopKindItem) {
-				ShopItem(user, itemId).num -= vol;
-			} else {
-				ShopPoint(user, kind).vol -= vol;
-			}
-		}
-
 		/// <summary>Gives the prizes of a prize set at once (not to the present box): what was got, for the client's reward window.</summary>
 		List<ShowPrize> ShopGive(UserDataSet user, int prizeSetNo, List<int> prizeIds) {
 			List<ShowPrize> got = new List<ShowPrize>();
-			foreach (m_PrizeSet ps in Mst<m_PrizeSet>().Where(p => p.no == prizeSetNo)) {
-				m_Prize mp = Mst<m_Prize>().FirstOrDefault(p => p.id == ps.prizeId);
-				if (mp == null) continue;
+			foreach (m_Prize mp in PrizeSet(prizeSetNo)) {
 				if (prizeIds != null) prizeIds.Add(mp.id);
-				if (mp.kind == ShopKindCoin) {
-					user.u_user[0].freeCoin += mp.prm2;
-					got.Add(new ShowPrize { u_pointArr = new List<u_Point> { new u_Point { kind = mp.kind, vol = mp.prm2 } } });
-				} else if (mp.kind == ShopKindItem) {
-					ShopItem(user, mp.prm1).num += mp.prm2;
-					got.Add(new ShowPrize { u_itemArr = new List<u_Item> { new u_Item { itemId = mp.prm1, num = mp.prm2 } } });
-				} else {
-					ShopPoint(user, mp.kind).vol += mp.prm2;
-					got.Add(new ShowPrize { u_pointArr = new List<u_Point> { new u_Point { kind = mp.kind, vol = mp.prm2 } } });
-				}
+				ShowPrize show = new ShowPrize();
+				GivePrize(user, mp.kind, mp.prm1, mp.prm2, show);
+				got.Add(show);
 			}
 			return got;
 		}
@@ -84,9 +40,7 @@ namespace GameServer {
 				if (us == null) user.u_shopArr.Add(us = new u_Shop { shopLineupId = id });
 				us.isNew = false;
 			}
-			foreach (int id in answer.boxGachaIdArr.Where(id => !user.u_boxGachaArr.Any(p => p.boxGachaId == id))) {
-				user.u_boxGachaArr.Add(new u_BoxGacha { boxGachaId = id });
-			}
+			foreach (int id in answer.boxGachaIdArr) BoxGacha(user, id);
 			return answer;
 		}
 
@@ -96,11 +50,10 @@ namespace GameServer {
 			m_ShopLineup ml = Mst<m_ShopLineup>().FirstOrDefault(p => p.id == request.shopLineupId);
 			// unknown, out of its time, or the points are short
 			if (ml == null || !(ml.fromTime == ml.toTime || (ml.fromTime <= Now && Now < ml.toTime))
-				|| ShopHolding(user, ml.resourceKind, 0) < ml.resourceVol) {
+				|| !Spend(user, ml.resourceKind, ml.resourceVol)) {
 				answer.r = Refused;
 				return answer;
 			}
-			ShopPay(user, ml.resourceKind, 0, ml.resourceVol);
 			answer.showPrizeBuy = ShopGive(user, ml.prizeSetId, null);
 
 			u_Shop us = user.u_shopArr.FirstOrDefault(p => p.shopLineupId == ml.id);
@@ -149,16 +102,15 @@ namespace GameServer {
 			int kind = 0, itemId = 0, vol = 0;
 			switch ((HttpSendData_shop_BoxGacha.ResourceType)request.resourceType) {
 			case HttpSendData_shop_BoxGacha.ResourceType.Point: kind = mb?.pointKind ?? 0; vol = mb?.pointVol ?? 0; break;
-			case HttpSendData_shop_BoxGacha.ResourceType.Item: kind = ShopKindItem; itemId = mb?.itemId ?? 0; vol = mb?.itemVol ?? 0; break;
-			case HttpSendData_shop_BoxGacha.ResourceType.Coin: kind = ShopKindCoin; vol = mb?.coinVol ?? 0; break;
+			case HttpSendData_shop_BoxGacha.ResourceType.Item: kind = PointItem; itemId = mb?.itemId ?? 0; vol = mb?.itemVol ?? 0; break;
+			case HttpSendData_shop_BoxGacha.ResourceType.Coin: kind = PointCoin; vol = mb?.coinVol ?? 0; break;
 			}
 			// an empty box, more draws than it holds or allows at once, or too little to pay with
 			if (mb == null || kind == 0 || request.num < 1 || request.num > remains.Count || (mb.outLimit > 0 && request.num > mb.outLimit)
-				|| ShopHolding(user, kind, itemId) < vol * request.num) {
+				|| !Spend(user, kind, vol * request.num, itemId)) {
 				answer.r = Refused;
 				return answer;
 			}
-			ShopPay(user, kind, itemId, vol * request.num);
 			answer.showPrizeGachaResult = new List<ShowPrize>();
 			answer.prizeIdArr = new List<int>();
 			for (int i = 0; i < request.num; i++) {
@@ -216,7 +168,7 @@ namespace GameServer {
 			}
 			user.u_user[0].payCoin += mp.vol;
 			answer.productId = mp.productId;
-			answer.showPrizeBuy = new List<ShowPrize> { new ShowPrize { u_pointArr = new List<u_Point> { new u_Point { kind = ShopKindCoin, vol = mp.vol } } } };
+			answer.showPrizeBuy = new List<ShowPrize> { new ShowPrize { u_pointArr = new List<u_Point> { new u_Point { kind = PointCoin, vol = mp.vol } } } };
 			answer.u_user = user.u_user[0];
 			return answer;
 		}

@@ -9,7 +9,8 @@ namespace GameServer {
 		/// <summary>A refusal the client checks only as "not 0" (the real codes are not known).</summary>
 		public const HttpRecvDataBase.RCode Refused = (HttpRecvDataBase.RCode)100;
 
-		const int PointCoin = 1, PointMoney = 2, PointCrystal = 3;
+		// the kinds of points and prizes (KotodamaSetting.ResourceKind)
+		const int PointCoin = 1, PointMoney = 2, PointCrystal = 3, PointStamina = 4, PointSerif = 5, PointDress = 6, PointFan = 7, PointItem = 8, PointBp = 9, PointPvpBp = 10;
 
 		m_GeneralSetting General { get { return Mst<m_GeneralSetting>().First(); } }
 
@@ -74,10 +75,6 @@ namespace GameServer {
 		/// <summary>A new user with the chosen character, its first cards, deck, dresses and stories.</summary>
 		UserDataSet NewUser(string name, string productionName, int charaId) {
 			int id = state.nextUserId++;
-			UserDataSet user = new UserDataSet();
-			foreach (System.Reflection.FieldInfo f in typeof(UserDataSet).GetFields()) {
-				if (f.FieldType.IsGenericType) f.SetValue(user, Activator.CreateInstance(f.FieldType));
-			}
 			u_User u = new u_User();
 			u.id = id;
 			u.name = name;
@@ -90,20 +87,31 @@ namespace GameServer {
 			u.tutoProgress = General.tutoEndProgNo;
 			u.userCode = id.ToString("00000000");
 			u.regTime = Now;
-			user.u_user.Add(u);
+			UserDataSet user = AddUser(u, new u_League { leagueClass = 1 });
 			user.u_pointArr.Add(new u_Point { kind = PointMoney, vol = 1000 });
 			user.u_pointArr.Add(new u_Point { kind = PointCrystal, vol = 100 });
-			user.u_inviteArr.Add(new u_Invite { code = "K" + id.ToString("0000000") });
-			user.u_friendArr.Add(new u_Friend { numMax = 30 });
-			user.u_leagueArr.Add(new u_League { leagueClass = 1 });
-			user.u_auditionStatArr.Add(new u_AuditionStat());
-			user.s_leagueSwitchArr.Add(new s_LeagueSwitch { dayNo = 1, dayDate = Now, weekNo = 1, weekDate = Now });
-			state.users[id] = user;
-			AddChara(user, charaId);
 			// each area's starting rows: methods named NewUser_<area>(UserDataSet)
 			foreach (System.Reflection.MethodInfo m in GetType().GetMethods(System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).Where(m => m.Name.StartsWith("NewUser_"))) {
 				m.Invoke(this, new object[] { user });
 			}
+			return user;
+		}
+
+		/// <summary>A user the server keeps (a new one or another player): its rows, the lists empty but for the rows every user has, and its character.</summary>
+		UserDataSet AddUser(u_User u, u_League league) {
+			UserDataSet user = new UserDataSet();
+			foreach (System.Reflection.FieldInfo f in typeof(UserDataSet).GetFields()) {
+				if (f.FieldType.IsGenericType) f.SetValue(user, Activator.CreateInstance(f.FieldType));
+			}
+			user.u_user.Add(u);
+			// no invitation code entered yet: the client reads it as a string
+			user.u_inviteArr.Add(new u_Invite { code = "K" + u.id.ToString("0000000"), usedCode = "" });
+			user.u_friendArr.Add(new u_Friend { numMax = 30 });
+			user.u_leagueArr.Add(league);
+			user.u_auditionStatArr.Add(new u_AuditionStat());
+			user.s_leagueSwitchArr.Add(new s_LeagueSwitch { dayNo = 1, dayDate = Now, weekNo = 1, weekDate = Now });
+			state.users[u.id] = user;
+			AddChara(user, u.charaId);
 			return user;
 		}
 

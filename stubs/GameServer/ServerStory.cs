@@ -38,16 +38,11 @@ namespace GameServer {
 
 			// the story's prize (m_Prize): points are added at once, anything else goes to the present box
 			m_Prize mp = Mst<m_Prize>().FirstOrDefault(p => p.id == ms.prizeId);
-			u_Point point = mp == null ? null : user.u_pointArr.FirstOrDefault(p => p.kind == mp.kind);
-			if (point != null) {
-				point.vol += mp.prm2;
-				answer.u_pointArr = new List<u_Point> { point };
-				show.u_pointArr = new List<u_Point> { new u_Point { kind = mp.kind, vol = mp.prm2 } };
+			if (mp != null && user.u_pointArr.Any(p => p.kind == mp.kind)) {
+				GivePrize(user, mp.kind, mp.prm1, mp.prm2, show);
+				answer.u_pointArr = new List<u_Point> { Point(user, mp.kind) };
 			} else if (mp != null) {
-				Prizes(user).Add(new u_Prize {
-					prizeExist = true, id = state.nextPrizeId++, cate = (int)u_Prize.Cate.Present, kind = mp.kind, prm1 = mp.prm1, prm2 = mp.prm2,
-					state = (int)u_Prize.State.Registerd, regTime = Now,
-				});
+				AddToBox(user, u_Prize.Cate.Present, mp.kind, mp.prm1, mp.prm2, 0, 0);
 			}
 			answer.showPrizeStory = new List<ShowPrize> { show };
 			return answer;

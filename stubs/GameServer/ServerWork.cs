@@ -8,18 +8,9 @@ using System.Linq;
 namespace GameServer {
 
 	public partial class Server {
-		const int PrizeCoin = 1, PrizeFan = 7, PrizeItem = 8;
-
 		/// <summary>A new user's release item, to start with (create_character).</summary>
 		void NewUser_Work(UserDataSet user) {
-			AddUserItem(user, General.releaseKeyItemId, 1);
-		}
-
-		u_Item AddUserItem(UserDataSet user, int itemId, int num) {
-			u_Item ui = user.u_itemArr.FirstOrDefault(p => p.itemId == itemId);
-			if (ui == null) user.u_itemArr.Add(ui = new u_Item { itemId = itemId });
-			ui.num += num;
-			return ui;
+			Item(user, General.releaseKeyItemId).num++;
 		}
 
 		// the jobs of the character played now
@@ -32,18 +23,13 @@ namespace GameServer {
 			foreach (u_Work w in Works(user).Where(p => p.endTime > after)) w.endTime -= sec;
 		}
 
-		int Stamina(u_Chara c) {
-			if (c.staminaMaxTime <= Now) return c.maxStamina + c.staminaOverVol;
-			return c.maxStamina - (int)Math.Ceiling((double)(c.staminaMaxTime - Now) / General.staminaRecoverTime);
-		}
-
 		HttpRecvData_work_Start work_Start(HttpSendData_work_Start request) {
 			UserDataSet user = User(request);
 			HttpRecvData_work_Start answer = new HttpRecvData_work_Start();
 			m_Work mw = Mst<m_Work>().FirstOrDefault(p => p.id == request.workId);
 			u_Chara c = NowChara(user);
 			List<u_Work> works = Works(user);
-			if (mw == null || works.Count >= user.u_user[0].scheduleLimit || Stamina(c) < mw.stamina) {
+			if (mw == null || works.Count >= user.u_user[0].scheduleLimit || PointNow(user, PointStamina) < mw.stamina) {
 				answer.r = Refused;
 				return answer;
 			}
@@ -77,30 +63,6 @@ namespace GameServer {
 			return answer;
 		}
 
-		/// <summary>Gives the prizes of a prize set at once and returns what was given, as the client shows it.</summary>
-		ShowPrize GivePrizesNow(UserDataSet user, int prizeSetNo) {
-			ShowPrize shown = new ShowPrize { u_pointArr = new List<u_Point>(), u_itemArr = new List<u_Item>() };
-			foreach (m_PrizeSet ps in Mst<m_PrizeSet>().Where(p => p.no == prizeSetNo)) {
-				m_Prize mp = Mst<m_Prize>().FirstOrDefault(p => p.id == ps.prizeId);
-				if (mp == null) continue;
-				if (mp.kind == PrizeCoin) {
-					user.u_user[0].freeCoin += mp.prm2;
-				} else if (mp.kind == PrizeFan) {
-					NowChara(user).fan += mp.prm2;
-				} else if (mp.kind == PrizeItem) {
-					AddUserItem(user, mp.prm1, mp.prm2);
-					shown.u_itemArr.Add(new u_Item { itemId = mp.prm1, num = mp.prm2 });
-					continue;
-				} else {
-					u_Point up = user.u_pointArr.FirstOrDefault(p => p.kind == mp.kind);
-					if (up == null) user.u_pointArr.Add(up = new u_Point { kind = mp.kind });
-					up.vol += mp.prm2;
-				}
-				shown.u_pointArr.Add(new u_Point { kind = mp.kind, vol = mp.prm2 });
-			}
-			return shown;
-		}
-
 		HttpRecvData_work_End work_End(HttpSendData_work_End request) {
 			UserDataSet user = User(request);
 			HttpRecvData_work_End answer = new HttpRecvData_work_End();
@@ -108,7 +70,7 @@ namespace GameServer {
 			if (uw == null || uw.state != u_Work.State.Working || uw.endTime > Now) return WorkUpdated(user, answer);
 			m_Work mw = Mst<m_Work>().First(p => p.id == uw.workId);
 			if (uw.endState == 0) uw.endState = 1;
-			List<ShowPrize> shown = new List<ShowPrize> { GivePrizesNow(user, uw.endState == 3 ? mw.prizeSetId3 : uw.endState == 2 ? mw.prizeSetId2 : mw.prizeSetId1) };
+			List<ShowPrize> shown = new List<ShowPrize> { GivePrizeSetNow(user, uw.endState == 3 ? mw.prizeSetId3 : uw.endState == 2 ? mw.prizeSetId2 : mw.prizeSetId1) };
 			if (uw.endState == 3) answer.showPrizeEndState3 = shown;
 			else if (uw.endState == 2) answer.showPrizeEndState2 = shown;
 			else answer.showPrizeEndState1 = shown;
@@ -154,34 +116,19 @@ namespace GameServer {
 			m_Item mi = Mst<m_Item>().First(p => p.id == request.itemId);
 			int rest = uw.endTime - Now;
 			int need = mi.prm12 > 0 ? (rest + mi.prm12 - 1) / mi.prm12 : 1;
-			u_Item ui = user.u_itemArr.FirstOrDefault(p => p.itemId == mi.id);
-			if (ui == null || ui.num < need) {
+			if (!Spend(user, PointItem, need, mi.id)) {
 				answer.r = Refused;
 				return answer;
 			}
-			ui.num -= need;
 			ShiftWorks(user, uw.endTime - 1, rest + 1);
 			answer.u_workArr = user.u_workArr;
-			answer.u_itemArr = new List<u_Item> { ui };
+			answer.u_itemArr = new List<u_Item> { Item(user, mi.id) };
 			return answer;
 		}
 
 		HttpRecvData_work_UpScheduleLimit work_UpScheduleLimit(HttpSendData_work_UpScheduleLimit request) {
 			UserDataSet user = User(request);
-			HttpRecvData_work_UpScheduleLimit answer = new HttpRecvData_work_UpScheduleLimit();
-			u_User u = user.u_user[0];
-			int price = General.scheduleLimitUpPrice;
-			if (u.scheduleLimit >= General.freeScheduleLimit + General.PayScheduleLimit || u.freeCoin + u.payCoin < price) {
-				answer.r = Refused;
-				return answer;
-			}
-			int free = Math.Min(u.freeCoin, price);
-			u.freeCoin -= free;
-			u.payCoin -= price - free;
-			u.scheduleLimit++;
-			answer.newLimit = u.scheduleLimit;
-			answer.u_user = u;
-			return answer;
+			return BuyLimit(user, new HttpRecvData_work_UpScheduleLimit(), ref user.u_user[0].scheduleLimit, General.freeScheduleLimit + General.PayScheduleLimit, General.scheduleLimitUpPrice);
 		}
 
 		HttpRecvData_work_StartMiniGame work_StartMiniGame(HttpSendData_work_StartMiniGame request) {
@@ -225,18 +172,16 @@ namespace GameServer {
 		HttpRecvData_start_GetNewChara start_GetNewChara(HttpSendData_start_GetNewChara request) {
 			UserDataSet user = User(request);
 			HttpRecvData_start_GetNewChara answer = new HttpRecvData_start_GetNewChara();
-			u_Item key = user.u_itemArr.FirstOrDefault(p => p.itemId == General.releaseKeyItemId);
-			if (key == null || key.num < 1 || user.u_charaArr.Any(p => p.charaId == request.charaId) || !Mst<m_Chara>().Any(p => p.id == request.charaId)) {
+			if (user.u_charaArr.Any(p => p.charaId == request.charaId) || !Mst<m_Chara>().Any(p => p.id == request.charaId) || !Spend(user, PointItem, 1, General.releaseKeyItemId)) {
 				answer.r = Refused;
 				return answer;
 			}
-			key.num--;
 			AddChara(user, request.charaId);
 			if (request.change) user.u_user[0].charaId = request.charaId;
 			answer.charaId = request.charaId;
 			answer.change = request.change;
 			answer.userDataSet = user;
-			answer.u_itemArr = new List<u_Item> { key };
+			answer.u_itemArr = new List<u_Item> { Item(user, General.releaseKeyItemId) };
 			return answer;
 		}
 	}
