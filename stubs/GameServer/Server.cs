@@ -237,7 +237,7 @@ namespace GameServer {
 				return;
 			case PointSerif:
 				u_Serif serif = user.u_serifArr.FirstOrDefault(p => p.serifId == prm1);
-				if (serif == null) user.u_serifArr.Add(serif = new u_Serif { serifId = prm1, lv = 1, regTime = Now, isNew = true });
+				if (serif == null) user.u_serifArr.Add(serif = new u_Serif { serifId = prm1, lv = 1, num = 1, regTime = Now, isNew = true });
 				else serif.num++;
 				serif.getNum++;
 				if (show.u_serifArr == null) show.u_serifArr = new List<u_Serif>();
