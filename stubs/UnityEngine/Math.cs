@@ -282,8 +282,6 @@ namespace UnityEngine {
 		public static float Clamp(float value, float min, float max) { return value < min ? min : value > max ? max : value; }
 
 		public static int Clamp(int value, int min, int max) { return value < min ? min : value > max ? max : value; }
-
-		public static float Clamp01(float value) { return Clamp(value, 0f, 1f); }
 	}
 
 	public static class Random {
