@@ -9,7 +9,7 @@ namespace Kotodama.Tests {
 
 	public class CardTests {
 		[Fact]
-		public void TheDeckIsSortedAndSavedTheListShowsTheCardsAndSellingKeepsFifteen() {
+		public void TheDeckIsSortedAndSavedTheListShowsTheCardsLevelUpRaisesAScoreAndSellingKeepsFifteen() {
 			using (PlayerSession player = PlayerSession.AtHome()) {
 				player.Send("tap cardButton");
 				player.Send("frames 60");
@@ -35,12 +35,19 @@ namespace Kotodama.Tests {
 				player.Send("tap uiCardList/windowCtrl/closeButton");
 				player.Send("tap backButton");
 
+				// level up: the first card's score rises with its level
+				player.Send("tap uiTopMenu/scrView/ScrollItem4");
+				player.Send("tap uiCardEtc/cvCtrl/ScrViewContrlLR/ScrollItem0/cardYardList1");
+				player.Send("tap levelUpWindowOkBtn");
+				Assert.Contains("ScrollItem0: 340 / 320 / 320 / 320", player.Send("show uiCardEtc/cvCtrl/ScrViewContrlLR"));
+				player.Send("tap backButton");
+
 				player.Send("tap uiTopMenu/scrView/ScrollItem2");
 				Assert.Equal("ChoiceOkBtn is disabled", player.Send("tap ChoiceOkBtn"));
 				for (int i = 2; i <= 4; i++) player.Send("tap uiCardEtc/cvCtrl/ScrViewContrlLR/ScrollItem0/cardYardList" + i);
 				player.Send("tap ChoiceOkBtn");
 				player.Send("tap SellWindowOkBtn");
-				Assert.Contains("ScrollItem0: 100\n", player.Send("show uiCardEtc/cvCtrl/ScrViewContrlLR") + "\n");
+				Assert.Contains("ScrollItem0: 101\n", player.Send("show uiCardEtc/cvCtrl/ScrViewContrlLR") + "\n");	// the levelled card left on the page, its price
 				player.Send("tap uiCardEtc/programSelectRightBtn");
 				for (int i = 2; i <= 4; i++) player.Send("tap uiCardEtc/cvCtrl/ScrViewContrlLR/ScrollItem0/cardYardList" + i);
 				player.Send("tap ChoiceOkBtn");

@@ -26,7 +26,7 @@ public class CardGeneralTopMenu : SceneChildControll
             return;
         }
         InitSceneChildControll();
-        scrView.CreateScrollViewItem(4, ItemSelectDelegate);
+        scrView.CreateScrollViewItem(5, ItemSelectDelegate);
         List<GameObject> lt = scrView.ItemList;
 	for(int i=0;i<lt.Count;i++){
 	    if(TutorialSystem.TutorialFlag){
