@@ -112,6 +112,11 @@ namespace Player {
 		static readonly Dictionary<string, string> sceneValues = new Dictionary<string, string> {
 			// room: the coordinates' banner stays where the player puts it; the labels' texts with their numbers (data/room/m_Text)
 			{ "RoomDressSetWindow.scrBanner.changeBannerTime", "0" },
+			// the deck and dress banners of the audition, the league and work stay where the player puts them
+			{ "UserDeckSelect.deckBanner.changeBannerTime", "0" }, { "UserDressSelect.dressBanner.changeBannerTime", "0" },
+			// the card filter starts with every rarity, cost, type and attribute shown
+			{ "CardGeneralDeckList2Filter.rareOnOffBtnList.nowSwitch", "True" }, { "CardGeneralDeckList2Filter.costOnOffBtnList.nowSwitch", "True" },
+			{ "CardGeneralDeckList2Filter.typeOnOffBtnList.nowSwitch", "True" }, { "CardGeneralDeckList2Filter.attrOnOffBtnList.nowSwitch", "True" },
 			{ "RoomStatus.pointLabel.textId", "150201" }, { "RoomStatus.rankLabel.textId", "150202" }, { "RoomStatus.relashipLabel.textId", "150203" },
 			{ "RoomRelashipGauge.relashipLabel.textId", "150203" }, { "RoomStatusWindow.extraPointLabel.textId", "150204" },
 			{ "RoomStatusWindow.limitPointLabel.textId", "150205" }, { "RoomComponentIcon.numLabel.textId", "150206" },

@@ -319,7 +319,7 @@ namespace UnityEngine {
 				for (int i = 0; i < items.Length; i++) {
 					GameObject item = NewPlaceholder((size.Length > 1 ? size[1] : name) + (i + 1), owner.gameObject.live);
 					item.transform.SetParent(owner.transform, false);
-					items.SetValue(element == typeof(GameObject) ? (object)item : AddComponent(item, element), i);
+					items.SetValue(element == typeof(GameObject) ? (object)item : SceneValues(owner, name, AddComponent(item, element)), i);
 				}
 				if (type.IsArray) return items;
 				IList list = (IList)Activator.CreateInstance(type);
@@ -347,15 +347,18 @@ namespace UnityEngine {
 				}
 				if (type == typeof(GameObject)) return child;
 				if (type == typeof(Transform)) return child.transform;
-				Component made = AddComponent(child, type);
-				// the values the scene gives it
-				foreach (KeyValuePair<string, string> value in sceneValues.Where(p => p.Key.StartsWith(owner.GetType().Name + "." + name + "."))) {
-					FieldInfo vf = type.GetField(value.Key.Substring(owner.GetType().Name.Length + name.Length + 2), AllInstance);
-					vf.SetValue(made, Convert.ChangeType(value.Value, vf.FieldType, System.Globalization.CultureInfo.InvariantCulture));
-				}
-				return made;
+				return SceneValues(owner, name, AddComponent(child, type));
 			}
 			return null;
+		}
+
+		// the values the scene gives to the component made for a field (or for each item of a list)
+		static Component SceneValues(Component owner, string name, Component made) {
+			foreach (KeyValuePair<string, string> value in sceneValues.Where(p => p.Key.StartsWith(owner.GetType().Name + "." + name + "."))) {
+				FieldInfo vf = made.GetType().GetField(value.Key.Substring(owner.GetType().Name.Length + name.Length + 2), AllInstance);
+				vf.SetValue(made, Convert.ChangeType(value.Value, vf.FieldType, System.Globalization.CultureInfo.InvariantCulture));
+			}
+			return made;
 		}
 
 		/// <summary>The fields that the scenes leave unassigned, by "Type.field" (the host fills it).</summary>
