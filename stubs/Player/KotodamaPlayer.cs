@@ -106,6 +106,8 @@ namespace Player {
 			{ "Btl2UiFieldCard.cardYardList", "5" }, { "Btl2GameObject.chainIconList", "9" }, { "Btl2UiCardInfoWindow.attrObjList", "4" },
 			{ "AuditionUiStep2.step2NormalButtonList", "1" }, { "AuditionUiStep2.step2EventButtonListList", "1" },
 			{ "AuditionUiStep2.step2TutorialButtonListList", "1" }, { "AuditionUiStep2.step2BattleButtonListList", "1" },
+			// story: the three characters' images
+			{ "StoryGameObject.ChImgList", "3" },
 		};
 
 		// the values that the scenes give in the inspector to the object made for a field, by component type.field.member (PlayerLoop.sceneValues)
