@@ -349,7 +349,7 @@ namespace Player {
 			UISlider slider = go.GetComponents<UISlider>().FirstOrDefault();
 			if (slider != null) return slider.value.ToString(System.Globalization.CultureInfo.InvariantCulture);
 			UIPopupList popup = go.GetComponents<UIPopupList>().FirstOrDefault();
-			if (popup != null) return popup.value;
+			if (popup != null) return popup.value ?? "";
 			AudioSource source = go.GetComponents<AudioSource>().FirstOrDefault();
 			if (source != null) return source.volume.ToString(System.Globalization.CultureInfo.InvariantCulture);
 			StringBuilder sb = new StringBuilder();
