@@ -83,9 +83,11 @@ namespace Player {
 			{ "LoginbonusMain.animCtrl", "patternStart" }, { "RewardWindowController2", "BaseWait" },
 		};
 
-		// the fields that the scenes leave unassigned, by "Type.field" (a card list without its own sort and filter window)
+		// the fields that the scenes leave unassigned, by "Type.field" (a card list without its own sort and filter window,
+		// the fourth character's buttons)
 		static readonly string[] sceneUnassigned = {
 			"CardViewControll.SortFilterScript", "CardViewControll.SortFilterOpenBtn", "CardViewControll.SortFilterOpenLabel", "CardViewControll.extraFilterOnOff",
+			"CreateUserGameObject.step3Ch04Btn", "CreateCharacterGameObject.step1Ch04Btn",
 		};
 
 		// the lists of objects that the scenes and their prefabs fill in the inspector, by component type.field: their number,
