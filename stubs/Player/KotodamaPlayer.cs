@@ -24,7 +24,7 @@ namespace Player {
 			{ "initialize", "InitializeMain" },
 			{ "create_user", "CreateUserMain" },
 			{ "first_download", "FirstDownloadMain" },
-			{ "home", "HomeMain HomeBanner" },
+			{ "home", "HomeMain HomeBanner HomeAuditionInfo HomeLeagueInfo" },
 			{ "loginbonus", "LoginbonusMain" },
 			{ "story", "StoryMain" },
 			{ "adv", "AdvMain" },
@@ -121,6 +121,9 @@ namespace Player {
 			// the card filter starts with every rarity, cost, type and attribute shown
 			{ "CardGeneralDeckList2Filter.rareOnOffBtnList.nowSwitch", "True" }, { "CardGeneralDeckList2Filter.costOnOffBtnList.nowSwitch", "True" },
 			{ "CardGeneralDeckList2Filter.typeOnOffBtnList.nowSwitch", "True" }, { "CardGeneralDeckList2Filter.attrOnOffBtnList.nowSwitch", "True" },
+			// home: the BP and league BP labels (data/home/m_Text)
+			{ "HomeAuditionInfo.auditionStamina.textId", "50601001" }, { "HomeAuditionInfo.auditionRecoverTime.textId", "50601002" },
+			{ "HomeLeagueInfo.leagueStamina.textId", "50601001" }, { "HomeLeagueInfo.leagueRecoverTime.textId", "50601002" },
 			{ "RoomStatus.pointLabel.textId", "150201" }, { "RoomStatus.rankLabel.textId", "150202" }, { "RoomStatus.relashipLabel.textId", "150203" },
 			{ "RoomRelashipGauge.relashipLabel.textId", "150203" }, { "RoomStatusWindow.extraPointLabel.textId", "150204" },
 			{ "RoomStatusWindow.limitPointLabel.textId", "150205" }, { "RoomComponentIcon.numLabel.textId", "150206" },
@@ -138,6 +141,8 @@ namespace Player {
 			{ "RoomGameObject.systemWindow", "" }, { "RoomCostumeChange.systemWindowCtrl", "" }, { "RoomDressSetWindow.systemWindowCtrl", "" },
 			{ "RoomPresent.systemWindowCtrl", "" }, { "RoomComponentIcon.numLabel", "numIconYard" },
 			{ "RoomStatus.pointWindow", "pointWindowCtrl" },
+			// home: the audition info's labels are those of home's fields
+			{ "HomeAuditionInfo.auditionStamina", "auditionStamina" }, { "HomeAuditionInfo.auditionRecoverTime", "auditionRecoverTime" },
 		};
 
 		// scenes that run before the game's data and registration exist hold no GameMain (its Awake would send them back)
