@@ -146,7 +146,7 @@ namespace GameServer {
 			return answer;
 		}
 
-		// no caller in the client's code: the result of the work's mini game sets the job's result and shortens it
+		// the result of the work's mini game (Btl2Main) sets the job's result and shortens it
 		HttpRecvData_work_EndMiniGame work_EndMiniGame(HttpSendData_work_EndMiniGame request) {
 			UserDataSet user = User(request);
 			HttpRecvData_work_EndMiniGame answer = new HttpRecvData_work_EndMiniGame();

@@ -31,6 +31,7 @@ namespace Player {
 			{ "oshigoto", "WorkMain" },
 			{ "audition", "AuditionMain" },
 			{ "battle_title", "BattleTitleMain" },
+			{ "minigame_title", "BattleTitleMain" },
 			{ "battle2", "Btl2Main" },
 			{ "league", "LeagueMain LeagueGameObject LeagueTop LeagueMatchList LeagueDeckDress LeagueMatchCheck LeaguePrize LeagueRanking AuditionProgress" },
 			{ "room", "RoomMain" },
@@ -184,7 +185,7 @@ namespace Player {
 		}
 
 		// scenes with no controller in the game's code: their only button, wired in the scene, goes home
-		static readonly string[] withoutController = { "title", "minigame_title", "item_list", "infomation", "create_user_v2", "create_character_v2" };
+		static readonly string[] withoutController = { "title", "item_list", "infomation", "create_user_v2", "create_character_v2" };
 
 		static void Build(string scene) {
 			if (!withoutGameMain.Contains(scene)) AddRoot(typeof(GameMain));

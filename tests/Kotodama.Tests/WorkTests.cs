@@ -1,3 +1,4 @@
+using System.Text.RegularExpressions;
 using System.Threading;
 using Xunit;
 
@@ -31,6 +32,19 @@ namespace Kotodama.Tests {
 				player.Send("frames 30");
 				TakeJob(player, 1);
 				Assert.Contains("ScrollItem0: 地元ラジオのゲスト出演 / 実行中", player.Send("show step1ScrollView"));
+
+				// its mini game, a battle played alone to its end: back at work, the job ten minutes shorter
+				player.Send("tap step1ScrollView/ScrollItem0");
+				player.Send("frames 30");
+				player.Send("tap Menu2AuditionInfo");
+				player.Send("frames 300");
+				Assert.Equal("battle2", player.Send("scene"));
+				for (int i = 0; i < 40 && player.Send("scene") == "battle2"; i++) {
+					Match card = Regex.Match(player.Send("show uiStatusUser"), @"(cardYardList\d): \d+ / [+-]\d+");
+					player.Send(card.Success ? "tap uiStatusUser/" + card.Groups[1].Value : "tap turnChangeBtn");
+				}
+				Assert.Equal("oshigoto", player.Send("scene"));
+				Assert.Matches(@"ScrollItem0: 地元ラジオのゲスト出演 / 実行中 / 残り00:4\d:", player.Send("show step1ScrollView"));
 				Assert.Equal("実行中のおしごとを中止しますか？", CancelFirstJob(player));
 				player.Send("tap WorkMain/systemWindow/SystemYes");
 				player.Send("frames 60");

@@ -245,8 +245,8 @@ public class Btl2Main : MonoBehaviour
 			if (isUserSelect == false) yield break;
 			isUserSelect = false;
 		}
-		//COM(オート中はユーザーもAI)
-		playIdx = btl2Sys.ComPlay(btl2Sys.ServePlayer);
+		//COM(オート中はユーザーもAI、一人で行うオーディションの相手は出さない)
+		if (btl2Sys.IsMyServe || mAuditionSingle == false) playIdx = btl2Sys.ComPlay(btl2Sys.ServePlayer);
 	}
 
 	IEnumerator SceneBattleEnd()
@@ -275,6 +275,9 @@ public class Btl2Main : MonoBehaviour
 			KotodamaHttpAccessor.league_BattleEnd(toBattle.leagueEnemyUserId, KotodamaCommon.EnemyCharaNo, mAudition.id, BattleLog(),
 				user.TotalScore, user.MaxCardScore, user.MaxChain, user.CardPlayCount, user.JudgeClearNum, user.TotalLifeDamage,
 				result, OnFinishLeagueBattleEnd);
+		} else if (mAuditionSingle) {
+			KotodamaHttpAccessor.work_EndMiniGame(SingletonMonoBehaviour<GameMain>.instance.toMiniGame.uWork.id, mAudition.id, BattleLog(),
+				user.TotalScore, user.MaxCardScore, btl2Sys.MiniGameResult(), OnFinishMiniGameEnd);
 		} else {
 			Card guest_card = UserStatus.GetFriendCard;
 			KotodamaHttpAccessor.audition_End(mAudition.id, BattleLog(),
@@ -318,6 +321,14 @@ public class Btl2Main : MonoBehaviour
 		}
 		toBattle.leagueEndResult = recvData;
 		isHttp = false;
+		return 0;
+	}
+
+	//おしごとのミニゲームは結果画面を出さずにおしごとへ戻る
+	int OnFinishMiniGameEnd(HttpRecvData_work_EndMiniGame recvData)
+	{
+		SingletonMonoBehaviour<GameMain>.instance.toMiniGame.workEndResult = recvData;
+		toBattle.ReturnScene();
 		return 0;
 	}
 
