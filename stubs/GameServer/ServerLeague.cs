@@ -187,7 +187,7 @@ namespace GameServer {
 			UserDataSet user = User(request);
 			HttpRecvData_league_Setting answer = new HttpRecvData_league_Setting();
 			u_Chara uc = NowChara(user);
-			if (request.deckNo < 1 || request.deckNo > General.deckMaxNum || request.coordiNo < 1 || request.coordiNo > user.u_user[0].coordiLimit) {
+			if (request.deckNo < 1 || request.deckNo > CardDeckSet.USER_DECK_MAX || request.coordiNo < 1 || request.coordiNo > user.u_user[0].coordiLimit) {
 				answer.r = Refused;
 				return answer;
 			}
