@@ -144,6 +144,8 @@ namespace Player {
 		static readonly Dictionary<string, string> prefabFields = new Dictionary<string, string> {
 			{ "KoettaUiStep2.PlayerObj", "KoettaTalkComponent CompType=PlayerTalk IconSpr= NameLabel=" },
 			{ "KoettaUiStep2.TimeObj", "KoettaTalkComponent CompType=TimeLabel IconSpr= NameLabel=" },
+			// the league's enemy: a template the scene holds hidden
+			{ "LeagueMatchCheck.enemyInfo", "LeagueComponent" },
 		};
 
 		public readonly GameServer.Server server;
@@ -226,7 +228,8 @@ namespace Player {
 						string[] key = p.Key.Split('.'), spec = p.Value.Split(' ');
 						Component owner = root.GetComponent(typeof(GameMain).Assembly.GetType(key[0]));
 						if (owner == null) continue;
-						GameObject prefab = (GameObject)owner.GetType().GetField(key[1]).GetValue(owner);
+						object field = owner.GetType().GetField(key[1]).GetValue(owner);
+						GameObject prefab = field as GameObject ?? ((Component)field).gameObject;
 						prefab.SetActive(false);
 						Component pc = prefab.GetComponent(typeof(GameMain).Assembly.GetType(spec[0]));
 						foreach (string[] f in spec.Skip(1).Select(f => f.Split('='))) {
