@@ -1,5 +1,6 @@
 using System.IO;
 using System.Linq;
+using System.Text.RegularExpressions;
 using Newtonsoft.Json.Linq;
 using Xunit;
 
@@ -22,21 +23,50 @@ namespace Kotodama.Tests {
 				Assert.Equal(new[] { "1位", "2位", "3位", "4位", "5位" }, ranking.Select(l => l.Split(" / ")[1]));
 				Assert.EndsWith("0pt", ranking[4]);
 
-				// the league deck: the next one is saved on the server
+				// the league deck: deck 8 is saved on the server
 				player.Send("tap backButton");
 				player.Send("tap deckSelectButton");
-				player.Send("tap deckSelectBanner/BannerRightBtn");
-				string deck = player.Send("show deckLabel");
+				for (int i = 0; i < 7; i++) player.Send("tap deckSelectBanner/BannerRightBtn");
+				Assert.Equal("デッキ8", player.Send("show deckLabel"));
 				player.Send("tap leagueSettingBtn");
 				JObject state = JObject.Parse(File.ReadAllText(Path.Combine(player.dataDir, "server.json")));
-				Assert.Equal("デッキ" + state["users"]["1"]["u_charaArr"][0]["defDeckNo"], deck);
+				Assert.Equal(8, (int)state["users"]["1"]["u_charaArr"][0]["defDeckNo"]);
 
+				// a battle played to its end: the result, then the league with the win or loss counted
 				player.Send("tap backButton");
+				player.Send("tap battleButton");
+				player.Send("tap listScrollView/ScrollItem1");
+				player.Send("tap step4StartButton");
+				player.Send("frames 300");
+				Assert.Equal("battle2", player.Send("scene"));
+				for (int i = 0; i < 150 && player.Send("show resultLeague").StartsWith("no active"); i++) {
+					Match card = Regex.Match(player.Send("show uiStatusUser"), @"(cardYardList\d): \d+ / [+-]\d+");
+					if (card.Success) {
+						player.Send("tap uiStatusUser/" + card.Groups[1].Value);
+					} else {
+						player.Send("tap turnChangeBtn");
+						player.Send("tap optionWindowCtrl/closeButton");
+					}
+				}
+				player.Send("frames 200");
+				Assert.Matches(@"totalPointLabel: \d+", player.Send("show resultLeague"));
+				player.Send("tap resultLeague/endButton");
+				player.Send("frames 100");
+				Assert.Equal("league", player.Send("scene"));
+				JToken league = JObject.Parse(File.ReadAllText(Path.Combine(player.dataDir, "server.json")))["users"]["1"]["u_leagueArr"][0];
+				Assert.Equal(1, (int)league["winNumTotal"] + (int)league["loseNumTotal"]);
+				Assert.Equal((int)league["winNumTotal"] * 100, (int)league["pointTotal"]);
+				Assert.Contains("seiyuPtLabel: " + league["winNumTotal"] + "勝", player.Send("show LeagueMain"));
+
+				// a second battle given up: league_BattleCancel brings the league back
 				player.Send("tap battleButton");
 				player.Send("tap listScrollView/ScrollItem0");
 				player.Send("tap step4StartButton");
-				player.Send("frames 30");
-				Assert.Equal("battle_title", player.Send("scene"));
+				player.Send("frames 300");
+				player.Send("tap optionBtn");
+				player.Send("tap giveupBtn");
+				Assert.Equal("league", player.Send("scene"));
+				Assert.DoesNotContain("Exception", player.Errors);
 			}
 		}
 	}
