@@ -128,6 +128,8 @@ namespace Player {
 			{ "RoomStatus.pointLabel.textId", "150201" }, { "RoomStatus.rankLabel.textId", "150202" }, { "RoomStatus.relashipLabel.textId", "150203" },
 			{ "RoomRelashipGauge.relashipLabel.textId", "150203" }, { "RoomStatusWindow.extraPointLabel.textId", "150204" },
 			{ "RoomStatusWindow.limitPointLabel.textId", "150205" }, { "RoomComponentIcon.numLabel.textId", "150206" },
+			// an icon's count is hidden until the code sets one (NumIconSetting): the reward windows' dress icons have none
+			{ "RoomComponentIcon.numIconYard.active", "False" },
 			{ "RoomDressSetItem.titleLabel.textId", "150207" }, { "RoomDressSetWindow.OpenLimitLabel.textId", "150208" },
 			{ "RoomDressInfomation.deleteAfterClystalLabel.textId", "150209" }, { "RoomDressAbilityListWindow2.afterItemNumLabel.textId", "150210" },
 			{ "RoomDressAbilityListWindow2.afterCrystalNumLabel.textId", "150211" },

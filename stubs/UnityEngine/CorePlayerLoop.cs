@@ -345,6 +345,8 @@ namespace UnityEngine {
 					child.transform.SetParent(owner.transform, false);
 					if (owner.gameObject.clone) child.fieldOwner = owner.transform;
 				}
+				// an object the scene holds hidden until the code shows it
+				if (sceneValues.TryGetValue(owner.GetType().Name + "." + name + ".active", out string active)) child.SetActive(bool.Parse(active));
 				if (type == typeof(GameObject)) return child;
 				if (type == typeof(Transform)) return child.transform;
 				return SceneValues(owner, name, AddComponent(child, type));
