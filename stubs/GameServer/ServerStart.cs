@@ -67,6 +67,8 @@ namespace GameServer {
 				answer.errInvalidInput = true;
 				return answer;
 			}
+			// a password restores once
+			foreach (u_Account a in user.u_accountArr) a.pwEnable = false;
 			answer.u_user = user.u_user[0];
 			answer.userDataSet = user;
 			return answer;

@@ -48,15 +48,10 @@ namespace Kotodama.Tests {
 
 			using (PlayerSession phone2 = new PlayerSession(null, serverState)) {
 				phone2.Send("tap step1ShiftBtn");
-				phone2.Send("input shiftOfficeInput Utakata Pro");
-				phone2.Send("input shiftPassInput kotoba78");
-				phone2.Send("tap shiftOkBtn");
-				Assert.Equal("事務所名かパスワードが違います", phone2.Send("show systemWindow/SystemLabel"));
+				Assert.Equal("事務所名かパスワードが違います", Restore(phone2, "kotoba78"));
 				phone2.Send("tap SystemClose");
 
-				phone2.Send("input shiftPassInput kotoba77");
-				phone2.Send("tap shiftOkBtn");
-				Assert.Equal("データを引き継ぎました", phone2.Send("show systemWindow/SystemLabel"));
+				Assert.Equal("データを引き継ぎました", Restore(phone2, "kotoba77"));
 				phone2.Send("tap SystemClose");
 				phone2.Send("frames 100");
 				phone2.Send("tap endBtn");
@@ -66,6 +61,19 @@ namespace Kotodama.Tests {
 				Assert.Equal("home", phone2.Send("scene"));
 				Assert.Contains("Utakata Pro", phone2.Send("show helpBar"));
 			}
+
+			// the password has restored once: a third phone is refused
+			using (PlayerSession phone3 = new PlayerSession(null, serverState)) {
+				phone3.Send("tap step1ShiftBtn");
+				Assert.Equal("事務所名かパスワードが違います", Restore(phone3, "kotoba77"));
+			}
+		}
+
+		static string Restore(PlayerSession phone, string pw) {
+			phone.Send("input shiftOfficeInput Utakata Pro");
+			phone.Send("input shiftPassInput " + pw);
+			phone.Send("tap shiftOkBtn");
+			return phone.Send("show systemWindow/SystemLabel");
 		}
 	}
 }
