@@ -278,7 +278,8 @@ namespace GameServer {
 		HttpRecvData_data_GetMstData data_GetMstData(HttpSendData_data_GetMstData request) {
 			HttpRecvData_data_GetMstData answer = new HttpRecvData_data_GetMstData();
 			answer.mstTime = Now;
-			answer.mstList = masters.Select(p => new MstRecordSet { name = p.Key, recordSet = p.Value }).ToArray();
+			// the master tables (m_*): the server's own rows (s_*) stay here
+			answer.mstList = masters.Where(p => p.Key.StartsWith("m_")).Select(p => new MstRecordSet { name = p.Key, recordSet = p.Value }).ToArray();
 			return answer;
 		}
 

@@ -7,12 +7,6 @@ using Newtonsoft.Json.Linq;
 namespace GameServer {
 
 	public partial class Server {
-		// the serial codes this server knows, each one the only code of its campaign (m_SerialCate)
-		static readonly Dictionary<string, int> serialCodes = new Dictionary<string, int> {
-			{ "KOTODAMA2015", 100001 },
-			{ "NATSUNOKOE01", 100002 },
-		};
-
 		// the transfer password holds for a week
 		const int PwLimitSeconds = 7 * 24 * 3600;
 
@@ -176,15 +170,15 @@ namespace GameServer {
 		HttpRecvData_serial_Use serial_Use(HttpSendData_serial_Use request) {
 			UserDataSet user = User(request);
 			HttpRecvData_serial_Use answer = new HttpRecvData_serial_Use();
-			m_SerialCate cate = serialCodes.TryGetValue(request.serialCode ?? "", out int cateId)
-				? Mst<m_SerialCate>().FirstOrDefault(p => p.id == cateId) : null;
+			s_SerialCode code = Mst<s_SerialCode>().FirstOrDefault(p => p.code == request.serialCode);
+			m_SerialCate cate = code == null ? null : Mst<m_SerialCate>().FirstOrDefault(p => p.id == code.serialCateId);
 			if (cate == null) {
 				answer.r = HttpRecvDataBase.RCode.SerialNotExist;
 				return answer;
 			}
-			// a code's campaign held by anyone: the code has been used
-			if (state.users.Values.Any(u => u.u_serialCodeArr.Any(p => p.serialCateId == cate.id))) {
-				answer.r = HttpRecvDataBase.RCode.SerialUsed;
+			// the user holds the code's campaign already: once a user, unless its row allows more
+			if (cate.allowDuplicate == 0 && user.u_serialCodeArr.Any(p => p.serialCateId == cate.id)) {
+				answer.r = HttpRecvDataBase.RCode.SerialDuplicate;
 				return answer;
 			}
 			if (!(cate.fromTime == cate.toTime || (cate.fromTime <= Now && Now < cate.toTime))) {
@@ -212,5 +206,11 @@ namespace GameServer {
 			answer.u_account = account;
 			return answer;
 		}
+	}
+
+	/// <summary>A serial code this server knows and its campaign (m_SerialCate): rows of data/shop/s_SerialCode.json, not sent to the client.</summary>
+	public class s_SerialCode {
+		public string code;
+		public int serialCateId;
 	}
 }

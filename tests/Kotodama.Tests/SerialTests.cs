@@ -6,29 +6,42 @@ using Xunit;
 namespace Kotodama.Tests {
 
 	public class SerialTests {
+		static void OpenSerial(PlayerSession player) {
+			player.Send("tap otherButton");
+			player.Send("tap serialButton");
+			player.Send("frames 90");
+		}
+
+		// types a code and returns the message it gets; closes the message
+		static string UseCode(PlayerSession player, string code) {
+			player.Send("input serialcodeInput " + code);
+			player.Send("tap selectButton");
+			string message = player.Send("show SerialMain/systemWindow/SystemLabel");
+			player.Send("tap SerialMain/systemWindow/SystemClose");
+			return message;
+		}
+
 		[Fact]
 		public void ASerialCodeGivesItsPrizeOnceAndWrongOrUsedCodesGetTheirMessages() {
+			string serverState;
 			using (PlayerSession player = PlayerSession.AtHome()) {
-				player.Send("tap otherButton");
-				player.Send("tap serialButton");
-				player.Send("frames 90");
-
-				player.Send("input serialcodeInput KOTODAMA2015");
-				player.Send("tap selectButton");
-				Assert.StartsWith("シリアルコードを受け付けました", player.Send("show SerialMain/systemWindow/SystemLabel"));
-				GameServer.State state = JsonConvert.DeserializeObject<GameServer.State>(File.ReadAllText(Path.Combine(player.dataDir, "server.json")));
+				OpenSerial(player);
+				Assert.StartsWith("シリアルコードを受け付けました", UseCode(player, "KOTODAMA2015"));
+				serverState = Path.Combine(player.dataDir, "server.json");
+				GameServer.State state = JsonConvert.DeserializeObject<GameServer.State>(File.ReadAllText(serverState));
 				u_Prize prize = state.prizes.Values.Single().Last();
 				Assert.Equal(new[] { (int)u_Prize.Cate.Present, 3, 100 }, new[] { prize.cate, prize.kind, prize.prm2 });
 
-				player.Send("tap SerialMain/systemWindow/SystemClose");
-				player.Send("input serialcodeInput KOTODAMA2015");
-				player.Send("tap selectButton");
-				Assert.Equal("このシリアルコードは使用できません", player.Send("show SerialMain/systemWindow/SystemLabel"));
+				Assert.Equal("同じキャンペーンのシリアルコードは使用できません", UseCode(player, "KOTODAMA2015"));
+				Assert.Equal("シリアルコードの形式が異なります", UseCode(player, "KOTODAMA2016"));
+			}
 
-				player.Send("tap SerialMain/systemWindow/SystemClose");
-				player.Send("input serialcodeInput KOTODAMA2016");
-				player.Send("tap selectButton");
-				Assert.Equal("シリアルコードの形式が異なります", player.Send("show SerialMain/systemWindow/SystemLabel"));
+			// another user of the same server uses the code once too
+			using (PlayerSession other = new PlayerSession(null, serverState)) {
+				other.Register("Hana", "Hana Pro", 1);
+				OpenSerial(other);
+				Assert.StartsWith("シリアルコードを受け付けました", UseCode(other, "KOTODAMA2015"));
+				Assert.Equal("同じキャンペーンのシリアルコードは使用できません", UseCode(other, "KOTODAMA2015"));
 			}
 		}
 
