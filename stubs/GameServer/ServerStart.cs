@@ -96,6 +96,9 @@ namespace GameServer {
 			foreach (System.Reflection.MethodInfo m in GetType().GetMethods(System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).Where(m => m.Name.StartsWith("NewUser_"))) {
 				m.Invoke(this, new object[] { user });
 			}
+			// the tutorial (over at once here) has read the chosen character's release story, which GameMain plays on the way home
+			int releaseStoryId = (int)typeof(m_GeneralSetting).GetField("chara" + charaId + "releaseStoryId").GetValue(General);
+			story_Clear(new HttpSendData_story_Clear { httpDataHead = new SendDataHead { token = id }, storyId = releaseStoryId });
 			return user;
 		}
 

@@ -24,6 +24,16 @@ namespace Kotodama.Tests {
 				Pick(player, 2);
 				player.Send("tap releaseWindowOkBtn");
 				player.Send("frames 90");
+
+				// on the way home the character's release story plays; its end opens the next part
+				Assert.Equal("はじめまして、なつひです。", player.Send("show talkLabel"));
+				foreach (string tap in new[] { "btnSkip", "Select01/Window", "btnSkip", "btnText" }) {
+					player.Send("tap " + tap);
+					player.Send("frames 60");
+				}
+				Assert.Contains("第2話 約束が読めるようになりました", player.Send("show rScenario"));
+				player.Send("tap closeItemButton");
+				player.Send("frames 90");
 				Assert.Equal("home", player.Send("scene"));
 				Assert.Equal("なつひ", player.Send("show charaChangePopList"));
 

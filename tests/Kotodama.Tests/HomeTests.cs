@@ -53,6 +53,8 @@ namespace Kotodama.Tests {
 					rows.Add(copy);
 				}
 			}
+			// and its release story read
+			((JArray)user["u_storyArr"]).Add(new JObject { ["charaId"] = 2, ["storyId"] = 201, ["showableTime"] = 1, ["readableTime"] = 1, ["clearedTime"] = 1 });
 			File.WriteAllText(file, state.ToString());
 
 			using (PlayerSession again = new PlayerSession(dataDir)) {
