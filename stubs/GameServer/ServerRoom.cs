@@ -147,7 +147,7 @@ namespace GameServer {
 			return answer;
 		}
 
-		// the present raises the relationship (its levels up to the rank's maximum); a level's prize set goes to the present box
+		// the present raises the relationship (its levels up to the rank's maximum); each level reached gives its prize set at once, shown by the room's reward window
 		HttpRecvData_chara_PresentToChara chara_PresentToChara(HttpSendData_chara_PresentToChara request) {
 			UserDataSet user = User(request);
 			HttpRecvData_chara_PresentToChara answer = new HttpRecvData_chara_PresentToChara();
@@ -160,12 +160,15 @@ namespace GameServer {
 			c.relashipExp += gift.relashipExpVol * request.num;
 			int maxLv = Mst<m_CharaLv>().Where(p => p.id == c.lv).Select(p => p.maxRelashipLv).FirstOrDefault();
 			m_RerashipLv next;
+			List<ShowPrize> got = new List<ShowPrize>();
 			while (c.relashipLv < maxLv && (next = Mst<m_RerashipLv>().FirstOrDefault(p => p.id == c.relashipLv)) != null && c.relashipExp >= next.exp) {
 				c.relashipLv++;
-				if (next.prizeSetId != 0) GivePrizeSet(user, next.prizeSetId, 0, 0);
+				got.AddRange(ShopGive(user, Mst<m_RerashipLv>().Where(p => p.id == c.relashipLv).Select(p => p.prizeSetId).FirstOrDefault(), null));
 			}
+			if (got.Count > 0) answer.showPrizeRelaship = got;
 			answer.u_user = user.u_user[0];
 			answer.u_chara = c;
+			answer.u_pointArr = user.u_pointArr;
 			answer.u_itemArr = new List<u_Item> { Item(user, request.itemId) };
 			return answer;
 		}
