@@ -3,7 +3,7 @@ using System.Linq;
 
 /// <summary>
 /// ブラウザ（WebView）ウィンドウ
-/// ここにはWebViewが無いので、開いたURLを覚えて「開いている」状態だけを持つ代わりのもの
+/// ここにはWebViewが無いので、開いたURLをラベルに出して「開いている」状態だけを持つ代わりのもの
 /// 閉じるボタンで閉じる
 /// </summary>
 public class KotodamaWebViewer : MonoBehaviour
@@ -14,8 +14,8 @@ public class KotodamaWebViewer : MonoBehaviour
 	// 閉じるボタン
 	public UIButton closeButton;
 
-	// 開いているURL
-	string openUrl = string.Empty;
+	// 開いているURL（ページの代わりに出す）
+	public UILabel urlLabel;
 
 	void Awake()
 	{
@@ -44,15 +44,15 @@ public class KotodamaWebViewer : MonoBehaviour
 			.Where(p => p.id == (int)url_id)
 			.Select(p => p.url)
 			.FirstOrDefault();
-		openUrl = base_url + add_url;
-		Debug.Log("WebView Open:" + openUrl);
+		urlLabel.text = base_url + add_url;
+		Debug.Log("WebView Open:" + urlLabel.text);
 		IsActive = true;
 	}
 
 	void CloseWindow()
 	{
-		Debug.Log("WebView Close:" + openUrl);
-		openUrl = string.Empty;
+		Debug.Log("WebView Close:" + urlLabel.text);
+		urlLabel.text = string.Empty;
 		IsActive = false;
 	}
 }
