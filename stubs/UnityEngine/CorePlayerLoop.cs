@@ -356,7 +356,7 @@ namespace UnityEngine {
 		static Component SceneValues(Component owner, string name, Component made) {
 			foreach (KeyValuePair<string, string> value in sceneValues.Where(p => p.Key.StartsWith(owner.GetType().Name + "." + name + "."))) {
 				FieldInfo vf = made.GetType().GetField(value.Key.Substring(owner.GetType().Name.Length + name.Length + 2), AllInstance);
-				vf.SetValue(made, Convert.ChangeType(value.Value, vf.FieldType, System.Globalization.CultureInfo.InvariantCulture));
+				vf.SetValue(made, vf.FieldType.IsEnum ? Enum.Parse(vf.FieldType, value.Value) : Convert.ChangeType(value.Value, vf.FieldType, System.Globalization.CultureInfo.InvariantCulture));
 			}
 			return made;
 		}
