@@ -123,6 +123,10 @@ namespace Player {
 			{ "RoomDressSetItem.titleLabel.textId", "150207" }, { "RoomDressSetWindow.OpenLimitLabel.textId", "150208" },
 			{ "RoomDressInfomation.deleteAfterClystalLabel.textId", "150209" }, { "RoomDressAbilityListWindow2.afterItemNumLabel.textId", "150210" },
 			{ "RoomDressAbilityListWindow2.afterCrystalNumLabel.textId", "150211" },
+			// cards: the card window's level and price, the sale's total and cost, the number of cards, the deck's name (data/cards/m_Text; 50200000: the number alone)
+			{ "CardGeneralCardList.windowInfo02.textId", "110201" }, { "CardGeneralCardList.windowInfo03.textId", "110202" },
+			{ "CardGeneralEtcList.sellWindowCostLabel.textId", "50200000" }, { "CardGeneralEtcList.ConvertCostLabel.textId", "50200000" },
+			{ "CardViewControll.CardNumLabel.textId", "110203" }, { "CardGeneralDeckItem.DeckNameLabel.textId", "110204" },
 		};
 
 		// the fields, by component type.field, whose object the scene shares (PlayerLoop.sceneShared): "" the one object of
