@@ -127,6 +127,11 @@ namespace Player {
 			{ "CardGeneralCardList.windowInfo02.textId", "110201" }, { "CardGeneralCardList.windowInfo03.textId", "110202" },
 			{ "CardGeneralEtcList.sellWindowCostLabel.textId", "50200000" }, { "CardGeneralEtcList.ConvertCostLabel.textId", "50200000" },
 			{ "CardViewControll.CardNumLabel.textId", "110203" }, { "CardGeneralDeckItem.DeckNameLabel.textId", "110204" },
+			// friends: a row's production name and level, the numbers of friends and offers (data/league/m_Text; 50200000: the text alone)
+			{ "FriendListComponent.productLabel.textId", "50200000" }, { "FriendListComponent.levelLabel.textId", "60009021" },
+			{ "FriendGameObject.friendNumLabel1.textId", "60009020" }, { "FriendGameObject.friendNumLabel2.textId", "60009020" },
+			{ "FriendGameObject.friendNumLabel3.textId", "60009020" }, { "FriendGameObject.friendNumLabel4.textId", "60009020" },
+			{ "FriendGameObject.friendNumLabel5.textId", "60009020" }, { "FriendComponent.plusText.textId", "50200000" },
 		};
 
 		// the fields, by component type.field, whose object the scene shares (PlayerLoop.sceneShared): "" the one object of

@@ -65,7 +65,7 @@ namespace Kotodama.Tests {
 				player.Send("frames 60");
 				player.Send("tap topScrollView/ScrollItem2");
 				player.Send("frames 60");
-				Assert.Contains("ScrollItem0: 320 / ことみ", player.Send("show requestScrollView"));
+				Assert.Contains("ScrollItem0: 320 / KazeOffice / Lv 1 / ことみ", player.Send("show requestScrollView"));
 
 				player.Send("tap backButton");
 				player.Send("frames 60");
@@ -79,7 +79,7 @@ namespace Kotodama.Tests {
 				player.Send("frames 60");
 				player.Send("tap topScrollView/ScrollItem0");
 				player.Send("frames 60");
-				Assert.Contains("ScrollItem0: 320 / なつひ", player.Send("show listScrollView"));
+				Assert.Contains("ScrollItem0: 320 / SakuraPro / Lv 1 / なつひ", player.Send("show listScrollView"));
 			}
 		}
 	}
