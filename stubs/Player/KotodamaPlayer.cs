@@ -106,6 +106,8 @@ namespace Player {
 			{ "Btl2UiFieldCard.cardYardList", "5" }, { "Btl2GameObject.chainIconList", "9" }, { "Btl2UiCardInfoWindow.attrObjList", "4" },
 			{ "AuditionUiStep2.step2NormalButtonList", "1" }, { "AuditionUiStep2.step2EventButtonListList", "1" },
 			{ "AuditionUiStep2.step2TutorialButtonListList", "1" }, { "AuditionUiStep2.step2BattleButtonListList", "1" },
+			// room, create_user and create_character: the character's profile
+			{ "CharactorProfile.profLabelList", "1" },
 		};
 
 		// the values that the scenes give in the inspector to the object made for a field, by component type.field.member (PlayerLoop.sceneValues)
@@ -123,6 +125,8 @@ namespace Player {
 			{ "RoomDressSetItem.titleLabel.textId", "150207" }, { "RoomDressSetWindow.OpenLimitLabel.textId", "150208" },
 			{ "RoomDressInfomation.deleteAfterClystalLabel.textId", "150209" }, { "RoomDressAbilityListWindow2.afterItemNumLabel.textId", "150210" },
 			{ "RoomDressAbilityListWindow2.afterCrystalNumLabel.textId", "150211" },
+			// room, create_user and create_character: the profile, the second text of the character's row (data/m_Text)
+			{ "CharactorProfile.profLabelList.textNo", "2" },
 			// cards: the card window's level and price, the sale's total and cost, the number of cards, the deck's name (data/cards/m_Text; 50200000: the number alone)
 			{ "CardGeneralCardList.windowInfo02.textId", "110201" }, { "CardGeneralCardList.windowInfo03.textId", "110202" },
 			{ "CardGeneralEtcList.sellWindowCostLabel.textId", "50200000" }, { "CardGeneralEtcList.ConvertCostLabel.textId", "50200000" },
