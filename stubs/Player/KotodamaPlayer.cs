@@ -136,6 +136,18 @@ namespace Player {
 			{ "FriendGameObject.friendNumLabel1.textId", "60009020" }, { "FriendGameObject.friendNumLabel2.textId", "60009020" },
 			{ "FriendGameObject.friendNumLabel3.textId", "60009020" }, { "FriendGameObject.friendNumLabel4.textId", "60009020" },
 			{ "FriendGameObject.friendNumLabel5.textId", "60009020" }, { "FriendComponent.plusText.textId", "50200000" },
+			// create_character: each character's level, time since play, story and relationship, the button, the keys left (data/m_Text)
+			{ "CreateCharacterGameObject.step1Ch01Info01.textId", "50903070" }, { "CreateCharacterGameObject.step1Ch01Info02.textId", "50903071" },
+			{ "CreateCharacterGameObject.step1Ch01Info03.textId", "50903072" }, { "CreateCharacterGameObject.step1Ch01Info04.textId", "50903073" },
+			{ "CreateCharacterGameObject.step1Ch02Info01.textId", "50903070" }, { "CreateCharacterGameObject.step1Ch02Info02.textId", "50903071" },
+			{ "CreateCharacterGameObject.step1Ch02Info03.textId", "50903072" }, { "CreateCharacterGameObject.step1Ch02Info04.textId", "50903073" },
+			{ "CreateCharacterGameObject.step1Ch03Info01.textId", "50903070" }, { "CreateCharacterGameObject.step1Ch03Info02.textId", "50903071" },
+			{ "CreateCharacterGameObject.step1Ch03Info03.textId", "50903072" }, { "CreateCharacterGameObject.step1Ch03Info04.textId", "50903073" },
+			{ "CreateCharacterGameObject.step1Ch04Info01.textId", "50903070" }, { "CreateCharacterGameObject.step1Ch04Info02.textId", "50903071" },
+			{ "CreateCharacterGameObject.step1Ch04Info03.textId", "50903072" }, { "CreateCharacterGameObject.step1Ch04Info04.textId", "50903073" },
+			{ "CreateCharacterGameObject.step1Ch01Info02.textMode", "TimeSpan" }, { "CreateCharacterGameObject.step1Ch02Info02.textMode", "TimeSpan" },
+			{ "CreateCharacterGameObject.step1Ch03Info02.textMode", "TimeSpan" }, { "CreateCharacterGameObject.step1Ch04Info02.textMode", "TimeSpan" },
+			{ "CreateCharacterGameObject.step2BtnLabel.textId", "50903074" }, { "CreateCharacterGameObject.releaseItemAfterLabel.textId", "50903075" },
 		};
 
 		// the fields, by component type.field, whose object the scene shares (PlayerLoop.sceneShared): "" the one object of
