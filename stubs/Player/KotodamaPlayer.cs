@@ -148,6 +148,9 @@ namespace Player {
 			{ "CreateCharacterGameObject.step1Ch01Info02.textMode", "TimeSpan" }, { "CreateCharacterGameObject.step1Ch02Info02.textMode", "TimeSpan" },
 			{ "CreateCharacterGameObject.step1Ch03Info02.textMode", "TimeSpan" }, { "CreateCharacterGameObject.step1Ch04Info02.textMode", "TimeSpan" },
 			{ "CreateCharacterGameObject.step2BtnLabel.textId", "50903074" }, { "CreateCharacterGameObject.releaseItemAfterLabel.textId", "50903075" },
+			// home: the number of reports and presents; transfer code: the password's limit, a date (data/shop/m_Text)
+			{ "HomeGameObject.reportCount.textId", "50200000" },
+			{ "CodeIssueGameObject.issueTimeText.textId", "50606010" }, { "CodeIssueGameObject.issueTimeText.textMode", "DateTime" },
 		};
 
 		// the fields, by component type.field, whose object the scene shares (PlayerLoop.sceneShared): "" the one object of
