@@ -111,6 +111,8 @@ namespace Player {
 			{ "AuditionUiStep2.step2TutorialButtonListList", "1" }, { "AuditionUiStep2.step2BattleButtonListList", "1" },
 			// story: the three characters' images
 			{ "StoryGameObject.ChImgList", "3" },
+			// room, create_user and create_character: the character's profile
+			{ "CharactorProfile.profLabelList", "1" },
 		};
 
 		// the values that the scenes give in the inspector to the object made for a field, by component type.field.member (PlayerLoop.sceneValues)
@@ -133,6 +135,32 @@ namespace Player {
 			{ "RoomDressSetItem.titleLabel.textId", "150207" }, { "RoomDressSetWindow.OpenLimitLabel.textId", "150208" },
 			{ "RoomDressInfomation.deleteAfterClystalLabel.textId", "150209" }, { "RoomDressAbilityListWindow2.afterItemNumLabel.textId", "150210" },
 			{ "RoomDressAbilityListWindow2.afterCrystalNumLabel.textId", "150211" },
+			// room, create_user and create_character: the profile, the second text of the character's row (data/m_Text)
+			{ "CharactorProfile.profLabelList.textNo", "2" },
+			// cards: the card window's level and price, the sale's total and cost, the number of cards, the deck's name (data/cards/m_Text; 50200000: the number alone)
+			{ "CardGeneralCardList.windowInfo02.textId", "110201" }, { "CardGeneralCardList.windowInfo03.textId", "110202" },
+			{ "CardGeneralEtcList.sellWindowCostLabel.textId", "50200000" }, { "CardGeneralEtcList.ConvertCostLabel.textId", "50200000" },
+			{ "CardViewControll.CardNumLabel.textId", "110203" }, { "CardGeneralDeckItem.DeckNameLabel.textId", "110204" },
+			// friends: a row's production name and level, the numbers of friends and offers (data/league/m_Text; 50200000: the text alone)
+			{ "FriendListComponent.productLabel.textId", "50200000" }, { "FriendListComponent.levelLabel.textId", "60009021" },
+			{ "FriendGameObject.friendNumLabel1.textId", "60009020" }, { "FriendGameObject.friendNumLabel2.textId", "60009020" },
+			{ "FriendGameObject.friendNumLabel3.textId", "60009020" }, { "FriendGameObject.friendNumLabel4.textId", "60009020" },
+			{ "FriendGameObject.friendNumLabel5.textId", "60009020" }, { "FriendComponent.plusText.textId", "50200000" },
+			// create_character: each character's level, time since play, story and relationship, the button, the keys left (data/m_Text)
+			{ "CreateCharacterGameObject.step1Ch01Info01.textId", "50903070" }, { "CreateCharacterGameObject.step1Ch01Info02.textId", "50903071" },
+			{ "CreateCharacterGameObject.step1Ch01Info03.textId", "50903072" }, { "CreateCharacterGameObject.step1Ch01Info04.textId", "50903073" },
+			{ "CreateCharacterGameObject.step1Ch02Info01.textId", "50903070" }, { "CreateCharacterGameObject.step1Ch02Info02.textId", "50903071" },
+			{ "CreateCharacterGameObject.step1Ch02Info03.textId", "50903072" }, { "CreateCharacterGameObject.step1Ch02Info04.textId", "50903073" },
+			{ "CreateCharacterGameObject.step1Ch03Info01.textId", "50903070" }, { "CreateCharacterGameObject.step1Ch03Info02.textId", "50903071" },
+			{ "CreateCharacterGameObject.step1Ch03Info03.textId", "50903072" }, { "CreateCharacterGameObject.step1Ch03Info04.textId", "50903073" },
+			{ "CreateCharacterGameObject.step1Ch04Info01.textId", "50903070" }, { "CreateCharacterGameObject.step1Ch04Info02.textId", "50903071" },
+			{ "CreateCharacterGameObject.step1Ch04Info03.textId", "50903072" }, { "CreateCharacterGameObject.step1Ch04Info04.textId", "50903073" },
+			{ "CreateCharacterGameObject.step1Ch01Info02.textMode", "TimeSpan" }, { "CreateCharacterGameObject.step1Ch02Info02.textMode", "TimeSpan" },
+			{ "CreateCharacterGameObject.step1Ch03Info02.textMode", "TimeSpan" }, { "CreateCharacterGameObject.step1Ch04Info02.textMode", "TimeSpan" },
+			{ "CreateCharacterGameObject.step2BtnLabel.textId", "50903074" }, { "CreateCharacterGameObject.releaseItemAfterLabel.textId", "50903075" },
+			// home: the number of reports and presents; transfer code: the password's limit, a date (data/shop/m_Text)
+			{ "HomeGameObject.reportCount.textId", "50200000" },
+			{ "CodeIssueGameObject.issueTimeText.textId", "50606010" }, { "CodeIssueGameObject.issueTimeText.textMode", "DateTime" },
 		};
 
 		// the fields, by component type.field, whose object the scene shares (PlayerLoop.sceneShared): "" the one object of
