@@ -2,7 +2,8 @@
 using System.Collections.Generic;
 using UnityEngine;
 
-/// <summary>NGUI's event camera. Nothing is touched here: the host taps an object with Notify(go, "OnClick", null).</summary>
+/// <summary>NGUI's event camera. Nothing is touched here: the host sends an object a touch's messages with Notify (OnPress, OnDrag, OnClick).</summary>
+[RequireComponent(typeof(Camera))]
 public class UICamera : MonoBehaviour {
 	static int mNotifying;
 

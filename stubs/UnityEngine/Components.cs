@@ -312,6 +312,17 @@ namespace UnityEngine {
 			return transform.position + transform.rotation * local;
 		}
 
+		// the other way: a world point to screen pixels and its distance from the camera
+		public Vector3 WorldToScreenPoint(Vector3 position) {
+			Vector3 local = Quaternion.Inverse(transform.rotation) * (position - transform.position);
+			float halfHeight = orthographic ? orthographicSize : (float)Math.Tan(fieldOfView * Mathf.Deg2Rad / 2f) * local.z;
+			float aspect = (float)Screen.width / Screen.height;
+			return new Vector3(
+				(local.x / (halfHeight * aspect) + 1f) / 2f * Screen.width,
+				(local.y / halfHeight + 1f) / 2f * Screen.height,
+				local.z);
+		}
+
 		public Ray ScreenPointToRay(Vector3 position) {
 			Vector3 near = ScreenToWorldPoint(new Vector3(position.x, position.y, nearClipPlane));
 			Vector3 far = ScreenToWorldPoint(new Vector3(position.x, position.y, nearClipPlane + 1f));

@@ -44,6 +44,10 @@ namespace UnityEngine {
 		/// or the name of another field of the component, on whose object this one is too; set by the host.</summary>
 		public static readonly Dictionary<string, string> sceneShared = new Dictionary<string, string>();
 
+		/// <summary>Where the scenes put the object made for a field, by "ComponentType.field": "x y" from its owner, in pixels;
+		/// the items of a list stand that far apart, the first at the owner's place; set by the host.</summary>
+		public static readonly Dictionary<string, string> scenePlaces = new Dictionary<string, string>();
+
 		/// <summary>Set by Application.Quit.</summary>
 		public static bool quitRequested;
 
@@ -319,6 +323,7 @@ namespace UnityEngine {
 				for (int i = 0; i < items.Length; i++) {
 					GameObject item = NewPlaceholder((size.Length > 1 ? size[1] : name) + (i + 1), owner.gameObject.live);
 					item.transform.SetParent(owner.transform, false);
+					item.transform.localPosition = Place(owner, name) * i;
 					items.SetValue(element == typeof(GameObject) ? (object)item : SceneValues(owner, name, AddComponent(item, element)), i);
 				}
 				if (type.IsArray) return items;
@@ -343,6 +348,7 @@ namespace UnityEngine {
 				if (child == null) {
 					child = NewPlaceholder(name, owner.gameObject.live);
 					child.transform.SetParent(owner.transform, false);
+					child.transform.localPosition = Place(owner, name);
 					if (owner.gameObject.clone) child.fieldOwner = owner.transform;
 				}
 				if (type == typeof(GameObject)) return child;
@@ -350,6 +356,12 @@ namespace UnityEngine {
 				return SceneValues(owner, name, AddComponent(child, type));
 			}
 			return null;
+		}
+
+		static Vector3 Place(Component owner, string name) {
+			if (!scenePlaces.TryGetValue(owner.GetType().Name + "." + name, out string place)) return Vector3.zero;
+			string[] xy = place.Split(' ');
+			return new Vector3(float.Parse(xy[0], System.Globalization.CultureInfo.InvariantCulture), float.Parse(xy[1], System.Globalization.CultureInfo.InvariantCulture), 0f);
 		}
 
 		// the values the scene gives to the component made for a field (or for each item of a list)

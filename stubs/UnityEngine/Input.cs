@@ -1,7 +1,8 @@
 // Stand-in for part of the Unity engine: input and the device (Input, Touch, KeyCode, Screen,
 // SystemInfo, Event, GUI), and physics queries (Physics, Ray, RaycastHit, LayerMask). There is no
-// touch screen, keyboard or physics world here: the Player drives the game through NGUI, so no key
-// is down and no ray hits anything; a finger only leaves the screen in the frame after a tap.
+// touch screen or keyboard here: the Player drives the game through NGUI, so no key is down; a finger
+// is on the screen only while the Player drags, and leaves it in the frame after a tap or a drag.
+// A ray hits the box colliders of the active objects, where their transforms put them.
 using System;
 using System.Runtime.InteropServices;
 using System.Security.Cryptography;
@@ -35,7 +36,8 @@ namespace UnityEngine {
 
 		public static int touchCount { get { return 0; } }
 
-		public static Vector3 mousePosition { get { return Vector3.zero; } }
+		/// <summary>Where the finger is, in screen pixels (origin bottom left); the Player's drags move it.</summary>
+		public static Vector3 mousePosition { get; set; }
 
 		public static bool GetKey(KeyCode key) { return false; }
 
@@ -43,7 +45,7 @@ namespace UnityEngine {
 
 		public static bool GetKeyDown(KeyCode key) { return false; }
 
-		public static bool GetMouseButton(int button) { return false; }
+		public static bool GetMouseButton(int button) { return button == 0 && touching; }
 
 		public static bool GetMouseButtonDown(int button) { return false; }
 
@@ -51,6 +53,9 @@ namespace UnityEngine {
 
 		/// <summary>The frame in which a finger leaves the screen (the Player's taps touch the screen too); -1: none.</summary>
 		public static int releaseFrame = -1;
+
+		/// <summary>A finger is on the screen (during the Player's drags).</summary>
+		public static bool touching;
 	}
 
 	public static class Screen {
@@ -129,10 +134,38 @@ namespace UnityEngine {
 	}
 
 	public static class Physics {
-		// no physics world: nothing is hit
+		// the nearest enabled box collider of an active object that the ray enters (layer 2: Ignore Raycast)
 		public static bool Raycast(Ray ray, out RaycastHit hitInfo) {
 			hitInfo = new RaycastHit();
-			return false;
+			float nearest = float.MaxValue;
+			foreach (GameObject go in PlayerLoop.Objects()) {
+				if (!go.activeInHierarchy || go.layer == 2) continue;
+				foreach (BoxCollider box in go.GetComponents<BoxCollider>()) {
+					float d = box.enabled ? Enter(box, ray) : -1f;
+					if (d < 0f || d >= nearest) continue;
+					nearest = d;
+					hitInfo.collider = box;
+				}
+			}
+			return hitInfo.collider != null;
+		}
+
+		// the distance along the ray to where it enters the box (in the box's own space, centred on its object), or -1: missed, or starts inside
+		static float Enter(BoxCollider box, Ray ray) {
+			Vector3 o = box.transform.InverseTransformPoint(ray.origin);
+			Vector3 d = box.transform.InverseTransformPoint(ray.origin + ray.direction) - o;
+			float[] os = { o.x, o.y, o.z }, ds = { d.x, d.y, d.z }, half = { box.size.x / 2f, box.size.y / 2f, box.size.z / 2f };
+			float near = float.MinValue, far = float.MaxValue;
+			for (int i = 0; i < 3; i++) {
+				if (ds[i] == 0f) {
+					if (Math.Abs(os[i]) > half[i]) return -1f;
+					continue;
+				}
+				float a = (-half[i] - os[i]) / ds[i], b = (half[i] - os[i]) / ds[i];
+				near = Math.Max(near, Math.Min(a, b));
+				far = Math.Min(far, Math.Max(a, b));
+			}
+			return near >= 0f && near <= far ? near : -1f;
 		}
 	}
 
