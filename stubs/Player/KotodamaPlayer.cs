@@ -125,6 +125,12 @@ namespace Player {
 			{ "RoomDressAbilityListWindow2.afterCrystalNumLabel.textId", "150211" },
 		};
 
+		// where the scenes put the objects made for fields, by component type.field: "x y" pixels from the screen's centre or
+		// their owner; a list's items that far apart (PlayerLoop.scenePlaces). Deck edit: the deck above the cards to change, four in a column
+		static readonly Dictionary<string, string> scenePlaces = new Dictionary<string, string> {
+			{ "CardGeneralDeckList2.cvCtrl", "0 450" }, { "CardGeneralDeckList2Filter.changeCvCtrl", "0 -50" }, { "CardGeneralWindowList.cardYardList", "0 -130" },
+		};
+
 		// the fields, by component type.field, whose object the scene shares (PlayerLoop.sceneShared): "" the one object of
 		// their type that the scene holds, or the other field of the component whose object they are on too
 		static readonly Dictionary<string, string> sceneShared = new Dictionary<string, string> {
@@ -177,6 +183,7 @@ namespace Player {
 			foreach (KeyValuePair<string, string> p in sceneLists) PlayerLoop.sceneLists[p.Key] = p.Value;
 			foreach (KeyValuePair<string, string> p in sceneValues) PlayerLoop.sceneValues[p.Key] = p.Value;
 			foreach (KeyValuePair<string, string> p in sceneShared) PlayerLoop.sceneShared[p.Key] = p.Value;
+			foreach (KeyValuePair<string, string> p in scenePlaces) PlayerLoop.scenePlaces[p.Key] = p.Value;
 			PlayerLoop.RegisterScene("zero", () => Build("zero"));
 			foreach (string name in Enum.GetNames(typeof(GameScene))) {
 				PlayerLoop.RegisterScene(name, () => Build(name));
@@ -188,6 +195,12 @@ namespace Player {
 
 		static void Build(string scene) {
 			if (!withoutGameMain.Contains(scene)) AddRoot(typeof(GameMain));
+			// NGUI's camera, which draws and touches every layer: a unit is a screen pixel, the screen's centre at the origin
+			Camera cam = PlayerLoop.NewPlaceholder("Camera", true).AddComponent<UICamera>().GetComponent<Camera>();
+			cam.orthographic = true;
+			cam.orthographicSize = Screen.height / 2f;
+			cam.nearClipPlane = -10f;
+			cam.farClipPlane = 10f;
 			if (withoutController.Contains(scene)) {
 				UIButton home = new GameObject("homeButton").AddComponent<UIButton>();
 				EventDelegate.Add(home.onClick, () => SingletonMonoBehaviour<GameMain>.instance.CallScene(GameScene.home));
@@ -313,6 +326,14 @@ namespace Player {
 				Input.releaseFrame = Time.frameCount + 1;
 				Frames(FramesPerCommand);
 				return "";
+			case "drag":
+				if (go == null) return "no active object " + parts[1];
+				string[] to = parts.Length > 2 ? parts[2].Split(' ') : new string[0];
+				GameObject target = to.Length == 1 ? Find(to[0]) : null;
+				if (to.Length != 2 && target == null) return to.Length == 1 ? "no active object " + to[0] : "drag <name> <target name or dx dy>";
+				Vector3 from = ScreenPoint(go);
+				Drag(go, from, target != null ? ScreenPoint(target) : from + new Vector3(float.Parse(to[0], System.Globalization.CultureInfo.InvariantCulture), float.Parse(to[1], System.Globalization.CultureInfo.InvariantCulture), 0f));
+				return "";
 			case "input":
 				UIInput input = go != null ? go.GetComponents<UIInput>().FirstOrDefault() : null;
 				if (input == null) return "no active input " + (parts.Length > 1 ? parts[1] : "");
@@ -336,8 +357,35 @@ namespace Player {
 				if (go == null) return "no active object " + (parts.Length > 1 ? parts[1] : "");
 				return Show(go);
 			default:
-				return "commands: tap <name>, input <name> <text>, select <name> <value>, frames <n>, scene, show <name>, quit";
+				return "commands: tap <name>, drag <name> <target name or dx dy>, input <name> <text>, select <name> <value>, frames <n>, scene, show <name>, quit";
 			}
+		}
+
+		/// <summary>Frames in which a drag's finger moves.</summary>
+		public const int FramesPerDrag = 10;
+
+		// the object's place on the screen, through the camera that draws its layer
+		static Vector3 ScreenPoint(GameObject go) {
+			Camera cam = NGUITools.FindCameraForLayer(go.layer);
+			return cam != null ? cam.WorldToScreenPoint(go.transform.position) : Vector3.zero;
+		}
+
+		// a finger presses the object for a frame, moves to the end a step a frame (OnDrag with each step), and lets go
+		void Drag(GameObject go, Vector3 from, Vector3 end) {
+			Input.mousePosition = from;
+			Input.touching = true;
+			UICamera.Notify(go, "OnPress", true);
+			Frames(1);
+			for (int i = 1; i <= FramesPerDrag; i++) {
+				Vector3 step = from + (end - from) * ((float)i / FramesPerDrag) - Input.mousePosition;
+				Input.mousePosition += step;
+				UICamera.Notify(go, "OnDrag", new Vector2(step.x, step.y));
+				Frames(1);
+			}
+			Input.touching = false;
+			UICamera.Notify(go, "OnPress", false);
+			Input.releaseFrame = Time.frameCount + 1;
+			Frames(FramesPerCommand);
 		}
 
 		/// <summary>A label's text, a slider's or a popup list's value, a sound source's volume, or the object's active children with the texts of their labels.</summary>
