@@ -1,7 +1,9 @@
 using System.Collections.Generic;
+using System.IO;
 using System.Linq;
 using System.Reflection;
 using Brinotor;
+using Newtonsoft.Json.Linq;
 using UnityEngine;
 using Xunit;
 
@@ -9,7 +11,7 @@ namespace Kotodama.Tests {
 
 	public class CardTests {
 		[Fact]
-		public void TheDeckIsSortedAndSavedTheListShowsTheCardsLevelUpRaisesAScoreAndSellingKeepsFifteen() {
+		public void TheDeckIsSortedAndEditedByDragAndSavedTheListShowsTheCardsLevelUpRaisesAScoreAndSellingKeepsFifteen() {
 			using (PlayerSession player = PlayerSession.AtHome()) {
 				player.Send("tap cardButton");
 				player.Send("frames 60");
@@ -26,6 +28,13 @@ namespace Kotodama.Tests {
 				player.Send("frames 60");
 				player.Send("tap uiTopMenu/scrView/ScrollItem0");
 				Assert.Contains("ScrollItem0: 380 / 320 / 400 / 340\nScrollItem1: 360", player.Send("show uiDeckList2/cvCtrl/ScrViewContrlLR"));
+				// the deck's second card dragged onto a card out of the deck: the deck on the server holds that card instead
+				player.Send("tap deckEditBtn");
+				player.Send("drag uiDeckList2/cvCtrl/ScrViewContrlLR/ScrollItem0/cardYardList2 uiDeckList2/CvFilter/changeCvCtrl/ScrViewContrlLR/ScrollItem0/cardYardList1");
+				player.Send("tap deckFixBtn");
+				Assert.Contains("ScrollItem0: 380 / 400 / 400 / 340\nScrollItem1: 360", player.Send("show uiDeckList2/cvCtrl/ScrViewContrlLR"));
+				JObject state = JObject.Parse(File.ReadAllText(Path.Combine(player.dataDir, "server.json")));
+				Assert.Equal(new[] { 1002, 1003, 1004, 1005, 2005 }, state["users"]["1"]["u_deckArr"].Where(d => (int)d["charaId"] == 1 && (int)d["no"] == 1).Select(d => (int)d["serifId"]).OrderBy(id => id));
 				player.Send("tap backButton");
 
 				player.Send("tap uiTopMenu/scrView/ScrollItem1");

@@ -1,10 +1,13 @@
+using System.IO;
+using System.Linq;
+using Newtonsoft.Json.Linq;
 using Xunit;
 
 namespace Kotodama.Tests {
 
 	public class RoomTests {
 		[Fact]
-		public void StatusPointsCoordinatesAndDressAbilitiesStayAndACoordinateSlotNeedsCoins() {
+		public void StatusPointsCoordinatesAndDressAbilitiesStayACoordinateSlotNeedsCoinsAndDragsDressAndGivePresents() {
 			using (PlayerSession player = PlayerSession.AtHome()) {
 				player.Send("tap roomButton");
 				player.Send("frames 30");
@@ -40,6 +43,21 @@ namespace Kotodama.Tests {
 				Assert.Equal("コインが足りません。購入しますか？", player.Send("show systemWindowCtrl/SystemLabel"));
 				player.Send("tap systemWindowCtrl/SystemNo");
 				Assert.DoesNotContain("loadBtn", player.Send("show dressSetWindow"));
+
+				// the other dress dragged onto the character is worn; the bouquet and the cake dragged to her raise the relationship
+				player.Send("tap dressSetWindowCtrl/closeButton");
+				player.Send("drag Step2ScrView/ScrollItem3 -200 0");
+				player.Send("tap endBtn");
+				player.Send("tap SaveBtn");
+				Assert.Equal("+10", player.Send("show addParamLabelList1"));
+				player.Send("tap presentBtn");
+				player.Send("drag ScrView/ScrollItem0 -200 0");
+				player.Send("drag ScrView/ScrollItem1 -200 0");
+				Assert.Contains("ScrollItem0: 花束 / ×4\nScrollItem1: ケーキ / ×4", player.Send("show ScrView"));
+				Assert.Equal("なかよしLv3", player.Send("show relashipGauge/relashipLabel"));
+				JObject state = JObject.Parse(File.ReadAllText(Path.Combine(player.dataDir, "server.json")));
+				Assert.Equal(3, (int)state["users"]["1"]["u_charaArr"][0]["relashipLv"]);
+				Assert.Equal(new[] { 4, 4 }, state["users"]["1"]["u_itemArr"].Where(i => new[] { 150011, 150012 }.Contains((int)i["itemId"])).Select(i => (int)i["num"]));
 			}
 		}
 	}
