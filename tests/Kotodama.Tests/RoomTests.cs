@@ -44,15 +44,20 @@ namespace Kotodama.Tests {
 				player.Send("tap systemWindowCtrl/SystemNo");
 				Assert.DoesNotContain("loadBtn", player.Send("show dressSetWindow"));
 
-				// the other dress dragged onto the character is worn; the bouquet and the cake dragged to her raise the relationship
+				// the other dress dragged onto the character is worn; the bouquet and the cake dragged to her raise the relationship,
+				// each level with its prize
 				player.Send("tap dressSetWindowCtrl/closeButton");
 				player.Send("drag Step2ScrView/ScrollItem3 -200 0");
 				player.Send("tap endBtn");
 				player.Send("tap SaveBtn");
 				Assert.Equal("+10", player.Send("show addParamLabelList1"));
 				player.Send("tap presentBtn");
-				player.Send("drag ScrView/ScrollItem0 -200 0");
-				player.Send("drag ScrView/ScrollItem1 -200 0");
+				foreach (string present in new[] { "ScrollItem0", "ScrollItem1" }) {
+					player.Send("drag ScrView/" + present + " -200 0");
+					player.Send("frames 60");
+					Assert.Equal(present == "ScrollItem0" ? "20" : "30", player.Send("show rItem/rewardParamLabel"));
+					player.Send("tap closeItemButton");
+				}
 				Assert.Contains("ScrollItem0: 花束 / ×4\nScrollItem1: ケーキ / ×4", player.Send("show ScrView"));
 				Assert.Equal("なかよしLv3", player.Send("show relashipGauge/relashipLabel"));
 				JObject state = JObject.Parse(File.ReadAllText(Path.Combine(player.dataDir, "server.json")));
