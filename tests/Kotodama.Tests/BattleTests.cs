@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using System.Linq;
-using System.Text.RegularExpressions;
 using Brinotor;
 using UnityEngine;
 using Xunit;
@@ -21,19 +20,7 @@ namespace Kotodama.Tests {
 				player.Send("frames 300");
 				Assert.Equal("battle2", player.Send("scene"));
 
-				// play a card while one can be played, else end the turn (and close the round's result)
-				int played = 0;
-				for (int i = 0; i < 80 && player.Send("show resultAudition").StartsWith("no active"); i++) {
-					Match card = Regex.Match(player.Send("show uiStatusUser"), @"(cardYardList\d): \d+ / [+-]\d+");
-					if (card.Success) {
-						player.Send("tap uiStatusUser/" + card.Groups[1].Value);
-						played++;
-					} else {
-						player.Send("tap turnChangeBtn");
-						player.Send("tap optionWindowCtrl/closeButton");
-					}
-				}
-				Assert.True(played > 0);
+				Assert.True(player.PlayBattle(() => !player.Send("show resultAudition").StartsWith("no active"), 80) > 0);
 				player.Send("frames 200");
 				Assert.Matches(@"totalScoreLabel: [1-9]\d*", player.Send("show resultAudition"));
 

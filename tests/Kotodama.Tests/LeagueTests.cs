@@ -1,6 +1,5 @@
 using System.IO;
 using System.Linq;
-using System.Text.RegularExpressions;
 using Newtonsoft.Json.Linq;
 using Xunit;
 
@@ -39,15 +38,7 @@ namespace Kotodama.Tests {
 				player.Send("tap step4StartButton");
 				player.Send("frames 300");
 				Assert.Equal("battle2", player.Send("scene"));
-				for (int i = 0; i < 150 && player.Send("show resultLeague").StartsWith("no active"); i++) {
-					Match card = Regex.Match(player.Send("show uiStatusUser"), @"(cardYardList\d): \d+ / [+-]\d+");
-					if (card.Success) {
-						player.Send("tap uiStatusUser/" + card.Groups[1].Value);
-					} else {
-						player.Send("tap turnChangeBtn");
-						player.Send("tap optionWindowCtrl/closeButton");
-					}
-				}
+				player.PlayBattle(() => !player.Send("show resultLeague").StartsWith("no active"));
 				player.Send("frames 200");
 				Assert.Matches(@"totalPointLabel: \d+", player.Send("show resultLeague"));
 				player.Send("tap resultLeague/endButton");

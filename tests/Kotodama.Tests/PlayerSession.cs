@@ -2,6 +2,7 @@ using System;
 using System.Diagnostics;
 using System.IO;
 using System.Text;
+using System.Text.RegularExpressions;
 
 namespace Kotodama.Tests {
 
@@ -70,6 +71,23 @@ namespace Kotodama.Tests {
 			}
 			if (Send("scene") == "infomation") Send("tap homeButton");
 			Send("frames 60");
+		}
+
+		/// <summary>In battle2: plays a card while one can be played, else ends the turn (and closes the round's result),
+		/// until ended() holds; returns the number of cards played.</summary>
+		public int PlayBattle(Func<bool> ended, int steps = 150) {
+			int played = 0;
+			for (int i = 0; i < steps && !ended(); i++) {
+				Match card = Regex.Match(Send("show uiStatusUser"), @"(cardYardList\d): \d+ / [+-]\d+");
+				if (card.Success) {
+					Send("tap uiStatusUser/" + card.Groups[1].Value);
+					played++;
+				} else {
+					Send("tap turnChangeBtn");
+					Send("tap optionWindowCtrl/closeButton");
+				}
+			}
+			return played;
 		}
 
 		/// <summary>Types one command and returns what the Player printed for it.</summary>

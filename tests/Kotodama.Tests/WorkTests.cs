@@ -1,4 +1,3 @@
-using System.Text.RegularExpressions;
 using System.Threading;
 using Xunit;
 
@@ -39,10 +38,7 @@ namespace Kotodama.Tests {
 				player.Send("tap Menu2AuditionInfo");
 				player.Send("frames 300");
 				Assert.Equal("battle2", player.Send("scene"));
-				for (int i = 0; i < 40 && player.Send("scene") == "battle2"; i++) {
-					Match card = Regex.Match(player.Send("show uiStatusUser"), @"(cardYardList\d): \d+ / [+-]\d+");
-					player.Send(card.Success ? "tap uiStatusUser/" + card.Groups[1].Value : "tap turnChangeBtn");
-				}
+				player.PlayBattle(() => player.Send("scene") != "battle2", 40);
 				Assert.Equal("oshigoto", player.Send("scene"));
 				Assert.Matches(@"ScrollItem0: 地元ラジオのゲスト出演 / 実行中 / 残り00:4\d:", player.Send("show step1ScrollView"));
 				Assert.Equal("実行中のおしごとを中止しますか？", CancelFirstJob(player));
