@@ -80,6 +80,35 @@ public class UICenterOnChild : MonoBehaviour {
 
 	public GameObject centeredObject { get { return mCenteredObject; } }
 
+	bool mStarted;
+
+	void Start() {
+		mStarted = true;
+		Recenter();
+	}
+
+	void OnEnable() {
+		if (mStarted) Recenter();
+	}
+
+	// centres the child nearest the middle of the panel, as NGUI does when it starts and when it is enabled again
+	void Recenter() {
+		UIPanel panel = GetComponentInParent<UIPanel>();
+		if (panel == null) return;
+		Transform closest = null;
+		float min = float.MaxValue;
+		foreach (Transform t in transform) {
+			if (!t.gameObject.activeInHierarchy) continue;
+			Vector3 d = panel.transform.InverseTransformPoint(t.position) - panel.LocalCenter();
+			float distance = d.x * d.x + d.y * d.y;
+			if (distance < min) {
+				min = distance;
+				closest = t;
+			}
+		}
+		CenterOn(closest);
+	}
+
 	/// <summary>Springs the panel so that the target comes to the centre of its visible region.</summary>
 	public void CenterOn(Transform target) {
 		if (target == null) return;

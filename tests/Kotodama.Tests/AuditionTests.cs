@@ -28,6 +28,7 @@ namespace Kotodama.Tests {
 				player.Send("tap stepGuestListScrollView/ScrollItem0");
 				player.Send("frames 30");
 				Assert.Equal("ボイスオーディション", player.Send("show step4Obi1Label"));
+				player.Send("tap deckSelectBanner/BannerRightBtn");
 				player.Send("tap step4StartButton");
 				Assert.Equal("battle_title", player.Send("scene"));
 
@@ -48,6 +49,7 @@ namespace Kotodama.Tests {
 				player.Send("frames 30");
 				player.Send("tap stepGuestListScrollView/ScrollItem0");
 				player.Send("frames 30");
+				Assert.Equal("デッキ2", player.Send("show deckLabel"));	// the deck chosen before the battle
 				player.Send("tap step4StartButton");
 				Assert.Equal("battle_title", player.Send("scene"));
 			}
