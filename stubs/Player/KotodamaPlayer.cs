@@ -137,9 +137,10 @@ namespace Player {
 			{ "RoomDressAbilityListWindow2.afterCrystalNumLabel.textId", "150211" },
 			// room, create_user and create_character: the profile, the second text of the character's row (data/m_Text)
 			{ "CharactorProfile.profLabelList.textNo", "2" },
-			// cards: the card window's level and price, the sale's total and cost, the number of cards, the deck's name (data/cards/m_Text; 50200000: the number alone)
-			{ "CardGeneralCardList.windowInfo02.textId", "110201" }, { "CardGeneralCardList.windowInfo03.textId", "110202" },
+			// cards: the card window's level, price and crystals, the sale's total, the running cost and count, the number of cards, the deck's name (data/cards/m_Text; 50200000: the number alone)
+			{ "CardGeneralCardList.windowInfo02.textId", "110201" }, { "CardGeneralCardList.windowInfo03.textId", "110202" }, { "CardGeneralCardList.windowInfo04.textId", "110205" },
 			{ "CardGeneralEtcList.sellWindowCostLabel.textId", "50200000" }, { "CardGeneralEtcList.ConvertCostLabel.textId", "50200000" },
+			{ "CardGeneralEtcList.SellCostLabel.textId", "50200000" }, { "CardGeneralEtcList.SellCountLabel.textId", "110206" }, { "CardGeneralEtcList.ConvertCountLabel.textId", "110206" },
 			{ "CardViewControll.CardNumLabel.textId", "110203" }, { "CardGeneralDeckItem.DeckNameLabel.textId", "110204" },
 			// friends: a row's production name and level, the numbers of friends and offers (data/league/m_Text; 50200000: the text alone)
 			{ "FriendListComponent.productLabel.textId", "50200000" }, { "FriendListComponent.levelLabel.textId", "60009021" },
@@ -185,13 +186,16 @@ namespace Player {
 		// scenes that run before the game's data and registration exist hold no GameMain (its Awake would send them back)
 		static readonly string[] withoutGameMain = { "zero", "initialize", "create_user" };
 
-		// the scenes' hidden templates (fields "Component.field") and what they hold on their components that a placeholder
-		// does not: "Component field=value ...", an enum's value or, empty, a reference that the template leaves unset
+		// the scenes' hidden templates (fields "Component.field", or a field's field, "/child/path" in it) and what they hold on their
+		// components that a placeholder does not: "Component field=value ...", a value or, empty, a reference that the template leaves unset
 		static readonly Dictionary<string, string> prefabFields = new Dictionary<string, string> {
 			{ "KoettaUiStep2.PlayerObj", "KoettaTalkComponent CompType=PlayerTalk IconSpr= NameLabel=" },
 			{ "KoettaUiStep2.TimeObj", "KoettaTalkComponent CompType=TimeLabel IconSpr= NameLabel=" },
 			// the league's enemy: a template the scene holds hidden
 			{ "LeagueMatchCheck.enemyInfo", "LeagueComponent" },
+			// the card menu's item, by a field's field and a child's path: its title (a text each) and count (data/cards/m_Text)
+			{ "CardGeneralGameObject.uiTopMenu.scrView.ScrollItem/Panel/LabelTitle", "UiLabelTextId textId=110207" },
+			{ "CardGeneralGameObject.uiTopMenu.scrView.ScrollItem/Panel/Count/Label", "UiLabelTextId textId=110206" },
 		};
 
 		public readonly GameServer.Server server;
@@ -278,16 +282,16 @@ namespace Player {
 						}
 					}
 					foreach (KeyValuePair<string, string> p in prefabFields) {
-						string[] key = p.Key.Split('.'), spec = p.Value.Split(' ');
-						Component owner = root.GetComponent(typeof(GameMain).Assembly.GetType(key[0]));
-						if (owner == null) continue;
-						object field = owner.GetType().GetField(key[1]).GetValue(owner);
+						string[] path = p.Key.Split(new[] { '/' }, 2), key = path[0].Split('.'), spec = p.Value.Split(' ');
+						object field = root.GetComponent(typeof(GameMain).Assembly.GetType(key[0]));
+						if (field == null) continue;
+						foreach (string k in key.Skip(1)) field = field.GetType().GetField(k).GetValue(field);
 						GameObject prefab = field as GameObject ?? ((Component)field).gameObject;
 						prefab.SetActive(false);
-						Component pc = prefab.GetComponent(typeof(GameMain).Assembly.GetType(spec[0]));
+						Component pc = (path.Length > 1 ? prefab.transform.Find(path[1]).gameObject : prefab).GetComponent(typeof(GameMain).Assembly.GetType(spec[0]));
 						foreach (string[] f in spec.Skip(1).Select(f => f.Split('='))) {
 							System.Reflection.FieldInfo fi = pc.GetType().GetField(f[0]);
-							fi.SetValue(pc, f[1] == "" ? null : Enum.Parse(fi.FieldType, f[1]));
+							fi.SetValue(pc, f[1] == "" ? null : fi.FieldType.IsEnum ? Enum.Parse(fi.FieldType, f[1]) : Convert.ChangeType(f[1], fi.FieldType));
 						}
 					}
 				}
