@@ -146,6 +146,11 @@ namespace Player {
 			{ "FriendGameObject.friendNumLabel1.textId", "60009020" }, { "FriendGameObject.friendNumLabel2.textId", "60009020" },
 			{ "FriendGameObject.friendNumLabel3.textId", "60009020" }, { "FriendGameObject.friendNumLabel4.textId", "60009020" },
 			{ "FriendGameObject.friendNumLabel5.textId", "60009020" }, { "FriendComponent.plusText.textId", "50200000" },
+			// league: an enemy's or ranker's production name and level, as the friend rows
+			{ "LeagueComponent.productLabel.textId", "50200000" }, { "LeagueComponent.levelLabel.textId", "60009021" },
+			// work: the job window's state, the running job's mini game and time ticket buttons, a locked slot's price (data/work/m_Text)
+			{ "WorkGameObject.WorkInfoLabelState.textId", "120003" }, { "WorkGameObject.Menu2AuditionInfoLabel.textId", "120004" },
+			{ "WorkGameObject.MenuListPaymentLabel.textId", "120005" }, { "WorkTopComponent.lockPriceLabel.textId", "120006" },
 			// create_character: each character's level, time since play, story and relationship, the button, the keys left (data/m_Text)
 			{ "CreateCharacterGameObject.step1Ch01Info01.textId", "50903070" }, { "CreateCharacterGameObject.step1Ch01Info02.textId", "50903071" },
 			{ "CreateCharacterGameObject.step1Ch01Info03.textId", "50903072" }, { "CreateCharacterGameObject.step1Ch01Info04.textId", "50903073" },
