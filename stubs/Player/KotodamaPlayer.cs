@@ -119,8 +119,9 @@ namespace Player {
 		static readonly Dictionary<string, string> sceneValues = new Dictionary<string, string> {
 			// room: the coordinates' banner stays where the player puts it; the labels' texts with their numbers (data/room/m_Text)
 			{ "RoomDressSetWindow.scrBanner.changeBannerTime", "0" },
-			// the deck and dress banners of the audition, the league and work stay where the player puts them
+			// the deck and dress banners of the audition, the league and work stay where the player puts them; the dress page's name is its coordinate's (data/room/m_Text)
 			{ "UserDeckSelect.deckBanner.changeBannerTime", "0" }, { "UserDressSelect.dressBanner.changeBannerTime", "0" },
+			{ "UserDressSelect.dressLabel.textId", "150207" },
 			// the card filter starts with every rarity, cost, type and attribute shown
 			{ "CardGeneralDeckList2Filter.rareOnOffBtnList.nowSwitch", "True" }, { "CardGeneralDeckList2Filter.costOnOffBtnList.nowSwitch", "True" },
 			{ "CardGeneralDeckList2Filter.typeOnOffBtnList.nowSwitch", "True" }, { "CardGeneralDeckList2Filter.attrOnOffBtnList.nowSwitch", "True" },
