@@ -387,7 +387,7 @@ public class UiLabelTextId : MonoBehaviour {
 					SetSourceLabel();
 				}
 
-				if(timeSpanCount > 0 ){
+				if(timeSpanCount >= 0 ){
 					if(textMode == TextMode.TimeSpanCountDown || 
 					   textMode == TextMode.AutoTimeLimit){
 						LabelDateTime(timeSpanCount - 1);
