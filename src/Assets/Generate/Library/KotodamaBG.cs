@@ -66,8 +66,11 @@ public class KotodamaBG : MonoBehaviour {
 	
 
 	public void BGSetting(int bg_id, System.Action load_end_action = null){
-		if(NowBgId == bg_id)
+		if(NowBgId == bg_id) {
+			if(load_end_action != null)
+				load_end_action();
 			return;
+		}
 
 		Now_mBg = (from p in KotodamaDataManager.getMst<m_Bg>() where p.id == bg_id select p).FirstOrDefault();
 
@@ -216,7 +219,7 @@ public class KotodamaBG : MonoBehaviour {
 			if(sel_priority == -1)
 				sel_priority = item.priority;
 			
-			if(sel_priority < item.priority)
+			if(item.priority < sel_priority)
 				break;
 			
 			if(!KotodamaDataManager.CheckNowTime(item.fromTime, item.toTime))
