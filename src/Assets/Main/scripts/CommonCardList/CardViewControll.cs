@@ -226,6 +226,9 @@ public class CardViewControll : MonoBehaviour
 		FavoriteUpdate ();
 		if ((SortFilterScript != null) && (SortFilterScript.WindowStateChangeTrg)) {
 			if ((SortFilterScript.windowState == WindowController.WindowState.ClosePlay) && !ListUpdateCheck(SortFilterScript.csfSetting.GetCardList())) {
+				if (IsScrLR)
+					ScrViewContrlLR.ItemOut ();
+				else
 					ScrViewContrll.ItemOut ();
 			}
 			if (SortFilterScript.windowState == WindowController.WindowState.Open)
