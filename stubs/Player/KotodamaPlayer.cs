@@ -218,7 +218,6 @@ namespace Player {
 			server = new GameServer.Server(Path.GetFullPath(serverState ?? Path.Combine(dataDir, "server.json")));
 
 			// the game's server setting points at the stand-in on this machine
-			string unused = KotodamaSetting.domain;
 			KotodamaSetting.domain = server.Host;
 			KotodamaSetting.abDomain = server.Host;
 

@@ -74,6 +74,7 @@ public static class KotodamaSetting
             return _domain;
         }
         set {
+			if (!initialized) initialize();
 			_domain	= value;
 			KotodamaFileManager.writeTextFile(value, KotodamaFilePath.DATA_DIR, "domain");
         }
@@ -85,6 +86,7 @@ public static class KotodamaSetting
             return _env;
         }
         set {
+			if (!initialized) initialize();
 			_env	= value;
 			KotodamaFileManager.writeTextFile(value, KotodamaFilePath.DATA_DIR, "env");
         }
@@ -96,6 +98,7 @@ public static class KotodamaSetting
             return _abDomain;
         }
         set {
+			if (!initialized) initialize();
 			_abDomain	= value;
 			KotodamaFileManager.writeTextFile(value, KotodamaFilePath.DATA_DIR, "abDomain");
         }
