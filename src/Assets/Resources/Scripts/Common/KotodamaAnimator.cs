@@ -348,6 +348,7 @@ public class KotodamaAnimator : MonoBehaviour
 			if (!resData.obj)
 			{
 				Debug.LogError("this.animatorController Faield:" + this.resourceName);
+				this.isLoadingFinish = true;
 				this.isSuccess = false;
 				return;
 			}
