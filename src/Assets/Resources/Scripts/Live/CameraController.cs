@@ -156,7 +156,7 @@ public class CameraController : MonoBehaviour
             {
                 this.angleTouchBegin = Input.touches[0].position;
             }
-            if (Event.current.type == EventType.MouseDown)
+            if (Input.touches[0].phase == TouchPhase.Moved)
             {
                 this.isDragging = true;
                 this.isDragged = true;
@@ -164,7 +164,7 @@ public class CameraController : MonoBehaviour
             else
             {
                 this.isDragging = false;
-                if (Event.current.type == EventType.MouseUp)
+                if (Input.touches[0].phase == TouchPhase.Ended)
                 {
                     if (!this.isDragged)
                     {
