@@ -175,7 +175,7 @@ public class CsvLoader : MonoBehaviour {
 	{
 		string source = txtAsset.text.Replace("\"", string.Empty); 
 
-		String[] srcArray = source.Split('\n');
+		String[] srcArray = source.Replace("\r", string.Empty).Split('\n');
 
         CsvSetStrArray(srcArray);
 	}
@@ -210,6 +210,10 @@ public class CsvLoader : MonoBehaviour {
 									accessMode = AccessMode.CheckId;
 		                        } 
 		                        idList.Add(id);
+							}
+							else
+							{
+								rowList.RemoveAt(rowList.Count - 1);
 							}
 						}
 						catch(FormatException)
