@@ -181,17 +181,16 @@ public class ResourceData
 		{
 			yield return 0;
 		}
-		if(this.loadingState == LoadState.Loading && loading_obj)
+		if(this.loadingState == LoadState.Loading)
 		{
-			LoadingAnimation l_anim = loading_obj.GetComponent<LoadingAnimation>();
+			LoadingAnimation l_anim = loading_obj ? loading_obj.GetComponent<LoadingAnimation>() : null;
 
-			l_anim = loading_obj.GetComponent<LoadingAnimation>();
 			while(!UpdateLoading())
 			{
-				l_anim.loadProgress = this.loadProgress;
+				if(l_anim) l_anim.loadProgress = this.loadProgress;
 				yield return 0;
 			}
-			l_anim.loadProgress = 1.0f;
+			if(l_anim) l_anim.loadProgress = 1.0f;
 		}
 
 		if(this.loadingState == LoadState.Failed)
