@@ -1,5 +1,6 @@
 using UnityEngine;
 using System;
+using System.Globalization;
 
 public class AdvScript : MonoBehaviour {
 
@@ -181,8 +182,8 @@ namespace Brinotor {
     }
     
     protected float FloatParse(string str) {
-      if ( float.TryParse(str, out _) == true ) {
-        return float.Parse(str);
+      if ( float.TryParse(str, NumberStyles.Float, CultureInfo.InvariantCulture, out _) == true ) {
+        return float.Parse(str, NumberStyles.Float, CultureInfo.InvariantCulture);
       } else {
         return 0;
       }
