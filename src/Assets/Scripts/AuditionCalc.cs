@@ -384,7 +384,7 @@ public class AuditionCalc
         }
         else if (kind == 6)
         {
-            if (one_play_max_score <= prm2) return true;
+            if (life_damage_total <= prm2) return true;
         }
 
         return false;
