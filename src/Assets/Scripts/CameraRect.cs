@@ -26,7 +26,7 @@ public class CameraRect : MonoBehaviour
 		else
 		{
 			// 縦基準
-			tmpNum = baseHW / deviceHW;
+			tmpNum = deviceHW / baseHW;
 			cam.orthographicSize = baseSize * tmpNum;
 		}
 	}
