@@ -131,6 +131,7 @@ public class CardImageList : SingletonMonoBehaviour<CardImageList> {
         }
         textureWorkList.Clear();
         cardImages.Clear();
+        ActiveTextureWork = null;
     }
 
     CardImageInfo GetInfo(Brinotor.Card cd, bool apply) {
