@@ -7,14 +7,14 @@ public static class DeepCopyHelper
 {
     public static T ShallowCopy<T>( T target ) where T : new ()
     {
-        T copy = new T();
+        object copy = new T();
         Type type = typeof(T);
         FieldInfo[] fieldInfoArray = type.GetFields( BindingFlags.IgnoreCase | BindingFlags.Instance | BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic );
         foreach (var fieldInfo in fieldInfoArray)
         {
             fieldInfo.SetValue(copy, fieldInfo.GetValue(target));
         }
-        return copy;
+        return (T)copy;
     }
 
     public static bool CheckObject<T>( T target1, T target2 ) where T : new ()
