@@ -174,6 +174,7 @@ public class ShopGameObject : MonoBehaviour
     private void PurchaseConfirm(m_ShopLineup _mShopLineup)
     {
         mShop = _mShopLineup;
+        chargeFlg = false;
         int kind = mShop.resourceKind;
 
         // ユーザーデータ取得
@@ -579,7 +580,7 @@ public class ShopGameObject : MonoBehaviour
             sb.Init(bul[i], SelectBoxComponent);
         }
         shopBoxList.ItemIn();
-        UpdateBoxResource(bul[0]);
+        if (bul.Count > 0) UpdateBoxResource(bul[0]);
     }
 
     /// <summary>シーンの初期化:ショップの表示メニュー　コーデBOX</summary>
