@@ -118,7 +118,7 @@ public class SoundPlayer : SingletonMonoBehaviour<SoundPlayer>
 	public void playSEDuckingBGM(string file_name)
 	{
 		playControll(0, file_name);
-		int now_volume = acDict[AC_Name_BGM].GetBaseVolume();
+		int now_volume = 100;
 		volumeBGM(now_volume / 3,2.5f/10);
 		acDict[AC_Name_SE].SoundEndAction = ()=>{
 			volumeBGM(now_volume,2.5f/10);
@@ -149,7 +149,7 @@ public class SoundPlayer : SingletonMonoBehaviour<SoundPlayer>
 	{
 		stopVoice();
 		playControll(4, file_name);
-		int now_volume = acDict[AC_Name_BGM].GetBaseVolume();
+		int now_volume = 100;
 		volumeBGM(now_volume / 3,2.5f/10);
 		acDict[AC_Name_VOICE].SoundEndAction = ()=>{
 			volumeBGM(now_volume,2.5f/10);
@@ -453,6 +453,8 @@ public class SoundPlayer : SingletonMonoBehaviour<SoundPlayer>
 				if( nowVolume == 0 && fadeOff )
 				{
 					Stop();
+					volumeParam.ResetTarget(100);
+					VolumeSet();
 				}
 			}
 
@@ -478,7 +480,7 @@ public class SoundPlayer : SingletonMonoBehaviour<SoundPlayer>
 				loopLoadFlag = false;
 				double dsp = AudioSettings.dspTime;
 				audioSourceIntro.PlayScheduled( dsp + IntroFade );
-				audioSourceBase.PlayScheduled( dsp + introClipFrame );
+				audioSourceBase.PlayScheduled( dsp + IntroFade + introClipFrame );
 				IsActive = true;
 			}
 			//	loopがあった場合ののintroからloopに切り替えるタイミング
