@@ -124,21 +124,21 @@ public class Btl2SystemAI
 		int rand = Random.Range(0, 10000);
 		switch (c_rate) {
 		case AiContinueRate.Rate10:
-			return (rand > 1000) ? true : false;
+			return (rand < 1000) ? true : false;
 		case AiContinueRate.Rate20:
-			return (rand > 2000) ? true : false;
+			return (rand < 2000) ? true : false;
 		case AiContinueRate.Rate30:
-			return (rand > 3000) ? true : false;
+			return (rand < 3000) ? true : false;
 		case AiContinueRate.Rate40:
-			return (rand > 4000) ? true : false;
+			return (rand < 4000) ? true : false;
 		case AiContinueRate.Rate50:
-			return (rand > 5000) ? true : false;
+			return (rand < 5000) ? true : false;
 		case AiContinueRate.Rate60:
-			return (rand > 6000) ? true : false;
+			return (rand < 6000) ? true : false;
 		case AiContinueRate.Rate70:
-			return (rand > 7000) ? true : false;
+			return (rand < 7000) ? true : false;
 		case AiContinueRate.Rate80:
-			return (rand > 8000) ? true : false;
+			return (rand < 8000) ? true : false;
 		default:
 			return false;
 		}
