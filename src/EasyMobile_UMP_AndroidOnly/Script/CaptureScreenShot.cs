@@ -21,6 +21,8 @@ public class CaptureScreenShot : MonoBehaviour
 		yield return new WaitForEndOfFrame();
 
 		string path = Path.Combine(Application.persistentDataPath, file_name);
+		// 前回のファイルが残っていると待たずに終わるので消しておく
+		File.Delete(path);
 		Application.CaptureScreenshot(file_name);
 
 		// ファイルが書かれるまで待つ
