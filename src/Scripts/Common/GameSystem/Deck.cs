@@ -231,7 +231,7 @@ public class Deck
         all_card = all_card.Where(p => p.Rare != CardBase.Rarity.FinishRare).ToList();
 
         if(deck_direction == DeckDirection.Balance 
-           && min_cost == 0 && max_cost == 0 && pgtext_id != 0)
+           && min_cost == 0 && max_cost == 0 && pgtext_id != 0 && all_card.Count > 0)
         {
             Debug.Log("deck_direction == DeckDirection.Balance " +
                       "&& min_cost == 0 && max_cost == 0 && pgtext_id != 0");
