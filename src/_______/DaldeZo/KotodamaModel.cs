@@ -81,10 +81,10 @@ public class KotodamaModel : MonoBehaviour
 			ModelLoad (Brinotor.Dress.BaseModelFileName (this.BaseSeiyuModelNo), LoadMode.Base);
 		} else if (awakeLoadMode == AwakeLoadMode.User) {
 			UserModelLoad (KotodamaCommon.myStatus);
-			charaId =KotodamaCommon.myStatus.GetSeiyu ().CharaNo ;
+			charaId = KotodamaCommon.myStatus.GetSeiyu () != null ? KotodamaCommon.myStatus.GetSeiyu ().CharaNo : 0;
 		} else if(awakeLoadMode == AwakeLoadMode.Enemy){
 			UserModelLoad(KotodamaCommon.enemyStatus);
-			charaId =KotodamaCommon.enemyStatus.GetSeiyu ().CharaNo ;
+			charaId = KotodamaCommon.enemyStatus.GetSeiyu () != null ? KotodamaCommon.enemyStatus.GetSeiyu ().CharaNo : 0;
 		}else if(awakeLoadMode == AwakeLoadMode.Adv){
 			int m_charaNo=1;
 			String sString = transform.name.Replace ("Chara", String.Empty);
@@ -245,6 +245,7 @@ public class KotodamaModel : MonoBehaviour
 	{
 		if( u_status.GetSeiyu() == null){
 			Debug.Log("u_status.GetSeiyu == null=");
+			return;
 		}else{
 			Debug.Log ("name="+ u_status.GetSeiyu().Name);
 		}
