@@ -142,7 +142,7 @@ public class LoginbonusMain : MonoBehaviour {
 
 				startFlag = true ;
 
-				CallPattermSet() ;
+				EndAction() ;
 
 			}
 
