@@ -150,8 +150,8 @@ public static class KotodamaHttpAccessor
 			foreach (KoettaDataSet koettaDataSet in recvData.koettaDataSetArr) {
 				if (koettaDataSet.u_koettaGroup != null) {
 					SingletonMonoBehaviour<KotodamaNotification>.instance.updateGroupData(new List<u_KoettaGroup>(new u_KoettaGroup[] { koettaDataSet.u_koettaGroup }));
+					SingletonMonoBehaviour<KotodamaNotification>.instance.updatePostData(koettaDataSet.u_koettaGroup.groupId, koettaDataSet.u_koettaPostArr, koettaDataSet.u_koettaProvisionalPostArr);
 				}
-				SingletonMonoBehaviour<KotodamaNotification>.instance.updatePostData(koettaDataSet.u_koettaGroup.groupId, koettaDataSet.u_koettaPostArr, koettaDataSet.u_koettaProvisionalPostArr);
 			}
 			SingletonMonoBehaviour<KotodamaNotification>.instance.saveGroupData();
 			SingletonMonoBehaviour<KotodamaNotification>.instance.savePostData();
@@ -2253,12 +2253,18 @@ public static class KotodamaHttpAccessor
 		List<ShowPrize> showPrizeExStoryList = getNewStoryShowPrize(recvData.relashipNewShowableStoryIdArr, recvData.relashipNewReadableStoryIdArr, recvData.serverTime);
 		foreach (ShowPrize showPrizeExStory in showPrizeExStoryList) {
 			if (showPrizeExStory != null) {
+				if(recvData.showPrizeRelaship == null){
+					recvData.showPrizeRelaship = new List<ShowPrize>();
+				}
 				recvData.showPrizeRelaship.Add(showPrizeExStory);
 			}
 		}
 		showPrizeExStoryList = getNewStoryShowPrize(recvData.returnNewShowableStoryIdArr, recvData.returnNewReadableStoryIdArr, recvData.serverTime);
 		foreach (ShowPrize showPrizeExStory in showPrizeExStoryList) {
 			if (showPrizeExStory != null) {
+				if(recvData.showPrizeReturn == null){
+					recvData.showPrizeReturn = new List<ShowPrize>();
+				}
 				recvData.showPrizeReturn.Add(showPrizeExStory);
 			}
 		}
