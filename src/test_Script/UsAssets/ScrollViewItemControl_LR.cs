@@ -113,6 +113,8 @@ public class ScrollViewItemControl_LR : MonoBehaviour {
 
             for (int i = 0; i < item_num; i++) {
                 ItemList[i].SetActive(true);
+                ItemList[i].GetComponent<ScrollViewItemMove>().selectDelegate = selectDelegate;
+                ItemList[i].GetComponent<ScrollViewItemMove>().selectIntDelegate = selectIntDelegate;
                 float pos_x = ScrollItem.transform.localPosition.x + (ItemAddPosX*i);
  		        float pos_y = ScrollItem.transform.localPosition.y;
                 ItemList[i].transform.localPosition = new Vector3(pos_x, pos_y, 0.0f);
