@@ -44,9 +44,9 @@ public class AnimatorNguiSprite : MonoBehaviour
 		{
 			float n;
 
-			if (float.TryParse(str, out n))
+			if (float.TryParse(str, System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out n))
 			{
-				return float.Parse(str); 
+				return n; 
 			}
 			else
 			{
