@@ -1,6 +1,7 @@
 using UnityEngine;
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using Brinotor;
 
 public class KotodamaExMotion : MonoBehaviour {
@@ -252,7 +253,7 @@ public class KotodamaExMotion : MonoBehaviour {
 	{
 		debugLog("ExLipOff:", prm_list);
 		kotodamaLip.IsLipOff = true;
-		float openPar = float.Parse(prm_list[1]);
+		float openPar = float.Parse(prm_list[1], CultureInfo.InvariantCulture);
 		kotodamaLip.MoveMouth(prm_list[0],openPar);
 	}
 	
@@ -277,16 +278,16 @@ public class KotodamaExMotion : MonoBehaviour {
 	{
 		debugLog("ExCameraMotionPlay"+mode+":", prm_list);
 		int obj_id = int.Parse(prm_list[0]);
-		float tgt_x = float.Parse(prm_list[1]);
-		float tgt_y = float.Parse(prm_list[2]);
-		float tgt_z = float.Parse(prm_list[3]);
-		float s_pos_x = float.Parse(prm_list[4]);
-		float s_pos_y = float.Parse(prm_list[5]);
-		float s_pos_z = float.Parse(prm_list[6]);
-		float frame = float.Parse(prm_list[7]);
-		float e_pos_x = float.Parse(prm_list[8]);
-		float e_pos_y = float.Parse(prm_list[9]);
-		float e_pos_z = float.Parse(prm_list[10]);
+		float tgt_x = float.Parse(prm_list[1], CultureInfo.InvariantCulture);
+		float tgt_y = float.Parse(prm_list[2], CultureInfo.InvariantCulture);
+		float tgt_z = float.Parse(prm_list[3], CultureInfo.InvariantCulture);
+		float s_pos_x = float.Parse(prm_list[4], CultureInfo.InvariantCulture);
+		float s_pos_y = float.Parse(prm_list[5], CultureInfo.InvariantCulture);
+		float s_pos_z = float.Parse(prm_list[6], CultureInfo.InvariantCulture);
+		float frame = float.Parse(prm_list[7], CultureInfo.InvariantCulture);
+		float e_pos_x = float.Parse(prm_list[8], CultureInfo.InvariantCulture);
+		float e_pos_y = float.Parse(prm_list[9], CultureInfo.InvariantCulture);
+		float e_pos_z = float.Parse(prm_list[10], CultureInfo.InvariantCulture);
 		GameObject targetObj = kotodamaMdl.GetModelBornListLink((KotodamaModel.ModelBornList)obj_id);
 		if(obj_id <= 2){
 			targetObj = gameObject;
@@ -316,11 +317,11 @@ public class KotodamaExMotion : MonoBehaviour {
 	public void ExCameraMotionPlayBurst(List<string> prm_list)
 	{
 		debugLog("ExCameraMotionPlayBurst:", prm_list);
-		float s_pos_x = float.Parse(prm_list[0]);
-		float s_pos_y = float.Parse(prm_list[1]);
-		float s_pos_z = float.Parse(prm_list[2]);
-		float frame = float.Parse(prm_list[3]);
-		float wait = float.Parse(prm_list[4]);
+		float s_pos_x = float.Parse(prm_list[0], CultureInfo.InvariantCulture);
+		float s_pos_y = float.Parse(prm_list[1], CultureInfo.InvariantCulture);
+		float s_pos_z = float.Parse(prm_list[2], CultureInfo.InvariantCulture);
+		float frame = float.Parse(prm_list[3], CultureInfo.InvariantCulture);
+		float wait = float.Parse(prm_list[4], CultureInfo.InvariantCulture);
 		Vector3 s_pos = new Vector3(s_pos_x, s_pos_y, s_pos_z);
 
 		kotodamaCamera.PlayScriptMoveBurst(s_pos, frame, wait);
