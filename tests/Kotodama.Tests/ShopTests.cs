@@ -50,6 +50,22 @@ namespace Kotodama.Tests {
 				Assert.Contains(player.Send("show rewardCtrl2/rItem/rewardTypeLabel"), new[] { "かなでドリンク", "おしごと時短チケット", "わだま" });
 			}
 		}
+
+		[Fact]
+		public void AnItemTheCoinsDoNotReachLeftUnboughtDoesNotSendTheNextOneToTheCoinPurchase() {
+			using (PlayerSession player = PlayerSession.AtHome()) {
+				player.Send("tap shopButton");
+				player.Send("frames 120");
+				player.Send("tap shopTopList/ScrollItem0");
+				player.Send("frames 60");
+				player.Send("tap shopListView/ScrollItem1");
+				player.Send("frames 30");
+				player.Send("tap shopListView/ScrollItem0");
+				player.Send("frames 30");
+				player.Send("tap checkButton");
+				Assert.Equal("まごころ 50", player.Send("show resourceText"));
+			}
+		}
 	}
 
 	[Collection("game in this process")]
