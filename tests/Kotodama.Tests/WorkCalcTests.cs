@@ -1,3 +1,5 @@
+using System.Collections.Generic;
+using Brinotor;
 using Xunit;
 
 namespace Kotodama.Tests {
@@ -41,6 +43,14 @@ namespace Kotodama.Tests {
 			running.endTime = KotodamaDataManager.nowTime - 5;
 			Assert.False(WorkCalc.IsNotCancel(running));
 			Assert.Equal(0, WorkCalc.NowWorkingSkipItemNum());
+		}
+
+		[Fact]
+		public void AMiniGamesDamageChallengeIsClearedWhileTheLifeDamageStaysWithinItsLimit() {
+			m_Audition ma = new m_Audition { challAKind = 6, challAPrm2 = 100 };
+
+			Assert.Equal(HttpSendData_work_EndMiniGame.Result.Perfect, AuditionCalc.QuestClearCheck(ma, new List<Card>(), 0, 0, 5000, 80));
+			Assert.Equal(HttpSendData_work_EndMiniGame.Result.Failure, AuditionCalc.QuestClearCheck(ma, new List<Card>(), 0, 0, 50, 120));
 		}
 	}
 }
