@@ -72,9 +72,10 @@ public class Btl2UiFieldStateIcon : AnimatorPlayController
 	IEnumerator CloseIcon()
 	{
 		if(!CloseTrg) yield break;
+		CloseTrg = false;
 
 		yield return new WaitForSeconds(1f);
-		CloseTrg = false;
+		if(IsIconSet) yield break;
 		GameObjectExtensions.DestroyChildren(iconYard, true);
 		textLabel.SetLabelText(string.Empty);
 		turnLabel.SetLabelText(string.Empty);

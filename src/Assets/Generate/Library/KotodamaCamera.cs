@@ -65,10 +65,10 @@ public class KotodamaCamera : MonoBehaviour {
 
 		if(objInfo.cameraObj == null){
 			objInfo.cameraObj = Instantiate(SingletonMonoBehaviour<ResourceLoader>.instance.LoadResource(objInfo.resourceName, CacheLevel.Normal)) as GameObject;
-			animatorComponent = objInfo.cameraObj.GetComponent<Animator>();
-
-			currentBaseState = animatorComponent.GetCurrentAnimatorStateInfo (0);
 		}
+		animatorComponent = objInfo.cameraObj.GetComponent<Animator>();
+
+		currentBaseState = animatorComponent.GetCurrentAnimatorStateInfo (0);
 		
 		nowMotionName = motionName;
 
